@@ -1,0 +1,14 @@
+namespace GALMEZA.Service.TradeModel
+{
+    /// <summary>
+    /// 交易源模型 深沪港
+    /// </summary>
+    public enum TradeSource
+    {
+        /// <summary>
+        /// Zero is the enum default, so an unset TradeSource reads as HK.
+        /// </summary>
+        HK = 0,
+        CN = 1
+    }
+}

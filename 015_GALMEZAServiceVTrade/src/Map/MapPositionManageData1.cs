@@ -1,0 +1,14 @@
+using Newtonsoft.Json.Linq;
+using GALMEZA.Service.BossModel.Hs;
+using GALMEZA.Service.H5.Map;
+
+namespace GALMEZA.Service.VTrade.Map
+{
+    /// <summary>
+    /// No members or constructor, so it maps nothing.
+    /// </summary>
+    public class MapPositionManageData1
+    {
+
+    }
+}
