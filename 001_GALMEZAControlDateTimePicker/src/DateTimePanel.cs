@@ -588,7 +588,7 @@ namespace GALMEZA.Control.DateTimePicker
             // first always sits in the second row.
             if (_lstBtn.Count <= 0)
             {
-                for (int i = 7; i > 0; i--)
+                for (int i = 6; i >= 0; i--)
                 {
                     var btn = new MonthDayBtn(_control)
                     {

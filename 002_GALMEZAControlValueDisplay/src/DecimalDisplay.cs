@@ -12,14 +12,22 @@ namespace GALMEZA.Control.ValueDisplay
         public enum DisplayDirection
         {
             HORIZON,
-            VERTICAL
+            VERTICAL,
+            // 数值在标题右侧（同一行）
+            LEFT = HORIZON,
+            // 数值在标题下方
+            RIGHT = VERTICAL
         }
 
         public enum DisplayValueType
         {
             NONE,
             NORMAL,
-            RADIO
+            RADIO,
+            // 金额，按 N{Digit} 显示
+            RMB = NORMAL,
+            // 比率，乘以100后加 %
+            PERCENT = RADIO
         }
         #endregion
 

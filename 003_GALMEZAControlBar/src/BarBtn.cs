@@ -31,7 +31,7 @@ namespace GALMEZA.Control.Bar
             {
                 Text = text,
                 Radis = 5,
-                RoundPos = DrawUtil.RoundPos.LEFT_TOP | DrawUtil.RoundPos.RIGHT_TOP,
+                RoundPos = DrawUtil.RoundPos.TopLeft | DrawUtil.RoundPos.TopRight,
                 ForeColor = Color.White,
                 BackColor = Color.Transparent,
                 Font = FontCommon.BtnFont,

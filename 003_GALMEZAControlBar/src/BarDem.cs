@@ -1,6 +1,5 @@
 using GALMEZA.UI.Core;
 using GALMEZA.UI.Core.Common;
-using GALMEZA.UI.Core.Control;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -10,7 +10,10 @@ namespace GALMEZA.Service
         /// </summary>
         HK=852,
         CH=86,
-        NZL=64
+        NZL=64,
+        CHINA=CH,
+        HKCHINA=HK,
+        NEWZELAND=NZL
          
     }
   

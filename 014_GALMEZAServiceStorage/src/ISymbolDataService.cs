@@ -1,5 +1,4 @@
 using GALMEZA.FutureMarket.Protubuf;
-using GALMEZA.Service.Market.FuturesMarket;
 using GALMEZA.Service.Storage.Model;
 using System;
 using System.Collections.Generic;

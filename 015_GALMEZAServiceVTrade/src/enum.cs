@@ -14,6 +14,8 @@ namespace GALMEZA.Service.VTrade
     public enum RoleType
     {
         boss = 1,
-        group = 2
+        group = 2,
+        Admin = boss,
+        CEO_ROLE = boss
     }
 }

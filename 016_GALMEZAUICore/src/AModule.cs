@@ -10,10 +10,10 @@ namespace GALMEZA.UI.Core
     public abstract class AModule : IModule
     {
         public Color BackColor { get; set; }
-        public Control Control { get; set; }
+        public System.Windows.Forms.Control Control { get; set; }
         public Rectangle ClientRectangle { get; set; }
 
-        protected AModule(Control control)
+        protected AModule(System.Windows.Forms.Control control)
         {
             Control = control;
             // BackColor is copied once, so later changes to the control's BackColor do not reach

@@ -30,7 +30,23 @@ namespace GALMEZA.UI.Core
             /// <summary>
             /// 左下角
             /// </summary>
-            BottomLeft = 8
+            BottomLeft = 8,
+            /// <summary>
+            /// 左下角（BottomLeft 的别名）
+            /// </summary>
+            LeftBottom = BottomLeft,
+            /// <summary>
+            /// 右下角（BottomRight 的别名）
+            /// </summary>
+            RightBottom = BottomRight,
+            /// <summary>
+            /// 右下角（BottomRight 的别名）
+            /// </summary>
+            BtmRight = BottomRight,
+            /// <summary>
+            /// 下方两个角
+            /// </summary>
+            BottomAll = BottomLeft | BottomRight
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace GALMEZA.UI.Core
 
         public RectangleF ScrollRect { get; private set; }
 
-        public FunScrollX(Control control) : base(control)
+        public FunScrollX(System.Windows.Forms.Control control) : base(control)
         {
             ScrollHeight = 14;
             ScrollOffset = 100;

@@ -105,7 +105,7 @@ namespace GALMEZA.UI.Core
         //需要绘制滚动条
         public bool NeedScrollBar = false;
 
-        public FunScrollY(Control control) : base(control)
+        public FunScrollY(System.Windows.Forms.Control control) : base(control)
         {
             Init();
         }
@@ -132,7 +132,7 @@ namespace GALMEZA.UI.Core
             {
                 return;
             }
-            var ctrl = sender as Control;
+            var ctrl = sender as System.Windows.Forms.Control;
             if (Control.Capture)
             {
                 if (cyScrollDrag > 0)

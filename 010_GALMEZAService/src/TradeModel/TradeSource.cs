@@ -9,6 +9,10 @@ namespace GALMEZA.Service.TradeModel
         /// Zero is the enum default, so an unset TradeSource reads as HK.
         /// </summary>
         HK = 0,
-        CN = 1
+        CN = 1,
+        /// <summary>
+        /// 未记录交易源时的默认值
+        /// </summary>
+        VPN = 2
     }
 }

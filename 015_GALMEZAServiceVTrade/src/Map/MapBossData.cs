@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using GALMEZA.Service.BossModel.Hs;
-using GALMEZA.Service.H5.Map;
 using GALMEZA.Service.Model;
 using GALMEZA.Service.VTrade.BossModel;
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using GALMEZA.Service.BossModel.Hs;
-using GALMEZA.Service.H5.Map;
 using System.Collections.Generic;
 
 namespace GALMEZA.Service.VTrade.Map

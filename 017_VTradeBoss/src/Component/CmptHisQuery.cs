@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using GALMEZA.Common;
 using GALMEZA.Control.Pagination;
 using GALMEZA.Service.BossModel.Hs;
-using GALMEZA.Service.Market.Abstract;
 using GALMEZA.Service.Market.StockMarket.Update;
 using GALMEZA.Service.Model;
 using GALMEZA.UI.Core;

@@ -52,12 +52,12 @@ namespace VTradeBoss.Forms
                 _barType = value;
                 switch (value)
                 {
-                    case BarFactory.BarType.Futures:
+                    case BarFactory.BarType.FUTURES_HK_FUNDS_BOSS:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnFutures;
                         _btnCurType.Focused = true;
                         break;
-                    case BarFactory.BarType.HkStocks:
+                    case BarFactory.BarType.STOCK_HK_FUNDS_BOSS:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnHkStocks;
                         _btnCurType.Focused = true;
@@ -73,7 +73,7 @@ namespace VTradeBoss.Forms
             }
         }
 
-        private BarFactory.BarType _barType = BarFactory.BarType.HkStocks;
+        private BarFactory.BarType _barType = BarFactory.BarType.STOCK_HK_FUNDS_BOSS;
 
         private Rectangle _baseBarRct = new Rectangle(8, 60, 629, 60);
         HsOmsTrade hsOmsTrade = HsOmsTrade.GetInstance();
@@ -89,9 +89,9 @@ namespace VTradeBoss.Forms
             GroupId = '*';
 
             _barBtn = new BarBtn(this);
-            _barBtn.BtnFutures.Tag = BarFactory.BarType.Futures;
+            _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_FUNDS_BOSS;
             _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
-            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.HkStocks;
+            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_FUNDS_BOSS;
             _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
             _btnCurType = _barBtn.BtnHkStocks;
 
@@ -214,7 +214,7 @@ namespace VTradeBoss.Forms
         private void _tbTraders_CellMouseClick(object sender, TableCellMouseClickEventArgs<HsAccountDealer> e)
         {
             // Only the account column opens details, and only in HK stock mode.
-            if (e.ColumnIndex == 0 && _barType == BarFactory.BarType.HkStocks)
+            if (e.ColumnIndex == 0 && _barType == BarFactory.BarType.STOCK_HK_FUNDS_BOSS)
             {
                 FormTraderDetails.NewAndShow(e.Element.Alias, e.Element.Account, MarketType.HK);
             }
@@ -267,7 +267,7 @@ namespace VTradeBoss.Forms
         {
             // Only HK stocks have a dealer list to page. The page comes from CurrentPage, not from
             // the argument.
-            if (this.BarType == BarFactory.BarType.HkStocks)
+            if (this.BarType == BarFactory.BarType.STOCK_HK_FUNDS_BOSS)
             {
                 this.GetListAccDealer(GALMEZA.Service.Model.MarketType.HK, this._pagination.CurrentPage);
             }

@@ -135,10 +135,11 @@ namespace VTradeBoss.Forms
         private void _btnMonth_Click(object sender, EventArgs e)
         {
             // The window is reused unless it has been closed. Its bar type is chosen only when it
-            // is created: TransDataYearHkStocks for HK and TransDataMonthFutures otherwise.
+            // is created: STOCK_HK_TURNOVERHIS_BOSS_MONTH for HK and FUTURES_HK_TURNOVERHIS_BOSS
+            // otherwise.
             if (_formMonth == null || _formMonth.IsDisposed)
             {
-                _formMonth = new FormTurnoverHisMonth(this.MarketType == MarketType.HK ? BarFactory.BarType.TransDataYearHkStocks : BarFactory.BarType.TransDataMonthFutures);
+                _formMonth = new FormTurnoverHisMonth(this.MarketType == MarketType.HK ? BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS_MONTH : BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS);
             }
             _formMonth.ChangedMonth(_calendarPanel.DateTime);
             if (_formMonth.WindowState == FormWindowState.Minimized)
@@ -287,22 +288,22 @@ namespace VTradeBoss.Forms
             // the current market before it loads the date.
             if (_formTurnoverHis == null || _formTurnoverHis.IsDisposed)
             {
-                _formTurnoverHis = new FormTurnoverHis(this.MarketType == MarketType.HK ? BarFactory.BarType.TransDataMonthHkStocks : BarFactory.BarType.TransDataMonthFutures);
+                _formTurnoverHis = new FormTurnoverHis(this.MarketType == MarketType.HK ? BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS : BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS);
             }
             else
             {
                 switch (this.MarketType)
                 {
                     case MarketType.HK:
-                        if (_formTurnoverHis.BarType != BarFactory.BarType.TransDataMonthHkStocks)
+                        if (_formTurnoverHis.BarType != BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS)
                         {
-                            _formTurnoverHis.BarType = BarFactory.BarType.TransDataMonthHkStocks;
+                            _formTurnoverHis.BarType = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS;
                         }
                         break;
                     case MarketType.DM:
-                        if (_formTurnoverHis.BarType != BarFactory.BarType.TransDataMonthFutures)
+                        if (_formTurnoverHis.BarType != BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS)
                         {
-                            _formTurnoverHis.BarType = BarFactory.BarType.TransDataMonthFutures;
+                            _formTurnoverHis.BarType = BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS;
                         }
                         break;
                 }

@@ -2,20 +2,13 @@ using System;
 using System.Drawing;
 using Microsoft.Extensions.DependencyInjection;
 using GALMEZA.Common.FileHelp;
-using GALMEZA.Common.MemberShip;
-using GALMEZA.Common.JCentre;
-using GALMEZA.Common.MemberShip.Interface;
-using GALMEZA.Service.Base.LangConfig;
 using GALMEZA.Service.Storage;
 using GALMEZA.Service.Storage.GlobolConfig;
 using GALMEZA.Service.Storage.Model;
-using GALMEZA.Service.Market.FuturesMarket;
 using GALMEZA.Service.Market.StockMarket;
 using GALMEZA.Service.Risk;
 using GALMEZA.Service.VTrade;
-using GALMEZA.UI.Core.Controls.MessageBox;
 using GALMEZA.UI.Core.Forms;
-using GALMEZA.UI.Core.Forms.MainMeun;
 using GALMEZA.Service.ProLoginManage.ServerImp;
 
 namespace VTradeBoss.Forms

@@ -49,14 +49,14 @@ namespace VTradeBoss.Forms
                 _barType = value;
                 switch (value)
                 {
-                    case BarFactory.BarType.StockBar:
+                    case BarFactory.BarType.STOCK_HK_NAVI_BOSS:
                         // _btnCurType must already be set, as the constructor does, because the
                         // old button is unfocused first.
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnHkStocks;
                         _btnCurType.Focused = true;
                         break;
-                    case BarFactory.BarType.Futures:
+                    case BarFactory.BarType.FUTURES_HK_NAVI_BOSS:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnFutures;
                         _btnCurType.Focused = true;
@@ -248,15 +248,15 @@ namespace VTradeBoss.Forms
                 #region -- 切换期货，股票按钮 --
 
                 _barBtn = new BarBtn(this);
-                // The initial focus must match the _barType default of StockBar, or the BarType
-                // setter unfocuses the wrong button.
+                // The initial focus must match the _barType default of STOCK_HK_NAVI_BOSS, or the
+                // BarType setter unfocuses the wrong button.
                 _btnCurType = _barBtn.BtnHkStocks;
                 _barBtn.BtnHkStocks.Focused = true;
                 // The Tag holds the BarType, and SwitchType_ClickAsync parses Tag.ToString() back
                 // into the enum.
-                _barBtn.BtnFutures.Tag = BarFactory.BarType.Futures;
+                _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_NAVI_BOSS;
                 _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
-                _barBtn.BtnHkStocks.Tag = BarFactory.BarType.StockBar;
+                _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_NAVI_BOSS;
                 _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
 
                 #endregion -- 切换期货，股票按钮 --
@@ -264,7 +264,7 @@ namespace VTradeBoss.Forms
                 #region -- 导航菜单 --
 
                 var factory = new BarFactory(this);
-                _baseBar = BarFactory.MainBar(BarFactory.BarType.StockBar);
+                _baseBar = BarFactory.MainBar(BarFactory.BarType.STOCK_HK_NAVI_BOSS);
 
                 #endregion -- 导航菜单 --
 
@@ -282,7 +282,7 @@ namespace VTradeBoss.Forms
                         // The market type is fixed when the window is created. An existing window
                         // is reused unchanged after the bar type is switched. The same holds for
                         // the order and history windows.
-                        _formFunds = new FormFunds(_barType == BarFactory.BarType.StockBar ? BarFactory.BarType.StockType : BarFactory.BarType.FuturesType);
+                        _formFunds = new FormFunds(_barType == BarFactory.BarType.STOCK_HK_NAVI_BOSS ? BarFactory.BarType.STOCK_HK_FUNDS_BOSS : BarFactory.BarType.FUTURES_HK_FUNDS_BOSS);
                     }
                     else if (_formFunds.WindowState == FormWindowState.Minimized)
                     {
@@ -345,7 +345,7 @@ namespace VTradeBoss.Forms
                     {
                         if (_formOrder == null || _formOrder.IsDisposed)
                         {
-                            _formOrder = new FormOrder(_barType == BarFactory.BarType.StockBar ? MarketType.Hk : MarketType.Fu);
+                            _formOrder = new FormOrder(_barType == BarFactory.BarType.STOCK_HK_NAVI_BOSS ? MarketType.Hk : MarketType.Fu);
                         }
                         else if (_formOrder.WindowState == FormWindowState.Minimized)
                         {
@@ -366,7 +366,7 @@ namespace VTradeBoss.Forms
                 {
                     if (_formHistoryQuery == null || _formHistoryQuery.IsDisposed)
                     {
-                        _formHistoryQuery = new FormHistoryQuery(_barType == BarFactory.BarType.StockBar ? MarketType.Hk : MarketType.Fu);
+                        _formHistoryQuery = new FormHistoryQuery(_barType == BarFactory.BarType.STOCK_HK_NAVI_BOSS ? MarketType.Hk : MarketType.Fu);
                     }
                     else if (_formHistoryQuery.WindowState == FormWindowState.Minimized)
                     {
@@ -387,7 +387,7 @@ namespace VTradeBoss.Forms
                     // current month on every click.
                     if (_formMonth == null || _formMonth.IsDisposed)
                     {
-                        _formMonth = new FormTurnoverHisMonth(BarFactory.BarType.GeneralMonth);
+                        _formMonth = new FormTurnoverHisMonth(BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS_MONTH);
                     }
                     _formMonth.ChangedMonth(DateTime.Now);
                     if (_formMonth.WindowState == FormWindowState.Minimized)
@@ -467,7 +467,7 @@ namespace VTradeBoss.Forms
         /// <summary>
         /// The default must agree with the button focused in the constructor.
         /// </summary>
-        private BarFactory.BarType _barType = BarFactory.BarType.StockBar;
+        private BarFactory.BarType _barType = BarFactory.BarType.STOCK_HK_NAVI_BOSS;
 
         /// <summary>
         /// 判断是否可以弹窗
@@ -691,9 +691,9 @@ namespace VTradeBoss.Forms
         {
             // Figures are updated only when the event's market matches the bar on display. Events
             // for the other market are ignored.
-            if ((BarType == BarFactory.BarType.StockBar && marketType == MarketType.Hk)
+            if ((BarType == BarFactory.BarType.STOCK_HK_NAVI_BOSS && marketType == MarketType.Hk)
                 ||
-                (BarType == BarFactory.BarType.Futures && marketType == MarketType.Fu))
+                (BarType == BarFactory.BarType.FUTURES_HK_NAVI_BOSS && marketType == MarketType.Fu))
             {
                 var hsAccountBusiness = hsOmsTrade.hsAccountBusiness;
                 // A null hsAccountBusiness resets every figure to 0.
@@ -788,7 +788,7 @@ namespace VTradeBoss.Forms
             _baseBar["日盈亏"] = _dayPl;
             _baseBar["日交易笔数"] = _dayTransCount;
 
-            if (BarType == BarFactory.BarType.StockBar)
+            if (BarType == BarFactory.BarType.STOCK_HK_NAVI_BOSS)
             {
                 // Only the stock bar shows totals. The futures bar is given -1 for both instead of
                 // the stored amounts.

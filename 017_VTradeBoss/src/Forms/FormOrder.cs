@@ -5,8 +5,6 @@ using GALMEZA.Common.Logs;
 using GALMEZA.Control.Bar;
 using GALMEZA.Control.Pagination;
 using GALMEZA.Service;
-using GALMEZA.Service.Abstract;
-using GALMEZA.Service.BossModel.Excel;
 using GALMEZA.Service.BossModel.Hs;
 using GALMEZA.Service.Market.StockMarket.Update;
 using GALMEZA.Service.Model;

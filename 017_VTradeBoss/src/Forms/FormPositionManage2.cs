@@ -67,7 +67,7 @@ namespace VTradeBoss.Forms
         /// in AddBackground.
         /// </summary>
         private Rectangle _baseBarRct = new Rectangle(8, 60, 884, 112);
-        private BarFactory.BarType _barType = BarFactory.BarType.HkStocks;
+        private BarFactory.BarType _barType = BarFactory.BarType.STOCK_HK_POSITION_BOSS;
         private BaseBar _baseBar;
 
         private DrwTable<HsPositionManageData1> drwTable;
@@ -81,7 +81,7 @@ namespace VTradeBoss.Forms
         {
             _baseBar = BarFactory.MainBar(_barType);
             _barBtn = new BarBtn(this);
-            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.HkStocks;
+            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_POSITION_BOSS;
             _btnCurType = _barBtn.BtnHkStocks;
             _btnCurType.Focused = true;
 

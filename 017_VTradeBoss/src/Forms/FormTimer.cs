@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using GALMEZA.Service.Market.FuturesMarket;
 using GALMEZA.Service.Market.StockMarket;
 using GALMEZA.Service.VTrade;
 using GALMEZA.UI.Core;

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using GALMEZA.Common;
 using GALMEZA.Common.Logs;
 using GALMEZA.Control.Bar;
-using GALMEZA.Control.ButtonGroup.Buttons;
 using GALMEZA.Control.Pagination;
 using GALMEZA.Service.BossModel.Hs;
 using GALMEZA.Service.Market.StockMarket.Update;
@@ -18,7 +17,6 @@ using GALMEZA.Service.Model;
 using GALMEZA.Service.VTrade;
 using GALMEZA.UI.Core;
 using GALMEZA.UI.Core.Controls;
-using GALMEZA.UI.Core.DrawObjects;
 using GALMEZA.UI.Core.Forms;
 using VTradeBoss.Properties;
 using VTradeBoss.Theme;
@@ -40,7 +38,7 @@ namespace VTradeBoss.Forms
         private Image _imgDetail;
         private Image _imgDetail_S;
         private Rectangle _baseBarRct = new Rectangle(8, 60, 786, 112);
-        private BarFactory.BarType _barType = BarFactory.BarType.FuturesMarket;
+        private BarFactory.BarType _barType = BarFactory.BarType.STOCK_HK_TRADRSMANAGE_BOSS;
         private bool _isExpand;
         private int _currentPage;
         private int _lastPage;
@@ -76,7 +74,7 @@ namespace VTradeBoss.Forms
         {
             _baseBar = BarFactory.MainBar(_barType);
             _barBtn = new BarBtn(this);
-            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.FuturesMarket;
+            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_TRADRSMANAGE_BOSS;
 
 
             _btnCurType = _barBtn.BtnHkStocks;

@@ -62,7 +62,7 @@ namespace VTradeBoss.Forms
 
         #region 属性
 
-        private BarFactory.BarType _barType = BarFactory.BarType.Hk_Stocks;
+        private BarFactory.BarType _barType = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS;
         /// <summary>
         /// Switching market moves the highlight, renames the second tab, sets the table's market
         /// and rebuilds the bar.
@@ -79,14 +79,14 @@ namespace VTradeBoss.Forms
                 var overview = new StatisticsTradeB();
                 switch (value)
                 {
-                    case BarFactory.BarType.Futures:
+                    case BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnFutures;
                         _btnCurType.Focused = true;
                         ConditionDetails.Text = "合约明细";
                         TableHisQuery.MarketType = MarketType.FuturesMarket;
                         break;
-                    case BarFactory.BarType.Hk_Stocks:
+                    case BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnHkStocks;
                         _btnCurType.Focused = true;
@@ -143,9 +143,9 @@ namespace VTradeBoss.Forms
             var barFactory = new BarFactory(this);
 
             _barBtn = new BarBtn(this);
-            _barBtn.BtnFutures.Tag = BarFactory.BarType.Futures;
+            _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS;
             _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
-            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.Hk_Stocks;
+            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS;
             _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
             // This must be set before BarType is first assigned, because the setter clears Focused
             // on the current button.
@@ -238,13 +238,13 @@ namespace VTradeBoss.Forms
                 _baseBar.SetDistance("日交易笔数", 44);
                 // Futures get decimal.MinValue in place of a volume, so only stocks carry a figure
                 // in both volume fields.
-                _baseBar["日交易总量"] = BarType == BarFactory.BarType.Hk_Stocks ? Convert.ToDecimal(overviewInfo.deliverBalance) : decimal.MinValue;
+                _baseBar["日交易总量"] = BarType == BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS ? Convert.ToDecimal(overviewInfo.deliverBalance) : decimal.MinValue;
                 _baseBar.SetDistance("日交易总量", 44);
                 _baseBar["日盈亏"] = overviewInfo.dayNetProfitAndLoss;
                 _baseBar["总费用"] = overviewInfo.totalFee;
 
                 _baseBar["平均交易笔数"] = (decimal)overviewInfo.averageDeliverQty;
-                _baseBar["平均交易总量"] = BarType == BarFactory.BarType.Hk_Stocks ? Convert.ToDecimal(overviewInfo.averageDeliverAmount) : decimal.MinValue;
+                _baseBar["平均交易总量"] = BarType == BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS ? Convert.ToDecimal(overviewInfo.averageDeliverAmount) : decimal.MinValue;
                 _baseBar["平均净盈亏"] = overviewInfo.averageDeliverProfitAndLoss;
                 _baseBar.SetDistance("平均净盈亏", 24);
             }

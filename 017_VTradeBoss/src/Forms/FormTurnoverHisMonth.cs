@@ -4,7 +4,6 @@ using GALMEZA.Common.Logs;
 using GALMEZA.Control.Bar;
 using GALMEZA.Control.Calendar;
 using GALMEZA.Service.BossModel.Hs;
-using GALMEZA.Service.BossTrade;
 using GALMEZA.Service.Market.StockMarket.Update;
 using GALMEZA.Service.Model;
 using GALMEZA.Service.VTrade.BossModel;
@@ -30,7 +29,7 @@ namespace VTradeBoss.Forms
     /// </summary>
     public class FormTurnoverHisMonth : DefForm
     {
-        private BarFactory.BarType _barType = BarFactory.BarType.HkSummaryBar;
+        private BarFactory.BarType _barType = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS_MONTH;
         private BaseBar _baseBar;
         private Rectangle _baseBarRct = new Rectangle(8, 92, 884, 112);
 
@@ -45,7 +44,7 @@ namespace VTradeBoss.Forms
                 _barType = value;
                 switch (value)
                 {
-                    case BarFactory.BarType.FuturesSummaryBar:
+                    case BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS:
                         // _btnCurType must already hold a button here. The constructor assigns it
                         // before the first BarType assignment.
                         _btnCurType.Focused = false;
@@ -54,7 +53,7 @@ namespace VTradeBoss.Forms
                         ConditionDetails.Text = "合约明细";
                         TableHisQuery.MarketType = MarketType.Futures;
                         break;
-                    case BarFactory.BarType.HkSummaryBar:
+                    case BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS_MONTH:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnHkStocks;
                         _btnCurType.Focused = true;
@@ -179,9 +178,9 @@ namespace VTradeBoss.Forms
 
             var barFactory = new BarFactory(this);
             _barBtn = new BarBtn(this);
-            _barBtn.BtnFutures.Tag = BarFactory.BarType.FuturesSummaryBar;
+            _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS;
             _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
-            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.HkStocksSummaryBar;
+            _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS_MONTH;
             _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
             _btnCurType = _barBtn.BtnHkStocks;
 

@@ -5,10 +5,6 @@ using GALMEZA.Service;
 using Microsoft.Extensions.DependencyInjection;
 using System.Net.NetworkInformation;
 using GALMEZA.Common;
-using VTradeBoss.Controls.Abstract;
-using VTradeBoss.Controls.Login;
-using VTradeBoss.Service.UpdateService;
-using VTradeLogin.Service.ConfigService;
 using GALMEZA.Control.Pagination;
 using GALMEZA.UI.Core.Controls;
 

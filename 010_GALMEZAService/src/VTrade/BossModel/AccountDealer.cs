@@ -1,4 +1,3 @@
-using GALMEZA.Library.Tool;
 using System;
 
 namespace GALMEZA.Service.VTrade.BossModel

@@ -1,4 +1,3 @@
-using GALMEZA.Service.VTrade.CustomModel;
 using System;
 using System.ComponentModel;
 

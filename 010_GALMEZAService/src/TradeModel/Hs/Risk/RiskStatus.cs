@@ -1,5 +1,3 @@
-using GALMEZA.Service.TradeModel.Hs.Others;
-
 namespace GALMEZA.Service.TradeModel.Hs.Risk
 {
     /// <summary>

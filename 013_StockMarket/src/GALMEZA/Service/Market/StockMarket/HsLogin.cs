@@ -3,7 +3,6 @@ using GALMEZA.Common;
 using GALMEZA.Common.Extends;
 using GALMEZA.Common.Http;
 using GALMEZA.Common.Logs;
-using GALMEZA.Service.Market.Abstract;
 
 using System;
 using System.Linq;
