@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
-using GALMEZA.UI.Core.Controls;
-using Microsoft.Extensions.DependencyInjection;
+using GALMEZA.Service.VTrade;
 using VTradeBoss.Forms;
 using Xunit;
 
@@ -13,17 +12,17 @@ namespace VTradeBoss.Tests
         [Fact]
         public void J1_sign_in_with_strategy_number_opens_the_navigation_window()
         {
-            var provider = Program.BuildServiceProvider();
-            var login = provider.GetRequiredService<FormLogin>();
-            login.Show();
-            Ui.Get<DefTextBox>(login, "TxtAccount").Text = "8001";
-            Ui.Get<DefTextBox>(login, "TxtPassword").Text = "boss123";
-            // FormNavi asks for the trade password at once; this one is cancelled.
-            Ui.WhenOpen<FormStockLogin>(f => f.Close());
-            Ui.Call(login, "Login", login, System.EventArgs.Empty);
+            var navi = Session.SignIn("8001", "boss123");
+            Assert.True(navi.Visible);
+            Assert.DoesNotContain(Application.OpenForms.OfType<FormLogin>(), f => f.Visible);
+        }
 
-            Assert.True(Ui.WaitFor(() => Application.OpenForms.OfType<FormNavi>().Any(f => f.Visible)), Ui.Get<string>(login, "LastLoginError"));
-            Assert.False(login.Visible);
+        [Fact]
+        public void J2_trade_password_of_a_premium_member_logs_into_the_boss_api()
+        {
+            Session.TradeLogin("8001", "boss123");
+            Assert.True(VTradeLogin.HKStockPermission);
+            Assert.False(string.IsNullOrEmpty(VTradeLogin.Token));
         }
     }
 }
