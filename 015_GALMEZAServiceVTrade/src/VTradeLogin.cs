@@ -154,7 +154,7 @@ namespace GALMEZA.Service.VTrade
             {
                 _lastLoginTime = DateTime.Now;
                 LoginToken = obj["model"]["token"].ToString();
-                loginTokenValue = LoginToken;
+                loginTokenValue = _loginToken;
                 Logger.Singleton.Info("登陆boss生成tocken");
                 if (Platform.Equals("0"))
                 {

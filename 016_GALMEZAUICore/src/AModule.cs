@@ -39,6 +39,9 @@ namespace GALMEZA.UI.Core
                 // with BackColor first, then Draw runs on the buffer's Graphics.
                 var bg = BufferedGraphicsManager.Current.Allocate(g, rect);
                 var cg = bg.Graphics;
+                // The buffer's origin is the rect's corner (Mono leaves its Graphics untranslated).
+                cg.ResetTransform();
+                cg.TranslateTransform(-rect.X, -rect.Y);
 
                 cg.FillRectangle(br, rect);
                 Draw(cg, rect);

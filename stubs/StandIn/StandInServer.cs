@@ -430,17 +430,21 @@ namespace StandIn
             };
         }
 
-        /// <summary>The chart series over the last flag days: one point per trading day (weekdays and today).</summary>
+        /// <summary>
+        /// The chart series over the last flag days: one point per trading day (weekdays and today);
+        /// empty series for a dealer with no trades (not one of the boss's dealers, or none yet).
+        /// </summary>
         private JArray DealerAnalysis(List<Order> deals, int flag)
         {
             List<DateTime> days = Enumerable.Range(0, flag).Select(i => today.AddDays(i + 1 - flag))
                 .Where(d => d == today || (d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday)).ToList();
             List<Order> inRange = deals.Where(o => o.Date >= days[0]).ToList();
             decimal net = inRange.Sum(o => o.Net);
+            List<DateTime> points = deals.Count == 0 ? new List<DateTime>() : days;
             return new JArray(
-                new JObject { ["dayNetProfit"] = new JArray(days.Select(d => DateValue(d, inRange.Where(o => o.Date == d).Sum(o => o.Net)))) },
-                new JObject { ["deliverQty"] = new JArray(days.Select(d => DateValue(d, inRange.Count(o => o.Date == d)))) },
-                new JObject { ["deliverBalance"] = new JArray(days.Select(d => DateValue(d, inRange.Where(o => o.Date == d).Sum(o => o.Amount)))) },
+                new JObject { ["dayNetProfit"] = new JArray(points.Select(d => DateValue(d, inRange.Where(o => o.Date == d).Sum(o => o.Net)))) },
+                new JObject { ["deliverQty"] = new JArray(points.Select(d => DateValue(d, inRange.Count(o => o.Date == d)))) },
+                new JObject { ["deliverBalance"] = new JArray(points.Select(d => DateValue(d, inRange.Where(o => o.Date == d).Sum(o => o.Amount)))) },
                 new JObject
                 {
                     ["dealerDetail"] = new JObject

@@ -18,7 +18,14 @@ namespace VTradeBoss.Tests
         /// <summary>Signs in through FormLogin; FormNavi's first trade-password dialog is cancelled.</summary>
         public static FormNavi SignIn(string strategyNo = "8001", string password = "boss123")
         {
+            // As on a fresh start no trade password is held, so FormNavi asks for one.
+            VTradeLogin.Instance.Password = null;
             var before = Application.OpenForms.OfType<FormNavi>().ToList();
+            // This sign-in throws the earlier sessions of the test host out (login monitor 104, boss
+            // API 401): their FormNavi no longer hears it, or its 下线通知 would stay open.
+            foreach (var old in before)
+                Ui.Set(Ui.Get<object>(old, "proLoginManageServerIo"), "proLoginManageResponseEvent", null);
+            Ui.Set(HsOmsTradeHttp.Instance, "TradeKickOffLine", null);
             var login = Program.BuildServiceProvider().GetRequiredService<FormLogin>();
             login.Show();
             Ui.Get<DefTextBox>(login, "TxtAccount").Text = strategyNo;
@@ -37,17 +44,21 @@ namespace VTradeBoss.Tests
         /// </summary>
         public static FormNavi TradeLogin(string strategyNo = "8001", string password = "boss123")
         {
-            VTradeLogin.Instance.Password = null;
-            var navi = SignIn(strategyNo, password);
-            HsLogin.Instance.IsLv2 = true;
-            Ui.WhenOpen<FormStockLogin>(f =>
+            // The earlier session sends no boss API call while this one takes its token: one sent
+            // with the replaced token would be answered 401 and throw this session out.
+            lock (Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj"))
             {
-                Ui.Get<DefTextBox>(f, "_txtStockPwd").Text = password;
-                Ui.Call(f, "BtnLogin_ClickAsync", f, EventArgs.Empty);
-            });
-            if (!(bool)Ui.Call(navi, "LoginStockAccount"))
-                throw new InvalidOperationException("trade login refused");
-            return navi;
+                var navi = SignIn(strategyNo, password);
+                HsLogin.Instance.IsLv2 = true;
+                Ui.WhenOpen<FormStockLogin>(f =>
+                {
+                    Ui.Get<DefTextBox>(f, "_txtStockPwd").Text = password;
+                    Ui.Call(f, "BtnLogin_ClickAsync", f, EventArgs.Empty);
+                });
+                if (!(bool)Ui.Call(navi, "LoginStockAccount"))
+                    throw new InvalidOperationException("trade login refused");
+                return navi;
+            }
         }
     }
 }

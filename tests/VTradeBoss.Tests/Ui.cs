@@ -25,6 +25,17 @@ namespace VTradeBoss.Tests
             throw new MissingMemberException(obj.GetType().Name, name);
         }
 
+        /// <summary>Sets a field of obj (or of its base classes), by name; also the field behind an event.</summary>
+        public static void Set(object obj, string name, object value)
+        {
+            for (var t = obj.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(obj, value); return; }
+            }
+            throw new MissingMemberException(obj.GetType().Name, name);
+        }
+
         /// <summary>Calls a method of obj (or of its base classes), by name.</summary>
         public static object Call(object obj, string name, params object[] args)
         {
@@ -60,6 +71,25 @@ namespace VTradeBoss.Tests
                 timer.Stop();
                 timer.Dispose();
                 action(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Answers the next folder dialog with the folder, by OK or Cancel. Under Mono a CommonDialog
+        /// shows a form of its own (nested in CommonDialog) whose owner is the dialog.
+        /// </summary>
+        public static void WhenFolderDialog(string folder, bool ok = true)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().DeclaringType == typeof(CommonDialog));
+                if (form == null) return;
+                timer.Dispose();
+                var dialog = Get<FolderBrowserDialog>(form, "owner");
+                dialog.SelectedPath = folder;
+                Get<Button>(dialog, ok ? "okButton" : "cancelButton").PerformClick();
             };
             timer.Start();
         }

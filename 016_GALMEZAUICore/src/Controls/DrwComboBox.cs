@@ -20,16 +20,17 @@ namespace GALMEZA.UI.Core.Controls
 
         private List<string> _items;
         /// <summary>
-        /// 选项，设置后选中第一项
+        /// 选项，设置后仍选中原来文字的那一项，没有时选中第一项
         /// </summary>
         public List<string> Items
         {
             get { return _items; }
             set
             {
+                var keep = value == null ? -1 : value.IndexOf(Text);
                 _items = value;
                 _dropDown.Items = value;
-                _selectedIndex = value != null && value.Count > 0 ? 0 : -1;
+                _selectedIndex = keep >= 0 ? keep : value != null && value.Count > 0 ? 0 : -1;
                 Invalidate();
             }
         }

@@ -268,7 +268,6 @@ namespace VTradeBoss.Component
             // Scroll bars of all three tables show only while the mouse is over the host control.
             control.MouseEnter += this.Control_MouseEnter;
             control.MouseLeave += this.Control_MouseLeave;
-            this.hsOmsTrade.GetHsHisDealerDetail(MarketType, 1, 20, null);
         }
 
         public void BindHsHisDealerDetail(MapHsHisDealerDetail mapHsHisDealerDetail)//股 交易员明细

@@ -92,6 +92,7 @@ namespace VTradeBoss.Forms
                 hsOmsTrade.GetHsHisProfit(this.MarketType, $"{year}-{str_date}");
             });
             _calendarPanel.DateChanged += new CalendarPanel.OnDateChanged(_calendarPanel_DateChanged);
+            _calendarPanel.MonthSelectionPanel.YearChanged += year => InitYear(this.MarketType);
             _calendarPanel.MouseMove += new MouseEventHandler(_calendarPanel_MouseMove);
 
             // Parented to the calendar panel and painted from its CustomDraw, not from the form.
@@ -124,8 +125,8 @@ namespace VTradeBoss.Forms
         }
 
         /// <summary>
-        /// A profit update refills only the day grid. The year grid is filled only when MarketType
-        /// is set.
+        /// A profit update refills only the day grid. The year grid is filled when MarketType is set
+        /// and when the year arrows change the year.
         /// </summary>
         private void HsHis_ProfitChanged(MarketType marketType, string status)
         {

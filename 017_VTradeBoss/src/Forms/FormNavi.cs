@@ -658,6 +658,12 @@ namespace VTradeBoss.Forms
 
         private void ExcuteKickOffLine()
         {
+            // Both notices arrive on timer threads; the dialog is shown on the window's thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action(ExcuteKickOffLine));
+                return;
+            }
             // The market is shut before the dialog appears, so it stays closed even if the user
             // does not exit.
             CloseVtrade();

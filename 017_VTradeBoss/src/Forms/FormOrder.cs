@@ -97,7 +97,7 @@ namespace VTradeBoss.Forms
         public MarketType MarketType
         {
             get => _marketType;
-            set => _ = value;
+            set => _marketType = value;
         }
         #endregion 属性
 
@@ -307,6 +307,7 @@ namespace VTradeBoss.Forms
         private void AppEvent_HsAccountDealerChanged(MarketType marketType, string status)
         {
             InitTradersNameHK();
+            _comboTraders.Items = tradersNameHK;
         }
 
         private void InitTradersNameHK()

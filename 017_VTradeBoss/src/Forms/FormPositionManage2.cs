@@ -79,6 +79,7 @@ namespace VTradeBoss.Forms
 
         public FormPositionManage2()
         {
+            new BarFactory(this);
             _baseBar = BarFactory.MainBar(_barType);
             _barBtn = new BarBtn(this);
             _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_POSITION_BOSS;

@@ -42,6 +42,8 @@ namespace VTradeBoss.Forms
             Icon = Resources.icon_32_app;
             Text = Desc = "交易登录";
             MinimizeBox = false;
+            // Enter and Tab are typed in the password box; OnKeyPress below handles them.
+            KeyPreview = true;
             BackColor = ColorCommon.CrFormBack;
             ClientSize = new Size(348, 260);
             StartPosition = FormStartPosition.CenterScreen;

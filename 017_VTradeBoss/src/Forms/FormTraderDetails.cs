@@ -418,8 +418,8 @@ namespace VTradeBoss.Forms
                     CurDate = dealerData.dayNetProfits[i].date,
                     NPL = dealerData.dayNetProfits[i].valueAtDate,
                     ProfitRatio = dealerData.dayNetProfits[i].valueAtDate,
-                    DeliverCount = dealerData.deliverBalances[i].valueAtDate,
-                    TradeVolumn = dealerData.deliverQtys[i].valueAtDate
+                    DeliverCount = dealerData.deliverQtys[i].valueAtDate,
+                    TradeVolumn = dealerData.deliverBalances[i].valueAtDate
                 };
                 lstSource.Add(chartData);
             }

@@ -72,6 +72,7 @@ namespace VTradeBoss.Forms
         /// </summary>
         public FormTradersManage2()
         {
+            new BarFactory(this);
             _baseBar = BarFactory.MainBar(_barType);
             _barBtn = new BarBtn(this);
             _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_TRADRSMANAGE_BOSS;
@@ -601,11 +602,11 @@ namespace VTradeBoss.Forms
 
             var data = hsOmsTrade.hsTodayDealerTrade;
             //初始化链接控件到字典
-            if (hsTodayDealerTrades != null)
+            if (data != null)
             {
                 // Buttons are keyed by row index and created at most once per index. Each is
                 // reused for whichever dealer sits on that row.
-                for (int i = 0; i < hsTodayDealerTrades.Count; i++)
+                for (int i = 0; i < data.Count; i++)
                 {
                     if (!dicSecondTableButtons.ContainsKey(i))
                     {

@@ -133,6 +133,7 @@ namespace VTradeBoss.Forms
                 _overlayPanel.Size = Size;
                 _overlayPanel.BackgroundImage = map;
                 MonthSelectionPanel.SelectedYear = _dateTime.Year;
+                InitYear(TableHisQuery.MarketType);
                 MonthSelectionPanel.SelectedMonth = _dateTime.Month;
                 MonthSelectionPanel.Location = new Point(Width / 2 - MonthSelectionPanel.Width / 2, 55);
                 _overlayPanel.Visible = true;

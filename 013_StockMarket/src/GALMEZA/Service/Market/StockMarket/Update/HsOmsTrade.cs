@@ -142,7 +142,7 @@ namespace GALMEZA.Service.Market.StockMarket.Update
         }
 
         /// <summary>
-        /// 全部交易员, 供订单筛选和交易员详情使用; 登录后取一次
+        /// 全部交易员, 供订单筛选和交易员详情使用; 登录后取一次, 取到后引发 HsAccountDealerChanged (订单窗口据此更新交易员筛选)
         /// </summary>
         private void GetAllAccDealer()
         {
@@ -150,6 +150,7 @@ namespace GALMEZA.Service.Market.StockMarket.Update
             {
                 hsAllAccountDealers = map.hsAccountDealers;
                 DicPosisionCache[MarketType.HK] = new HsBossMode { AccountDealerList = map.hsAccountDealers };
+                AppEvent.OnHsAccountDealerChanged(MarketType.HK, string.Empty);
             }
         }
 
