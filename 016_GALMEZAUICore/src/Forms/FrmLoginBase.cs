@@ -126,31 +126,9 @@ namespace GALMEZA.UI.Core.Forms
             StartPosition = FormStartPosition.CenterScreen;
             KeyPreview = true;
 
-            TxtAccount = new DefTextBox
-            {
-                Font = FontCommon.MsgTextFont,
-                PaddingEx = new Padding(5, 5, 10, 0),
-                IsRoundBorder = true,
-                BorderPositon = DefTextBox.BorderPos.Left | DefTextBox.BorderPos.Right | DefTextBox.BorderPos.Top | DefTextBox.BorderPos.Bottom,
-                BorderColor = Color.FromArgb(196, 196, 201),
-                FocusBorderColor = Color.FromArgb(100, 100, 105),
-                Location = new Point(40, 130),
-                Size = new Size(280, 30),
-                PlaceHolder = "请输入策略编号"
-            };
-            TxtPassword = new DefTextBox
-            {
-                Font = FontCommon.MsgTextFont,
-                PaddingEx = new Padding(5, 5, 10, 0),
-                IsRoundBorder = true,
-                BorderPositon = DefTextBox.BorderPos.Left | DefTextBox.BorderPos.Right | DefTextBox.BorderPos.Top | DefTextBox.BorderPos.Bottom,
-                BorderColor = Color.FromArgb(196, 196, 201),
-                FocusBorderColor = Color.FromArgb(100, 100, 105),
-                Location = new Point(40, 175),
-                Size = new Size(280, 30),
-                PasswordChar = '●',
-                PlaceHolder = "请输入密码"
-            };
+            TxtAccount = NewTextBox(130, "请输入策略编号");
+            TxtPassword = NewTextBox(175, "请输入密码");
+            TxtPassword.PasswordChar = '●';
             _cmbChannel = new ComboBox
             {
                 DropDownStyle = ComboBoxStyle.DropDownList,
@@ -178,6 +156,22 @@ namespace GALMEZA.UI.Core.Forms
         /// 读取记住的账号
         /// </summary>
         /// <param name="e"></param>
+        private static DefTextBox NewTextBox(int y, string placeHolder)
+        {
+            return new DefTextBox
+            {
+                Font = FontCommon.MsgTextFont,
+                PaddingEx = new Padding(5, 5, 10, 0),
+                IsRoundBorder = true,
+                BorderPositon = DefTextBox.BorderPos.Left | DefTextBox.BorderPos.Right | DefTextBox.BorderPos.Top | DefTextBox.BorderPos.Bottom,
+                BorderColor = Color.FromArgb(196, 196, 201),
+                FocusBorderColor = Color.FromArgb(100, 100, 105),
+                Location = new Point(40, y),
+                Size = new Size(280, 30),
+                PlaceHolder = placeHolder
+            };
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
