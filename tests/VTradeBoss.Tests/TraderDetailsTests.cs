@@ -88,6 +88,29 @@ namespace VTradeBoss.Tests
             }
         }
 
+        /// <summary>
+        /// The statistics block against the stand-in's deals of the dealer over the last days: trading
+        /// days (weekdays and today), deals, amount, net P&amp;L, its mean a day, the share of days won,
+        /// and the net P&amp;L over the dealer's buying power; a colour that follows the sign.
+        /// </summary>
+        void AssertBlock(Form details, HsAccountDealer dealer, int days)
+        {
+            var info = Ui.Get<object>(details, "_accInfo");
+            var range = Enumerable.Range(0, days).Select(i => DateTime.Today.AddDays(i + 1 - days))
+                .Where(d => d == DateTime.Today || (d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday)).ToList();
+            var deals = Deals(dealer.dealerAccountId).Where(d => d.Date >= range[0]).ToList();
+            var net = deals.Sum(d => d.Net);
+            Assert.Equal(dealer.Account, Ui.Get<string>(info, "AccNum"));
+            Assert.Equal(range.Count, Ui.Get<decimal>(info, "NumberOfDay"));
+            Assert.Equal(deals.Count.ToString("N0"), Ui.Get<string>(info, "TradeCountStr"));
+            Assert.Equal(((int)deals.Sum(d => d.Amount)).ToString("N2"), Ui.Get<string>(info, "TradeVolStr"));
+            Assert.Equal(net.ToString("N2"), Ui.Get<string>(info, "NPLStr"));
+            Assert.Equal(Math.Round(net / range.Count, 2).ToString("N2"), Ui.Get<string>(info, "AvgNPLStr"));
+            Assert.Equal(((decimal)range.Count(d => deals.Where(x => x.Date == d).Sum(x => x.Net) > 0) / range.Count).ToString("0.00%"), Ui.Get<string>(info, "TradeProfitRatioStr"));
+            Assert.Equal((net / dealer.dealerTotalBalance).ToString("0.000%"), Ui.Get<string>(info, "TotalProfitRatioStr"));
+            Assert.Equal(net > 0 ? Theme.CustomColor.CrRise : net < 0 ? Theme.CustomColor.CrFall : Color.FromArgb(241, 241, 241), Ui.Get<SolidBrush>(info, "NPLBr").Color);
+        }
+
         [Fact]
         public void J5_a_dealers_chart_from_the_funds_window_switches_metric_range_and_dealer()
         {
@@ -97,11 +120,13 @@ namespace VTradeBoss.Tests
             Assert.Equal(dealer.dealerBasicInfo, combo.Text);
             Assert.Equal(ChartPanel.DataType.NPL, chart.ChartDataType);
             AssertChart(chart, dealer.dealerAccountId, 7);
+            AssertBlock(details, dealer, 7);
 
             Click(details, () => Mid(Button(details, "_btnGrpChartTab", 2).ClientRectangle));   // 交易笔数
             Click(details, () => Mid(Button(details, "_btnGrpChartDate", 2).ClientRectangle));  // 最近30日
             Assert.Equal(ChartPanel.DataType.TSV, chart.ChartDataType);
             AssertChart(chart, dealer.dealerAccountId, 30);
+            AssertBlock(details, dealer, 30);
 
             // The pointer at the chart's right edge reads today's number of deals.
             Draw(details);
@@ -117,6 +142,7 @@ namespace VTradeBoss.Tests
             Assert.Equal(other.Alias + "(" + other.Account + ")", combo.Text);
             Assert.Equal(ChartPanel.DataType.NPL, chart.ChartDataType);
             AssertChart(chart, other.dealerAccountId, 7);
+            AssertBlock(details, other, 7);
             details.Close();
         }
 

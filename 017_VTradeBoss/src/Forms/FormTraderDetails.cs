@@ -447,6 +447,22 @@ namespace VTradeBoss.Forms
         /// </summary>
         private void RefreshAccData()
         {
+            var hsBoss = GALMEZA.Service.Market.StockMarket.Update.HsOmsTrade.GetInstance();
+            var detail = hsBoss.GetDealerDetail(_marketType, DateTime.Now, _traderDay, 0, 0, _traderID, "", 0, 1000).hsDealerDetail;
+            // 总收益率相对该交易员当前的购买力
+            var dealer = _lstAccDealer.Find(a => a.dealerAccountId == _traderID);
+            _accInfo = new StaAccDtlsInfo
+            {
+                AccNum = _traderAcc,
+                NumberOfDay = detail.totalDays,
+                DeliverCountBuy = detail.dealerTradingCount,
+                TurnoverBuy = detail.dealerTradingAmount,
+                NPL = detail.dealerHistoryTotalProfitLoss,
+                AvgNPL = detail.averageProfitAndLoss,
+                TradeProfitRatio = detail.totalRateOfProfit,
+                TotalProfitRatio = dealer == null || dealer.dealerTotalBalance == 0 ? 0 : detail.dealerHistoryTotalProfitLoss / dealer.dealerTotalBalance
+            };
+            Invalidate();
         }
 
         /// <summary>
