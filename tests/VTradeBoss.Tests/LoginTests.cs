@@ -22,22 +22,27 @@ namespace VTradeBoss.Tests
         }
 
         [Theory]
-        [InlineData("", "boss123", "请输入用户名")]
-        [InlineData("8001", "", "请输入密码")]
-        [InlineData("9999", "boss123", "策略编号不存在，请联系管理员")]
-        [InlineData("8001", "wrong", "账号或密码错误")] // the passport's answer, shown as it comes
-        public void J1_a_mistake_keeps_the_sign_in_window_and_says_why(string strategyNo, string password, string error)
+        [InlineData("", "boss123", "请输入用户名", null)]
+        [InlineData("8001", "", "请输入密码", null)]
+        [InlineData("9999", "boss123", "策略编号不存在，请联系管理员", null)]
+        [InlineData("8001", "wrong", "账号或密码错误", "登  录")] // the passport's answer, shown as it comes; the button repainted as it turns back
+        public void J1_a_mistake_keeps_the_sign_in_window_and_says_why(string strategyNo, string password, string error, string repainted)
         {
             var navis = Application.OpenForms.OfType<FormNavi>().Count();
             var login = Program.BuildServiceProvider().GetRequiredService<FormLogin>();
             login.Show();
+            var button = Ui.Get<DrwButton>(login, "BtnLogin");
+            Assert.True(Ui.WaitFor(() => !button.ClientRectangle.IsEmpty));
+            string painted = null;
+            login.Invalidated += (s, e) => { if (e.InvalidRect.Contains(button.ClientRectangle)) painted = button.Text; };
             Ui.Get<DefTextBox>(login, "TxtAccount").Text = strategyNo;
             Ui.Get<DefTextBox>(login, "TxtPassword").Text = password;
             Ui.Call(login, "Login", login, EventArgs.Empty);
             Assert.True(Ui.WaitFor(() => !string.IsNullOrEmpty(Ui.Get<string>(login, "LastLoginError"))));
             Assert.Equal(error, Ui.Get<string>(login, "LastLoginError"));
             Assert.True(login.Visible);
-            Assert.Equal("登  录", Ui.Get<DrwButton>(login, "BtnLogin").Text); // a second try signs in, not cancels
+            Assert.Equal("登  录", button.Text); // a second try signs in, not cancels
+            Assert.Equal(repainted, painted);
             Assert.Equal(navis, Application.OpenForms.OfType<FormNavi>().Count());
             login.Close();
         }

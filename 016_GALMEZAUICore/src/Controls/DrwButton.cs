@@ -15,8 +15,20 @@ namespace GALMEZA.UI.Core.Controls
     {
         private bool _focused;
         private bool _mouseEntered;
+        private string _text;
 
-        public string Text { get; set; }
+        public string Text
+        {
+            get => _text;
+            set
+            {
+                if (_text != value)
+                {
+                    _text = value;
+                    Invalidate();
+                }
+            }
+        }
         public object Tag { get; set; }
         /// <summary>
         /// 所有者保存的行号
