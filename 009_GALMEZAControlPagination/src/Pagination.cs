@@ -65,6 +65,8 @@ namespace GALMEZA.Control.Pagination
                         _currentPage = value;
                     }
                     Init(Control);
+                    // Redraws the strip, so that the rebuilt buttons are shown and get their places.
+                    Invalidate();
                 }
             }
         }

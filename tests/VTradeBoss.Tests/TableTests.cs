@@ -82,8 +82,14 @@ namespace VTradeBoss.Tests
                 Assert.Equal((decimal)Boss["buyingPower"], bar["总购买力"]);
                 Assert.Equal((decimal)Boss["buyingPower"] - Dealers.Sum(d => (decimal)d["balance"]), bar["可分配购买力"]);
 
+                // The page strip is redrawn where it stands when the next page's count arrives.
+                var strip = Ui.Get<Pagination>(form, "_pagination");
+                form.Refresh();
+                var redrawn = false;
+                form.Invalidated += (s, e) => redrawn |= e.InvalidRect.Contains(strip.ClientRectangle);
                 Page(form, ">");
                 Assert.True(Shows(table, d => d.dealerBasicInfo, names.Skip(20)));
+                Assert.True(Ui.WaitFor(() => redrawn));
             }
             finally { form.Close(); }
         }
