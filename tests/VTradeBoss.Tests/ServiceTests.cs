@@ -48,8 +48,12 @@ namespace VTradeBoss.Tests
         {
             Session.TradeLogin("8001", "boss123");   // a password is held, as after any earlier login
             string account = VTradeLogin.Instance.strategyNoAccount.account;
-            Assert.False(Wait(VTradeLogin.Instance.LoginTradeAsync(account, "wrong")));
-            Assert.True(Wait(VTradeLogin.Instance.LoginTradeAsync(account, "boss123")));
+            // As in Session.TradeLogin: no boss API call goes out with the token this login replaces.
+            lock (Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj"))
+            {
+                Assert.False(Wait(VTradeLogin.Instance.LoginTradeAsync(account, "wrong")));
+                Assert.True(Wait(VTradeLogin.Instance.LoginTradeAsync(account, "boss123")));
+            }
             Assert.NotNull(HsOmsTrade.GetInstance().GetBossFund(HK));   // the new token opens the boss API
         }
 
@@ -163,7 +167,12 @@ namespace VTradeBoss.Tests
                 Assert.True(kicked);
                 Assert.False(VTradeLogin.HKStockPermission);
             }
-            finally { Ui.Set(HsOmsTradeHttp.Instance, "TradeKickOffLine", window); }
+            finally
+            {
+                // A poll that was already waiting for the lock is answered 401 too: it is let through first.
+                Ui.WaitFor(() => Ui.Get<int>(HsOmsTrade.GetInstance(), "polling") == 0);
+                Ui.Set(HsOmsTradeHttp.Instance, "TradeKickOffLine", window);
+            }
         }
 
         [Fact]
