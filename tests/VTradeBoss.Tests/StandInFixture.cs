@@ -5,6 +5,7 @@ using System.Net;
 using System.Reflection;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
 using StandIn;
 using Xunit;
 
@@ -38,6 +39,10 @@ namespace VTradeBoss.Tests
             foreach (var name in new[] { "boss_strategyno_account.xlsx", "channellist.xlsx" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), Path.Combine(dir, name), true);
 
+            // The stand-in runs in this process and its HttpListener shares the thread pool with the
+            // program's blocking requests (HsOmsTradeHttp holds its lock for a whole request). Mono starts
+            // the pool at the core count and grows it slowly on a busy machine, so give it threads up front.
+            ThreadPool.SetMinThreads(32, 32);
             Server.Start(Port);
         }
 
