@@ -101,7 +101,9 @@ namespace VTradeBoss.Tests
                 result = f.DialogResult;
                 f.Close();
             });
-            Assert.False((bool)Ui.Call(navi, "LoginStockAccount"));
+            // As in Session.TradeLogin: no boss API call goes out with the token this login replaces.
+            lock (Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj"))
+                Assert.False((bool)Ui.Call(navi, "LoginStockAccount"));
             Assert.Equal("登  录", label);
             Assert.Equal(DialogResult.None, result);
         }
