@@ -101,8 +101,7 @@ namespace VTradeBoss.Tests
                 result = f.DialogResult;
                 f.Close();
             });
-            // As in Session.TradeLogin: no boss API call goes out with the token this login replaces.
-            lock (Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj"))
+            lock (Session.BossApiLock)
                 Assert.False((bool)Ui.Call(navi, "LoginStockAccount"));
             Assert.Equal("登  录", label);
             Assert.Equal(DialogResult.None, result);

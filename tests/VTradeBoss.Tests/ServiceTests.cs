@@ -48,8 +48,7 @@ namespace VTradeBoss.Tests
         {
             Session.TradeLogin("8001", "boss123");   // a password is held, as after any earlier login
             string account = VTradeLogin.Instance.strategyNoAccount.account;
-            // As in Session.TradeLogin: no boss API call goes out with the token this login replaces.
-            lock (Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj"))
+            lock (Session.BossApiLock)
             {
                 Assert.False(Wait(VTradeLogin.Instance.LoginTradeAsync(account, "wrong")));
                 Assert.True(Wait(VTradeLogin.Instance.LoginTradeAsync(account, "boss123")));

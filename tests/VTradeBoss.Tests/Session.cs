@@ -15,6 +15,13 @@ namespace VTradeBoss.Tests
     /// </summary>
     public static class Session
     {
+        /// <summary>
+        /// HsOmsTradeHttp's lock, held while a test's trade login replaces the token: no boss API
+        /// call goes out with the old token meanwhile, which would be answered 401 and throw the
+        /// session out.
+        /// </summary>
+        public static object BossApiLock => Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj");
+
         /// <summary>Signs in through FormLogin; FormNavi's first trade-password dialog is cancelled.</summary>
         public static FormNavi SignIn(string strategyNo = "8001", string password = "boss123")
         {
@@ -44,9 +51,7 @@ namespace VTradeBoss.Tests
         /// </summary>
         public static FormNavi TradeLogin(string strategyNo = "8001", string password = "boss123")
         {
-            // The earlier session sends no boss API call while this one takes its token: one sent
-            // with the replaced token would be answered 401 and throw this session out.
-            lock (Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj"))
+            lock (BossApiLock)
             {
                 var navi = SignIn(strategyNo, password);
                 HsLogin.Instance.IsLv2 = true;
