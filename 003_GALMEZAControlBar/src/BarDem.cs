@@ -205,9 +205,7 @@ namespace GALMEZA.Control.Bar
         {
             get
             {
-                // This title is the same as the futures panels even though the summary describes a
-                // stock panel.
-                return "港期";
+                return "港股";
             }
         }
 
