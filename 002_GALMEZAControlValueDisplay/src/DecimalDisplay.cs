@@ -134,9 +134,9 @@ namespace GALMEZA.Control.ValueDisplay
                     DisplayValue = data == decimal.MinValue ? "—" : data.ToString($"N{Digit}");
                     break;
                 case DisplayValueType.RADIO:
-                    // Data is a ratio: 0.1234 with Digit 2 gives "12.34%". decimal.MinValue gets
-                    // no dash here, and multiplying it by 100 throws OverflowException.
-                    DisplayValue = (new decimal(100) * data).ToString($"N{Digit}") + "%";
+                    // Data is a ratio: 0.1234 with Digit 2 gives "12.34%". decimal.MinValue shows
+                    // as a dash here too.
+                    DisplayValue = data == decimal.MinValue ? "—" : (new decimal(100) * data).ToString($"N{Digit}") + "%";
                     break;
             }
 
