@@ -43,7 +43,7 @@ namespace VTradeBoss.Tests
                     new object[] { "number", "numberName", "channelName", "channelCodePro", "channelCodeBoss" },
                     new object[] { 1d, "港股", "hk", 2d, 1d },
                     new object[] { null, "空", "none", 9d, 9d },                 // no number: the row is skipped
-                    new object[] { 2d, "港股二", "hk2", null, 2d });             // a missing cell: the rest of the row loads
+                    new object[] { 2d, "港股二", "hk2", null, "=1+1" });         // a missing cell: the rest of the row loads; a formula gives its result
             });
             var map = service.strategyNoAccountDic;
             Assert.Equal(("13800000009", false, true), (map["9001"].account, map["9001"].checkvpn, map["9001"].checkip));
@@ -75,8 +75,10 @@ namespace VTradeBoss.Tests
                 var row = sheet.CreateRow(r);
                 for (int c = 0; c < rows[r].Length; c++)
                     if (rows[r][c] is double d) row.CreateCell(c).SetCellValue(d);
+                    else if (rows[r][c] is string f && f.StartsWith("=")) row.CreateCell(c).SetCellFormula(f.Substring(1));
                     else if (rows[r][c] != null) row.CreateCell(c).SetCellValue((string)rows[r][c]);
             }
+            book.GetCreationHelper().CreateFormulaEvaluator().EvaluateAll();
             using (var file = File.Create(path)) book.Write(file);
         }
     }

@@ -74,12 +74,13 @@ namespace CommonLb
                                 {
                                     try
                                     {
-                                        // A formula cell's cached string is used rather than the
+                                        // A formula cell's cached result is used rather than the
                                         // formula text. Any cell that fails here, including a
                                         // missing one, is left unset instead of aborting the row.
                                         if (row.GetCell(j).CellType == CellType.Formula)
                                         {
-                                            dr[j] = row.GetCell(j).StringCellValue;
+                                            dr[j] = row.GetCell(j).CachedFormulaResultType != CellType.Numeric ? row.GetCell(j).StringCellValue
+                                                : DateUtil.IsCellDateFormatted(row.GetCell(j)) ? row.GetCell(j).DateCellValue.ToString() : row.GetCell(j).NumericCellValue.ToString();
                                         }
                                         else
                                         {
@@ -226,9 +227,7 @@ namespace CommonLb
 
             DataTable data = new DataTable();
 
-            // Every sheet adds columns and rows to the same table. A second sheet whose header
-            // repeats a column name throws on Columns.Add, and TableName ends up as the name of
-            // the last non-empty sheet.
+            // The first non-empty sheet makes the table; later sheets are not read.
             for (int sheetNum = 0; sheetNum < workbook.NumberOfSheets; sheetNum++)
             {
                 ISheet sheet = workbook.GetSheetAt(sheetNum);
@@ -272,6 +271,7 @@ namespace CommonLb
 
                         data.Rows.Add(dr);
                     }
+                    break;
                 }
             }
 

@@ -11,8 +11,7 @@ namespace GALMEZA.Common
     {
         /// <summary>
         /// The cache key is sectionName + key with no separator, so ("ab","c") and ("a","bc") share
-        /// an entry. A Hashtable allows one writer at a time, and concurrent first lookups can both
-        /// reach Add, which throws for the second one.
+        /// an entry. A Hashtable allows one writer at a time, so writes take its SyncRoot.
         /// </summary>
         private static readonly Hashtable ListThread = new Hashtable();
 
@@ -41,7 +40,8 @@ namespace GALMEZA.Common
                 throw new ConfigurationErrorsException(string.Format("该配置文件中不存在{0}节点。", key));
             }
             // Values are cached after the first read, so config changes at runtime are not seen.
-            ListThread.Add(sectionName + key, sections[key].ToString());
+            lock (ListThread.SyncRoot)
+                ListThread[sectionName + key] = sections[key].ToString();
 
             return ListThread[sectionName + key].ToString();
         }

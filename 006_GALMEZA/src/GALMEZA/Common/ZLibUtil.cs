@@ -102,13 +102,8 @@ namespace GALMEZA.Common
                 ZipFile.Read(buffer, 0, buffer.Length);
                 ZipFile.Close();
 
-                // When ZipedFile already exists, ZipFile still refers to the closed source stream,
-                // so writing fails and the method returns false. An existing archive is never
-                // overwritten.
-                if (!File.Exists(ZipedFile))
-                {
-                    ZipFile = File.Create(ZipedFile);
-                }
+                // An existing archive is overwritten.
+                ZipFile = File.Create(ZipedFile);
 
                 ZipStream = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(ZipFile);
                 // A null password means no encryption. An empty string is still assigned.
