@@ -142,9 +142,9 @@ namespace GALMEZA.Control.Charts.CandleSticks
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            // Only negative sizes return here; a zero-sized client area still goes on to allocate
-            // a buffer.
-            if(ClientRectangle.Width < 0 || ClientRectangle.Height < 0)
+            // An empty client area, such as a minimized window, has nothing to draw and no
+            // buffer can be allocated for it.
+            if(ClientRectangle.Width <= 0 || ClientRectangle.Height <= 0)
                 return;
 
             var g = e.Graphics;
@@ -237,7 +237,7 @@ namespace GALMEZA.Control.Charts.CandleSticks
                         break;
                 }
                 // With no data for the active process, nothing below the tab bar is drawn.
-                if (modChartMajor.CurrentTab.Process == Tab.DataProcess.MinShare)
+                if (modChartMajor.CurrentTab.Type == Tab.ChartDataType.Minute)
                 {
                     if (modChartMajor.MinPts.Data.Count <= 0)
                     {
@@ -413,8 +413,8 @@ namespace GALMEZA.Control.Charts.CandleSticks
                             {
 
                                 // At 60 minutes or more, the bar runs to the end of the hour,
-                                // measured from the minute and the offset.
-                                delmin = minUnit - ori.Time.Minute + ts;
+                                // measured from the same remainder of minute and offset.
+                                delmin = minUnit - yu;
                             }
 
                             while (count <= delmin)
@@ -656,6 +656,7 @@ namespace GALMEZA.Control.Charts.CandleSticks
                 ChartDataManager.MinuteShare.Count = ShareTotalPointCount;
                 ChartDataManager.MinuteShare.Data = minPts;
                 ChartDataManager.MinuteShare.PreClosePrice = preClosePrice;
+                CalcCycle();
             }
             currentSymbol = Symbol;
             DataChange?.Invoke(this, null);
@@ -685,9 +686,9 @@ namespace GALMEZA.Control.Charts.CandleSticks
                 case Tab.DataProcess.MinShare:
 
                 case Tab.DataProcess.MinK1:
-                    // Only Data is replaced here, so the ChartData object and its indexes are
-                    // kept. Other cases swap in a new object.
-                    modChartMajor.KPts.Data = ChartDataManager.MinKLine.Data;
+                    // The shared minute object itself is used, so its indexes are kept and the
+                    // day object is never overwritten. Other cases swap in a new object.
+                    modChartMajor.KPts = ChartDataManager.MinKLine;
                     break;
                 case Tab.DataProcess.MinK3:
                     modChartMajor.KPts = CalcMin(3);

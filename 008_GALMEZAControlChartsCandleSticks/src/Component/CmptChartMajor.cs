@@ -54,7 +54,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Component{
             // The time axis starts after the left value axis and fills the bottom 20 pixels.
             this.modXAxis.Draw(g,
                 new Rectangle(xStart, this.ClientRectangle.Bottom - 20,
-                    this.ClientRectangle.Right - 2 * ModYAxis.YAXIS_WIDTH, 20));
+                    this.ClientRectangle.Width - 2 * ModYAxis.YAXIS_WIDTH, 20));
         }
     }
 }

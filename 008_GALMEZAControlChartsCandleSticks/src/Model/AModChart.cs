@@ -133,6 +133,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             if (KPts != null && KPts.Data != null)
             {
                 //左滚动
+                left = Math.Max(0, Math.Min(left, KPts.Data.Count - 1));
                 KPts.RIndex = Math.Min(KPts.Data.Count - 1, KPts.RIndex - (KPts.LIndex - left));
                 KPts.LIndex = Math.Max(0, left);
                 isRight = false;

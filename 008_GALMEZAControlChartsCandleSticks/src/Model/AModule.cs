@@ -27,8 +27,8 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
         /// </summary>
         public void DoubleBufferDraw(Graphics g, Rectangle rect)
         {
-            // Zero size is allowed through; only negative sizes return.
-            if (rect.Width < 0 || rect.Height < 0)
+            // An empty area has nothing to draw and no buffer can be allocated for it.
+            if (rect.Width <= 0 || rect.Height <= 0)
                 return;
             using (var brush = new SolidBrush(Chart.BackColor))
             {

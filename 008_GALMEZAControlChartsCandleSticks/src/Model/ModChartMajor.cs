@@ -154,7 +154,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                     break;
             }
 
-            if (KPts.Data.Count <= 0)
+            if ((CurrentTab.Type == Tab.ChartDataType.Kline ? KPts.Data.Count : MinPts.Data.Count) <= 0)
             {
                 return;
             }
@@ -182,7 +182,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             //保存当前选中鼠标悬浮的数据
             #region 根据传成进来的参数，来保存数据
             //如果是分时图
-            if (CurrentTab.Process == Tab.DataProcess.MinShare)
+            if (CurrentTab.Type == Tab.ChartDataType.Minute)
             {
                 if (MinPts != null && MinPts.Data != null && MinPts.Data.Count > 0)
                 {

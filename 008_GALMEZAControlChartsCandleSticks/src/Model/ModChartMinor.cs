@@ -53,9 +53,8 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             GetChartInfo();
             float offset = (MaxVal - MinVal) / 10;
             MaxVal += offset;
-            // Reads the first indicator before the null check below, so TechCols and Techs must be
-            // set with at least one item.
-            if (TechCols.Techs[0].Type != ModTechIndex.TechType.VOL) MinVal -= offset;
+            // The first indicator, when there is one, decides whether the floor is kept.
+            if (TechCols != null && TechCols.Techs != null && TechCols.Techs.Count > 0 && TechCols.Techs[0].Type != ModTechIndex.TechType.VOL) MinVal -= offset;
 
             DrawGrid(g);
 
@@ -76,7 +75,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
 
             float left = MouseMovePoint.X;
 
-            if (TechCols != null && TechCols.Techs != null)
+            if (TechCols != null && TechCols.Techs != null && TechCols.Techs.Count > 0)
             {
                 switch (TechCols.Techs[0].Type)
                 {

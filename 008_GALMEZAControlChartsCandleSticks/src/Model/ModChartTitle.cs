@@ -73,6 +73,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         Rectangle rct1 = new Rectangle(rctImg.Left + 2, rctImg.Top + 2, rctImg.Width - 9, rctImg.Height - 9);
                         g.DrawEllipse(pen, rct1);
                         g.FillEllipse(brush, rct1);
+                        brush.Dispose();
                     }
                 return string.Empty;
                 }

@@ -238,11 +238,11 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                             // bound from 50. For example, J reaching 110 and -5 gives distances of
                             // 60 and 55, so the range becomes -10 to 110.
                             var val2 = Math.Max(Math.Abs(50 - MaxVal), Math.Abs(50 - MinVal));
-                            // A largest distance below 50 sets val2 to zero, which makes MaxVal
-                            // and MinVal both 50.
+                            // A largest distance below 50 is raised to 50, so the range is at
+                            // least 0 to 100.
                             if (val2 < 50)
                             {
-                                val2 = 0;
+                                val2 = 50;
                             }
 
                             MaxVal = 50 + val2;
@@ -754,6 +754,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             DrawCurve(g, ColorTranslator.FromHtml("#039BE5"), malist2);
             DrawCurve(g, ColorTranslator.FromHtml("#E070C7"), malist3);
             DrawCurve(g, ColorTranslator.FromHtml("#9A83FF"), malist4);
+            DrawCurve(g, ColorTranslator.FromHtml("#DBD23E"), malist5);
         }
 
         private void DrawBOLL(Graphics g)

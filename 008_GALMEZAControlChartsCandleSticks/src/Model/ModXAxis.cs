@@ -190,7 +190,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
 
                         using (var sbshBg = new SolidBrush(bgColor))
                         {                            
-                            g.FillRectangle(Brushes.Gray, rctTM);
+                            g.FillRectangle(sbshBg, rctTM);
                         }
 
                         g.DrawString(selTm, font, Brushes.Orange, rctTM, StringFormats.MiddleCenter);

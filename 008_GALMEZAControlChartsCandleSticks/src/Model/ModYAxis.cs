@@ -190,9 +190,9 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                             // when there is no previous close.
                             float basePrice = this.PreClosePrice == 0 ? 1 : this.PreClosePrice;
                             float yPercent = ((this.SelectedYPrice - basePrice) / basePrice) * 100;
-                            // Values below -0.005 already carry their own minus sign. Anything
-                            // else gets a "+" prefix, so a rounded -0.004 shows as +-0.004%.
-                            yValue = string.Format("{0}{1:F3}%", (yPercent < -0.005) ? "" : "+", yPercent);
+                            // Negative values already carry their own minus sign. Anything else
+                            // gets a "+" prefix.
+                            yValue = string.Format("{0}{1:F3}%", (yPercent < 0) ? "" : "+", yPercent);
                         }
 
                         g.DrawString(yValue, this.font, Brushes.Yellow, rectF, this.stringFormat);

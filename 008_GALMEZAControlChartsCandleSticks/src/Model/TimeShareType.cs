@@ -18,8 +18,8 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model{
             get => _tradeTime;
             set{
                 _tradeTime = value;
-                // Setting the sessions rebuilds the counts and appends to TimeXAxis, which is
-                // never cleared, so setting it twice duplicates the points.
+                // Setting the sessions rebuilds the counts and TimeXAxis from scratch.
+                TimeXAxis.Clear();
                 SelectTimePoint(value);
             }
         }
