@@ -40,10 +40,15 @@ namespace GALMEZA.Control.Pagination
             set
             {
                 // Zero and negative values are ignored without an error, and the previous value
-                // stays.
+                // stays. A current page below the new first page is pulled up to it, without
+                // PageChanged.
                 if (value > 0)
                 {
                     _firstPage = value;
+                    if (value > CurrentPage)
+                    {
+                        _currentPage = value;
+                    }
                     Init(Control);
                 }
             }
