@@ -41,9 +41,8 @@ namespace GALMEZA.Service.VTrade.BossModel
 
         public string AssignedPower_Act
         {
-            // Unlike AssignedPower, there is no empty check, so this getter throws when the value
-            // was never set.
-            get { return double.Parse(_assignedPower_Act).ToString("N2"); }
+            // Like AssignedPower, an unset or empty value shows as blank.
+            get { return string.IsNullOrEmpty(_assignedPower_Act) ? "" : double.Parse(_assignedPower_Act).ToString("N2"); }
             set { _assignedPower_Act = value; }
         }
         private string _tradeAmmount { get; set; }
@@ -70,9 +69,7 @@ namespace GALMEZA.Service.VTrade.BossModel
 
         public string TradeAmount_Act
         {
-            // This getter throws when the value is unset, because there is no empty check before
-            // parsing.
-            get { return double.Parse(_tradeAmount_Act).ToString("N0"); }
+            get { return string.IsNullOrEmpty(_tradeAmount_Act) ? "" : double.Parse(_tradeAmount_Act).ToString("N0"); }
             set { _tradeAmount_Act = value; }
         }
         private string _tradeVolumn { get; set; }
@@ -97,8 +94,7 @@ namespace GALMEZA.Service.VTrade.BossModel
 
         public string TradeVolumn_Act
         {
-            // This getter throws when the value is unset.
-            get { return double.Parse(_tradeVolumn_Act).ToString("N2"); }
+            get { return string.IsNullOrEmpty(_tradeVolumn_Act) ? "" : double.Parse(_tradeVolumn_Act).ToString("N2"); }
             set { _tradeVolumn_Act = value; }
         }
 
