@@ -62,8 +62,9 @@ namespace GALMEZA.Service.Market.Abstract
             {
                 throw new ArgumentNullException("在添加一个订阅到订阅管理者时，订阅的凭证不能为空。请检查Certificate或Identify");
             }
-            // An update replaces the stored subscription but does not remove the old one's entries
-            // from callbackIndex.
+            // A subscription already held under this certificate is removed first, so its entries
+            // leave callbackIndex before the new one is indexed.
+            Remove(subscribe.Certificate, out _, out _);
             subscribeList.AddOrUpdate(subscribe.Certificate, subscribe, (key, oldValue) => subscribe);
             List<string> newSymbols = new List<string>();
             foreach (var symbol in subscribe.StockSymbols)

@@ -189,8 +189,8 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         /// <returns></returns>
         private async Task ListeningDataAsync()
         {
-            // Runs forever. It exits only when an RpcException arrives after StopAsync has set the
-            // state to Closed.
+            // Runs until StopAsync has set the state to Closed: it exits when the RpcException or a
+            // failed connect attempt then sees Closed.
             while (true)
             {
                 while (true)
@@ -199,6 +199,9 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
                     if (await TryConnectStreamAsync())
                         break;
                     await Task.Delay(500);//连接失败后停顿500毫秒
+                    // A retry after StopAsync would overwrite Closed with Connecting.
+                    if (State == ConnectionState.Closed)
+                        return;
                 }
                 // Raised on the thread pool so handlers that resubscribe run beside the read loop
                 // and do not delay it.
@@ -217,6 +220,8 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
                         foreach (var func in subscribeManager.GetInvokes(data.Symbol, GetMarketPushType(data.DataCase)))
                             _ = Task.Run(() => func.Invoke(data));
                     }
+                    // A stream the server ended normally is handled like a broken one below.
+                    throw new RpcException(new Status(StatusCode.Unavailable, "期货行情数据流已被服务器结束"));
                 }
                 catch (RpcException re)
                 {
@@ -434,8 +439,11 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         /// </remarks>
         public async Task UnsubscribeAsync(ISubscribeCert cert)
         {
-            // Does nothing for a certificate the manager does not hold, so repeated unsubscribes
-            // are harmless.
+            // A subscription still queued in subPending for this certificate is dropped, so the
+            // reconnect does not send it. Repeated unsubscribes are harmless.
+            for (var n = subPending.Count; n > 0 && subPending.TryDequeue(out var pending); n--)
+                if (!Equals(pending.Certificate, cert))
+                    subPending.Enqueue(pending);
             if (subscribeManager.Remove(cert, out var subscribe, out _))
             {
                 foreach (var symbol in subscribe.StockSymbols)
@@ -713,6 +721,9 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         /// </remarks>
         public void Unsubscribe(ISubscribeCert cert)
         {
+            for (var n = subPending.Count; n > 0 && subPending.TryDequeue(out var pending); n--)
+                if (!Equals(pending.Certificate, cert))
+                    subPending.Enqueue(pending);
             if (subscribeManager.Remove(cert, out var subscribe, out _))
             {
                 foreach (var symbol in subscribe.StockSymbols)
