@@ -354,14 +354,16 @@ namespace GALMEZA.Service.VTrade
                     req.Method = System.Net.WebRequestMethods.Http.Get;
                     req.ContentType = "application/x-www-form-urlencoded";
                     req.Credentials = System.Net.CredentialCache.DefaultCredentials;
-                    System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)req.GetResponse();
-                    StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
-                    string value = sr.ReadToEnd();
-                    if (!string.IsNullOrEmpty(value))
+                    using (System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)req.GetResponse())
+                    using (StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                     {
-                        jb = JObject.Parse(value);
+                        string value = sr.ReadToEnd();
+                        if (!string.IsNullOrEmpty(value))
+                        {
+                            jb = JObject.Parse(value);
+                        }
+                        sr.Close();
                     }
-                    sr.Close();
                 }
                 catch (Exception e)
                 {

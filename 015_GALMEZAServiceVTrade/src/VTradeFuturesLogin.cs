@@ -113,17 +113,26 @@ namespace GALMEZA.Service.VTrade
                     break;
             }
             const string bodyParams = "account={0}&password={1}&role={2}&platform={3}&market=HKFE";
-            var body = string.Format(bodyParams, futureAccount, futurePwd, Role, Platform);
+            var body = string.Format(bodyParams, Uri.EscapeDataString(futureAccount), Uri.EscapeDataString(futurePwd), Role, Platform);
             var json = HttpHelper.HttpPost(url, body);
             if (string.IsNullOrEmpty(json))
             {
                 Logger.Singleton.Error("登录失败！请求后返回的信息为空。");
                 return false;
             }
-            var obj = JObject.Parse(json);
-            LoginToken = obj["token"].ToString();
-            LoginTradeEvent?.Invoke(LoginToken, null);
-            if (Token != null)
+            JObject obj;
+            try
+            {
+                obj = JObject.Parse(json);
+            }
+            catch (Newtonsoft.Json.JsonReaderException)
+            {
+                Logger.Singleton.Error("登录失败！返回的信息不是JSON：" + json);
+                return false;
+            }
+            LoginToken = obj["token"]?.ToString();
+            LoginTradeEvent?.Invoke(_loginToken, null);
+            if (!string.IsNullOrEmpty(_loginToken))
             {
                 FuturesPermission = true;
                 Account = futureAccount;

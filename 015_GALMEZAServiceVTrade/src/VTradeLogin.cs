@@ -165,8 +165,8 @@ namespace GALMEZA.Service.VTrade
                     role = RoleType.boss;
                 }
 
-                LoginTradeEvent?.Invoke(LoginToken, null);
-                if (!string.IsNullOrEmpty(Token))
+                LoginTradeEvent?.Invoke(_loginToken, null);
+                if (!string.IsNullOrEmpty(_loginToken))
                 {
                     HKStockPermission = true;
                     Account = stockAccount;

@@ -305,8 +305,8 @@ namespace StandIn
                         ["channelCode"] = Q(q, "channelCode"), ["bossAccountId"] = data["bosses"].ToList().IndexOf(boss) + 1, ["haveDealerCount"] = mine.Count,
                         ["allocatedBalance"] = allocated, ["assetBalance"] = asset, ["dayNetProfit"] = todays.Sum(o => o.Net),
                         ["tradingCount"] = todays.Count, ["tradingAmount"] = todays.Sum(o => o.Amount),
-                        ["averageTradeCount"] = todays.Count / traders, ["averageTradeAmount"] = (int)(todays.Sum(o => o.Amount) / traders),
-                        ["monthProfitAndLoss"] = month.Sum(o => o.Net), ["monthTradingCount"] = month.Count, ["monthTradingAmount"] = (int)month.Sum(o => o.Amount)
+                        ["averageTradeCount"] = todays.Count / traders, ["averageTradeAmount"] = todays.Sum(o => o.Amount) / traders,
+                        ["monthProfitAndLoss"] = month.Sum(o => o.Net), ["monthTradingCount"] = month.Count, ["monthTradingAmount"] = month.Sum(o => o.Amount)
                     };
                 case "positionmanageData":
                     return new JArray(pos.GroupBy(p => new { p.stock, longs = p.qty > 0 }).Select(g => new JObject

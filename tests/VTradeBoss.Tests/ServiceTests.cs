@@ -11,6 +11,7 @@ using GALMEZA.Service.Model;
 using GALMEZA.Service.ProLoginManage.ProLoginManageServer;
 using GALMEZA.Service.ProLoginManage.ServerImp;
 using GALMEZA.Service.VTrade;
+using GALMEZA.Service.VTrade.Map;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using StandIn;
@@ -70,6 +71,16 @@ namespace VTradeBoss.Tests
             Assert.Equal((deals.Count, amount, net), (business.tradingCount, business.tradingAmount, business.dayNetProfit));
             Assert.Equal((deals.Count, amount, net), (overview.tradingCount, overview.tradingAmount, overview.dayNetProfit));
             Assert.Equal((Ids("8001").Length, Ids("8001").Length, deals.Count, net), (overview.haveDealerCount, rows.Count, rows.Sum(r => r.dealerTradingCount), rows.Sum(r => r.dayNetProfit)));
+        }
+
+        [Fact]
+        public void A_business_reply_maps_amounts_with_cents_and_one_that_does_not_parse_gives_no_figures_not_half_of_them()
+        {
+            var overview = new MapHsTodayTradeOverview(JObject.Parse("{success:true,model:{monthTradingAmount:'4152.5',averageTradeAmount:'830.5',tradingCount:'5'}}")).hsTodayTradeOverview;
+            Assert.Equal((4152, 830, 5), (overview.monthTradingAmount, overview.averageTradeAmount, overview.tradingCount));
+            var reply = JObject.Parse("{success:true,model:{dayNetProfit:'12.5',tradingCount:'',tradingAmount:'99.5'}}");
+            Assert.Null(new MapAccountBusiness(reply).accountBusiness);
+            Assert.Null(new MapHsTodayTradeOverview(reply).hsTodayTradeOverview);
         }
 
         [Fact]

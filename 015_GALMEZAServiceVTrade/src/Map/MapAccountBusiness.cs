@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using GALMEZA.Service.BossModel.Hs;
 using GALMEZA.Service.VTrade.BossModel;
+using GALMEZA.Common.Logs;
 
 using System;
 
@@ -30,10 +31,11 @@ namespace GALMEZA.Service.VTrade.Map
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
-                
+                // A reply that does not map gives no figures rather than a half-filled set.
+                accountBusiness = null;
+                Logger.Singleton.Warn(string.Format("map账户业务异常{0}", e));
             }
 
 

@@ -39,11 +39,11 @@ namespace GALMEZA.Service.VTrade.Map
                             {
                                 // dealerBasicInfo is split on '(', so "Alias(Account)" gives Alias
                                 // "Alias" and Account "Account" once the last character is
-                                // dropped. With no '(' the index throws and the loop stops there,
-                                // leaving earlier items filled in.
-                                var splitstr = item.dealerBasicInfo.Split('(');
+                                // dropped. With no '(' only the alias is set.
+                                var splitstr = (item.dealerBasicInfo ?? "").Split('(');
                                 item.Alias = splitstr[0];
-                                item.Account = splitstr[1].Substring(0, splitstr[1].Length - 1);
+                                if (splitstr.Length > 1)
+                                    item.Account = splitstr[1].Substring(0, splitstr[1].Length - 1);
                             }
                         }
                     }
@@ -58,9 +58,10 @@ namespace GALMEZA.Service.VTrade.Map
                         {
                             foreach (var item in hsAccountDealers)
                             {
-                                var splitstr = item.dealerBasicInfo.Split('(');
+                                var splitstr = (item.dealerBasicInfo ?? "").Split('(');
                                 item.Alias = splitstr[0];
-                                item.Account = splitstr[1].Substring(0, splitstr[1].Length - 1);
+                                if (splitstr.Length > 1)
+                                    item.Account = splitstr[1].Substring(0, splitstr[1].Length - 1);
                             }
                         }
                     }

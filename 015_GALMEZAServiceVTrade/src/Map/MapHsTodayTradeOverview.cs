@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using GALMEZA.Service.BossModel.Hs;
+using GALMEZA.Common.Logs;
 using System;
 
 namespace GALMEZA.Service.VTrade.Map
@@ -22,31 +23,30 @@ namespace GALMEZA.Service.VTrade.Map
                     if (obj != null)
                     {
                         hsTodayTradeOverview = new HsTodayTradeOverview();
-                        // Only null counts as missing. An empty or non-numeric string throws, the
-                        // catch leaves the overview partly filled, and every later field keeps its
-                        // default.
+                        // Only null counts as missing. An empty or non-numeric string throws, and
+                        // the catch drops the whole overview.
                         hsTodayTradeOverview.bossAccountId = obj.bossAccountId == null ? 0 : int.Parse(obj.bossAccountId);
                         hsTodayTradeOverview.channelCode = obj.channelCode;
                         hsTodayTradeOverview.dayNetProfit = obj.dayNetProfit == null ? 0 : decimal.Parse(obj.dayNetProfit);
                         hsTodayTradeOverview.monthProfitAndLoss = obj.monthProfitAndLoss == null ? 0 : decimal.Parse(obj.monthProfitAndLoss);
-                        // monthTradingAmount and averageTradeAmount are parsed as int, so a
-                        // decimal value such as "12.5" throws, while tradingAmount is parsed as
-                        // decimal.
-                        hsTodayTradeOverview.monthTradingAmount = obj.monthTradingAmount == null ? 0 : int.Parse(obj.monthTradingAmount);
+                        // monthTradingAmount and averageTradeAmount are whole numbers: a decimal
+                        // value such as "12.5" is cut to 12.
+                        hsTodayTradeOverview.monthTradingAmount = obj.monthTradingAmount == null ? 0 : (int)decimal.Parse(obj.monthTradingAmount);
                         hsTodayTradeOverview.monthTradingCount = obj.monthTradingCount == null ? 0 : int.Parse(obj.monthTradingCount);
                         hsTodayTradeOverview.tradingAmount = obj.tradingAmount == null ? 0 : decimal.Parse(obj.tradingAmount);
                         hsTodayTradeOverview.tradingCount = obj.tradingCount == null ? 0 : int.Parse(obj.tradingCount);
                         hsTodayTradeOverview.allocatedBalance = obj.allocatedBalance == null ? 0 : decimal.Parse(obj.allocatedBalance);
                         hsTodayTradeOverview.assetBalance = obj.assetBalance == null ? 0 : decimal.Parse(obj.assetBalance);
-                        hsTodayTradeOverview.averageTradeAmount = obj.averageTradeAmount == null ? 0 : int.Parse(obj.averageTradeAmount);
+                        hsTodayTradeOverview.averageTradeAmount = obj.averageTradeAmount == null ? 0 : (int)decimal.Parse(obj.averageTradeAmount);
                         hsTodayTradeOverview.averageTradeCount = obj.averageTradeCount == null ? 0 : int.Parse(obj.averageTradeCount);
                         hsTodayTradeOverview.haveDealerCount = obj.haveDealerCount == null ? 0 : int.Parse(obj.haveDealerCount);
                     }
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
-                
+                hsTodayTradeOverview = null;
+                Logger.Singleton.Warn(string.Format("map今日交易概况异常{0}", e));
             }
         }
     }
