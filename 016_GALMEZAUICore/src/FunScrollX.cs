@@ -158,8 +158,8 @@ namespace GALMEZA.UI.Core
             pt.X += cx;
             pt.X = Math.Max(pt.X, 0);
             // Example: ScrollOffset 100, TotalWidth 550 and Width 300. An offset of 200 plus 100
-            // is clamped down to Ceiling(250), which is 250.
-            pt.X = (int)Math.Min(Math.Ceiling((TotalWidth - Width)), pt.X);
+            // is clamped down to Ceiling(250), which is 250. Content narrower than Width keeps 0.
+            pt.X = Math.Max(0, (int)Math.Min(Math.Ceiling((TotalWidth - Width)), pt.X));
             AutoScrollOffset = pt;
             ScrolledWidth = -AutoScrollOffset.X;
             // Releasing capture makes the next MouseMove clear cxScrollDrag, which ends any drag.
@@ -219,6 +219,7 @@ namespace GALMEZA.UI.Core
                 // The content fits, so the offset resets to zero and no bar is drawn.
                 pt = new Point();
                 AutoScrollOffset = pt;
+                ScrolledWidth = 0;
             }
 
         }
