@@ -224,6 +224,8 @@ namespace GALMEZA.Control.DateTimePicker
             FontWeekTxt = _textFont;
             ColorNCurMonFr = Color.FromArgb(186, 186, 186);
             ColorCurMonFr = Color.FromArgb(51, 51, 51);
+            ColorSelectBack = Color.Red;
+            ColorSelectFr = Color.White;
             _fontTxt = _textFont;
 
             _currDate = DateTime.Now;
@@ -367,6 +369,9 @@ namespace GALMEZA.Control.DateTimePicker
             // one month gives the last day of February.
             int oldYear = _currDate.Year;
             var dt = _currDate.AddMonths(step);
+            // A day after today in today's month becomes today, so the spinner reaches this month.
+            if (dt.Year == DateTime.Now.Year && dt.Month == DateTime.Now.Month && dt.Date > DateTime.Now.Date)
+                dt = DateTime.Now.Date;
             // A refused month resets the spinner text to the current month, undoing the spinner's
             // own change.
             if (!ValidatedDate(dt))
@@ -400,6 +405,8 @@ namespace GALMEZA.Control.DateTimePicker
         private void SetYearDate(int step)
         {
             var dt = _currDate.AddYears(step);
+            if (dt.Year == DateTime.Now.Year && dt.Month == DateTime.Now.Month && dt.Date > DateTime.Now.Date)
+                dt = DateTime.Now.Date;
             if (!ValidatedDate(dt))
             {
                 _spinBoxYear.SetTxt(_currDate.Year.ToString());

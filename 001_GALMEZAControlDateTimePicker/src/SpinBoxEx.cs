@@ -129,9 +129,10 @@ namespace GALMEZA.Control.DateTimePicker
             int xWidth = 18;
             int yHeight = rect.Height / 2;
             using (var backBrush = new SolidBrush(_lbTxt.BackColor))
+            using (var path = DrawUtil.DrawRoundRect(rect.X, rect.Y, rect.Width, rect.Height, 2))
             {
                 g.SmoothingMode = SmoothingMode.HighQuality;
-                g.FillPath(backBrush, DrawUtil.DrawRoundRect(rect.X, rect.Y, rect.Width, rect.Height, 2));
+                g.FillPath(backBrush, path);
             }
 
             _lbTxt.Draw(g, new Rectangle(rect.Left + 3, rect.Y, rect.Width - 4 - xWidth, rect.Height));

@@ -1,13 +1,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using GALMEZA.Control.Bar;
+using GALMEZA.Common;
 using GALMEZA.Control.Calendar;
+using GALMEZA.Control.DateTimePicker;
 using GALMEZA.Control.Pagination;
 using GALMEZA.Service.Market.StockMarket.Update;
 using GALMEZA.Service.VTrade;
@@ -70,6 +74,24 @@ namespace VTradeBoss.Tests
             }
 
             AssertExport(form, $"港股-成交记录{day:yyyy-MM-dd}.xlsx", Api($"ExportDealDetail?day={day:yyyy-MM-dd}"));
+
+            // the date text is centred in its strip, which starts 4 px in
+            using (var b = new Bitmap(form.Width, form.Height))
+            using (var g = Graphics.FromImage(b))
+                Ui.Call(form, "AddBackground", g);
+            Assert.InRange(date.DateRect.X + date.DateRect.Width / 2, form.ClientSize.Width / 2f - 1, form.ClientSize.Width / 2f + 1);
+
+            // the picker's month spinner steps last month's last day into this month, as today at the latest
+            var picker = Ui.Get<DateTimePanel>(form, "Calendar");
+            var last = DateTime.Today.AddDays(-DateTime.Today.Day);
+            picker.SetSimpleValues(last);
+            Press(Ui.Get<object>(picker, "_spinBoxMonth"), "_btnDown");
+            Assert.Equal(last.Day > DateTime.Today.Day ? DateTime.Today : last.AddMonths(1), Ui.Get<DateTime>(picker, "_currDate").Date);
+
+            // once closed, the window no longer hears the overview changes
+            form.Close();
+            var heard = (Delegate)typeof(AppEvent).GetField("HsHisOverViewChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(form, heard?.GetInvocationList().Select(h => h.Target) ?? new object[0]);
         }
 
         [Fact]

@@ -21,6 +21,31 @@ namespace VTradeBoss.Tests
             Assert.DoesNotContain(Application.OpenForms.OfType<FormLogin>(), f => f.Visible);
         }
 
+        [Fact]
+        public void J1_without_a_chosen_channel_the_sign_in_still_opens_the_navigation_window()
+        {
+            Assert.True(Session.SignIn("8001", "boss123", channel: false).Visible);
+        }
+
+        [Fact]
+        public void J1_a_second_click_cancels_the_pending_sign_in_and_its_answer_opens_nothing()
+        {
+            var navis = Application.OpenForms.OfType<FormNavi>().Count();
+            var login = Program.BuildServiceProvider().GetRequiredService<FormLogin>();
+            login.Show();
+            Ui.Get<DefTextBox>(login, "TxtAccount").Text = "8001";
+            Ui.Get<DefTextBox>(login, "TxtPassword").Text = "boss123";
+            HsLogin.Instance.LastJSON = null;
+            Ui.Call(login, "Login", login, EventArgs.Empty);
+            Ui.Call(login, "Login", login, EventArgs.Empty);
+            Assert.Equal("登  录", Ui.Get<DrwButton>(login, "BtnLogin").Text);
+            Assert.True(Ui.WaitFor(() => HsLogin.Instance.LastJSON != null));
+            Ui.WaitFor(() => Application.OpenForms.OfType<FormNavi>().Count() > navis, 3000);
+            Assert.Equal(navis, Application.OpenForms.OfType<FormNavi>().Count());
+            Assert.True(login.Visible);
+            login.Close();
+        }
+
         [Theory]
         [InlineData("", "boss123", "请输入用户名", null)]
         [InlineData("8001", "", "请输入密码", null)]

@@ -69,6 +69,12 @@ namespace VTradeBoss.Tests
             Ui.Get<DrwButton>(navi, "_btnExit").OnClick(EventArgs.Empty);
             Assert.Equal("账号退出", title);
             Assert.True(navi.Visible);
+            // the window's own close asks the same, and No keeps it open
+            title = null;
+            Ui.WhenOpen<FrmMsg>(f => { title = f.Text; Ui.Get<DrwButton>(f, "_btnNo").OnClick(EventArgs.Empty); });
+            navi.Close();
+            Assert.Equal("账号退出", title);
+            Assert.True(navi.Visible);
             // Yes ends the process through Environment.Exit: not run in the test host.
         }
 

@@ -23,7 +23,7 @@ namespace VTradeBoss.Tests
         public static object BossApiLock => Ui.Get<object>(HsOmsTradeHttp.Instance, "LockObj");
 
         /// <summary>Signs in through FormLogin; FormNavi's first trade-password dialog is cancelled.</summary>
-        public static FormNavi SignIn(string strategyNo = "8001", string password = "boss123")
+        public static FormNavi SignIn(string strategyNo = "8001", string password = "boss123", bool channel = true)
         {
             // As on a fresh start no trade password is held, so FormNavi asks for one.
             VTradeLogin.Instance.Password = null;
@@ -35,6 +35,7 @@ namespace VTradeBoss.Tests
             Ui.Set(HsOmsTradeHttp.Instance, "TradeKickOffLine", null);
             var login = Program.BuildServiceProvider().GetRequiredService<FormLogin>();
             login.Show();
+            if (!channel) Ui.Get<ComboBox>(login, "_cmbChannel").SelectedIndex = -1;
             Ui.Get<DefTextBox>(login, "TxtAccount").Text = strategyNo;
             Ui.Get<DefTextBox>(login, "TxtPassword").Text = password;
             Ui.WhenOpen<FormStockLogin>(f => f.Close());

@@ -497,16 +497,16 @@ namespace VTradeBoss.Component
                 case HisDetailsType.Trader:
                     // Binding right after the request shows whatever the service already holds.
                     // The Changed handlers bind again whenever AppEvent raises them.
-                    hsOmsTrade.GetHsHisDealerDetail(MarketType.Stock, CrPageTraders.CurrentPage, pageSize, _dtStart.ToString("yyyy-MM-dd"));
+                    hsOmsTrade.GetHsHisDealerDetail(this.MarketType, CrPageTraders.CurrentPage, pageSize, _dtStart.ToString("yyyy-MM-dd"));
                     BindHsHisDealerDetail();
                     break;
                 case HisDetailsType.Stock:
                     this.BindHsHisStockDetail();
-                    hsOmsTrade.GetHsHisStockDetail(MarketType.Stock, CrPageStock.CurrentPage, pageSize, _dtStart.ToString("yyyy-MM-dd"));
+                    hsOmsTrade.GetHsHisStockDetail(this.MarketType, CrPageStock.CurrentPage, pageSize, _dtStart.ToString("yyyy-MM-dd"));
 
                     break;
                 case HisDetailsType.Turnover:
-                    hsOmsTrade.GetHsHisDeliverDetail(MarketType.Stock, CrPageTurnover.CurrentPage, pageSize, _dtStart.ToString("yyyy-MM-dd"));
+                    hsOmsTrade.GetHsHisDeliverDetail(this.MarketType, CrPageTurnover.CurrentPage, pageSize, _dtStart.ToString("yyyy-MM-dd"));
                     BindHsHisDeliverDetail();
                     break;
                 default:

@@ -450,7 +450,7 @@ namespace VTradeBoss.Component
             {
                 case HisDetailsType.Trader:
 
-                    MarketType marketType = MarketType.Hs;
+                    MarketType marketType = this.MarketType;
                     // Only the year and month of the start date are sent ("yyyy-MM"), so any day
                     // inside a month selects that whole month.
                     MapHsHisDealerDetail hsHisDealerDetail = this.hsOmsTrade.GetHsHisDealerDetailMonth(
@@ -459,7 +459,7 @@ namespace VTradeBoss.Component
                         this.BindHsHisDealerDetail(hsHisDealerDetail);
                     break;
                 case HisDetailsType.Stock:
-                    MarketType marketType1 = MarketType.Hs;
+                    MarketType marketType1 = this.MarketType;
                     MapHsHisStockDetail hsHisStockDetail = this.hsOmsTrade.GetHsHisStockDetailMonth(
                         marketType1, this.CrPageStock.CurrentPage, this.pageSize,
                           _dtStart.ToString("yyyy-MM"));

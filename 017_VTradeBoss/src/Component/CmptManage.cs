@@ -33,13 +33,13 @@ namespace VTradeBoss.Component
         /// <summary>
         /// 存储计算合约时的当前价格
         /// </summary>
-        private static readonly ConcurrentDictionary<string, Tos> DicContractPriceStock = new ConcurrentDictionary<string, Tos>();
+        private readonly ConcurrentDictionary<string, Tos> DicContractPriceStock = new ConcurrentDictionary<string, Tos>();
 
         /// <summary>
-        /// The price caches are static, shared by every instance and keyed by symbol. Futures keys
-        /// have their spaces removed.
+        /// The price caches belong to the instance, as the subscriptions that feed them do, and are
+        /// keyed by symbol. Futures keys have their spaces removed.
         /// </summary>
-        private static readonly ConcurrentDictionary<string, Tos_futures> DicContractPriceFuture = new ConcurrentDictionary<string, Tos_futures>();
+        private readonly ConcurrentDictionary<string, Tos_futures> DicContractPriceFuture = new ConcurrentDictionary<string, Tos_futures>();
         /// <summary>
         /// This sentinel means no usable price yet. GetBalancePrice falls back to the stored
         /// balance when it sees it.
@@ -187,21 +187,34 @@ namespace VTradeBoss.Component
 
         private async void RefreshFutureTos(string symbolCode)
         {
-            // A snapshot is requested only when nothing is cached yet. After that, the
-            // subscription overwrites the entry on every tick.
-            if (!DicContractPriceFuture.Keys.Contains(symbolCode))
+            // An async void method has no caller to take its exception, so a failed request or
+            // subscription is logged here.
+            try
             {
-                var tos = await FuturesMarketService.Instance.RequestTosAsync(symbolCode);
-                DicContractPriceFuture.TryAdd(symbolCode, tos.FirstOrDefault());
-            }
-
-            var cert = await FuturesMarketService.Instance.SubscribeTosAsync(new TosSubscribe(
-                delegate (string tosSymbol, Tos_futures tosFutures)
+                // A snapshot is requested only when nothing is cached yet. After that, the
+                // subscription overwrites the entry on every tick.
+                if (!DicContractPriceFuture.Keys.Contains(symbolCode))
                 {
-                    DicContractPriceFuture[symbolCode] = tosFutures;
-                }, null, new[] { symbolCode }));
+                    var tos = await FuturesMarketService.Instance.RequestTosAsync(symbolCode);
+                    DicContractPriceFuture.TryAdd(symbolCode, tos.FirstOrDefault());
+                }
 
-            DicTosCertFuture.TryAdd(symbolCode, cert);
+                var cert = await FuturesMarketService.Instance.SubscribeTosAsync(new TosSubscribe(
+                    delegate (string tosSymbol, Tos_futures tosFutures)
+                    {
+                        DicContractPriceFuture[symbolCode] = tosFutures;
+                    }, null, new[] { symbolCode }));
+
+                // One subscription a symbol: a repeated call drops the one it just made.
+                if (!DicTosCertFuture.TryAdd(symbolCode, cert))
+                {
+                    FuturesMarketService.Instance.Unsubscribe(cert);
+                }
+            }
+            catch (Exception ex)
+            {
+                GALMEZA.Common.Logs.Logger.Singleton.Error("订阅期货行情失败！", ex);
+            }
         }
 
         private void SubscribeInfo(object obj1, object obj2)

@@ -84,8 +84,8 @@ namespace VTradeBoss.Component
                     magTable.Columns[2].Text = "股票名称";
                     break;
                 case MarketType.Futures:
-                    magTable.Columns[0].Text = "合约";
-                    magTable.Columns[1].Text = "名称";
+                    magTable.Columns[1].Text = "合约";
+                    magTable.Columns[2].Text = "名称";
                     magTable.Columns[2].IsVisiable = true;
 
                     break;

@@ -103,7 +103,7 @@ namespace VTradeBoss.Component
             var width = rect.Height;
             var height = rect.Width;
             var size = g.MeasureString(DateTxt.ToString(Format), CustomFont.TextFont);
-            var textX = height / 2 - size.Width / 2;
+            var textX = rect.X + height / 2 - size.Width / 2;
             var textY = width / 2 - size.Height / 2;
             using (var b = new SolidBrush(BackColor))
                 g.FillRectangle(b, rect);

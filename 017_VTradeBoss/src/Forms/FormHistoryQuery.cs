@@ -121,7 +121,7 @@ namespace VTradeBoss.Forms
             // Subscribed before the request so that the response that fills the month grid is not
             // missed.
             AppEvent.HsHisProfitChanged += HsHis_ProfitChanged;
-            hsOmsTrade.GetHsHisProfit(MarketType.HK, DateTime.Now.ToString("yyyy-MM"));
+            hsOmsTrade.GetHsHisProfit(MarketType, DateTime.Now.ToString("yyyy-MM"));
         }
 
         /// <summary>

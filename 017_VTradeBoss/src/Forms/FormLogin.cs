@@ -19,6 +19,11 @@ namespace VTradeBoss.Forms
 
         private string _accRecordName;
 
+        /// <summary>
+        /// Counts login starts and cancels; a login whose number is no longer current was cancelled.
+        /// </summary>
+        private int _loginAttempt;
+
         protected override bool IsNeedDescICon => false;
 
         private readonly HsMarket market = HsMarket.Instance;
@@ -72,12 +77,13 @@ namespace VTradeBoss.Forms
                 if (symbolDataService.strategyNoAccountDic.TryGetValue(TxtAccount.Text.Trim(), out StrategyNoAccount strategyNoAccount))
                 {
                     IsLogining = true;
+                    int attempt = ++_loginAttempt;
                     LastLoginError = string.Empty;
                     BtnLogin.Text = "取  消";
                     // The service logs in with the account mapped to the strategy number, not with
                     // the text the user typed.
                     if (await HsLogin.Instance
-                        .LoginAsync("86", strategyNoAccount.account, TxtPassword.Text))
+                        .LoginAsync("86", strategyNoAccount.account, TxtPassword.Text) && attempt == _loginAttempt)
                     {
 
                         string platForm = Convert.ToString(Flag);
@@ -93,7 +99,7 @@ namespace VTradeBoss.Forms
                         // The login time comes from network time, not the local clock, and is
                         // fetched only after the login succeeds.
                         proLoginManageClient.loginMonit.loginTime = await GALMEZA.Common.NetworkTimeHttp.GetNetworkTimeAsync();
-                        proLoginManageClient.channelCodeStr = this.selectChannelInfo.channelName;
+                        proLoginManageClient.channelCodeStr = this.selectChannelInfo?.channelName;
 
                         // Only platform "0" keeps the channel picked on the form. Every other
                         // platform gets the same fixed channel, set on both logins.
@@ -131,14 +137,16 @@ namespace VTradeBoss.Forms
                         IsLogined = true;
                         GotoMainForm();
                     }
-                    else
+                    else if (attempt == _loginAttempt)
                     {
                         LastLoginError = HsLogin.Instance.LastError;
                     }
 
                     // This is cleared on success and on failure. After a success, IsLogined alone
-                    // keeps the login text off the button.
-                    IsLogining = false;
+                    // keeps the login text off the button. A cancelled login leaves the flag to
+                    // the login started after it.
+                    if (attempt == _loginAttempt)
+                        IsLogining = false;
                 }
                 else
                 {
@@ -147,9 +155,9 @@ namespace VTradeBoss.Forms
             }
             else
             {
-                // A click while a login is being awaited acts as cancel. It only clears the flag
-                // so the button text is reset below; the awaited login is not stopped by this
-                // branch.
+                // A click while a login is being awaited acts as cancel: the flag is cleared so
+                // the button text is reset below, and the awaited login's answer is ignored.
+                _loginAttempt++;
                 IsLogining = false;
             }
 

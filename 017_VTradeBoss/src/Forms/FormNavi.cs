@@ -62,9 +62,10 @@ namespace VTradeBoss.Forms
                         _btnCurType.Focused = true;
                         break;
                 }
-                // A fresh bar is built for the new type, and SetBar then fills it with the cached
-                // figures. Those figures stay the previous market's until the next matching
+                // A fresh bar is built for the new type. The cached figures were the previous
+                // market's, so they start from zero until the next matching
                 // HsAccountBusinessChanged.
+                _monthPl = _monthTransCount = _monthTotalTrans = _dayPl = _dayTransCount = _dayTotalTrans = 0M;
                 _baseBar = BarFactory.MainBar(BarType);
                 SetBar();
             }
@@ -433,9 +434,11 @@ namespace VTradeBoss.Forms
                 HsOmsTradeHttp.KickedOff += TradeHttp_KickedOff;
                 HsOmsTradeHttp.Instance.TradeKickOffLine += TradeKickOffLineEvent;
 
+                // Yes ends the process inside CloseForm, so coming back means No: the form stays.
                 FormClosing += (sender, e) =>
                 {
                     CloseForm();
+                    e.Cancel = true;
                 };
 
                 // Checks every 500 ms, starting after 2 s, whether risk pop-ups may be shown.

@@ -344,12 +344,14 @@ namespace VTradeBoss.Forms
         private void SwitchType_ClickAsync(object sender, EventArgs e)
         {
             // The button Tag holds a MarketType, and it round-trips through ToString and TryParse.
-            // Clicking the market already shown returns early and does nothing.
+            // Clicking the market already shown returns early and does nothing; another market
+            // reloads from page 1.
             if (Enum.TryParse((sender as DrwButton)?.Tag.ToString(), out MarketType btnType))
             {
                 if (MarketType == btnType)
                     return;
                 MarketType = btnType;
+                _pagination.CurrentPage = 1;
             }
         }
 

@@ -59,7 +59,8 @@ namespace VTradeBoss.Forms
 
                 // Handlers are detached before the dictionaries are cleared. Otherwise the
                 // discarded buttons would keep this form's handlers attached. The rows are rebuilt
-                // for the new market by the next RefreshTable.
+                // for the new market by the next RefreshTable, whose lock is taken here too.
+                lock (lockRefreshTable)
                 lock (_positionTable.magTable.DickLocker)
                 {
                     _positionTable.DicExpandBtn.ToList().ForEach(x => x.Value.Click -= ExpandBtn_Click);
@@ -338,17 +339,17 @@ namespace VTradeBoss.Forms
         /// </summary>
         private async void GetHsTodayTradeOverview()
         {
-            await Task.Run(() => hsOmsTrade.GetHsTodayTradeOverview(MarketType.HK));
+            await Task.Run(() => hsOmsTrade.GetHsTodayTradeOverview(_positionTable.MarketType));
         }
 
         private async void GetHsPositionManageData1()
         {
-            await Task.Run(() => hsOmsTrade.GetHsPositionManageData1(MarketType.HK));
+            await Task.Run(() => hsOmsTrade.GetHsPositionManageData1(_positionTable.MarketType));
         }
 
         private async void GetHsPositionManageData2()
         {
-            await Task.Run(() => hsOmsTrade.GetHsPositionManageData2(MarketType.HK));
+            await Task.Run(() => hsOmsTrade.GetHsPositionManageData2(_positionTable.MarketType));
         }
 
         /// <summary>
@@ -407,32 +408,36 @@ namespace VTradeBoss.Forms
         {
             DrwButton btn = sender as DrwButton;
             _isExpand = !_isExpand;
-            if (_isExpand)
+            // RefreshTable rebuilds these dictionaries off the UI thread, under the same lock.
+            lock (lockRefreshTable)
             {
-                // Stocks with no matching row in _tableSource are skipped. Each row that is found
-                // gets an expansion sized to its trader count.
-                foreach (var item in _dicStock2Trader)
+                if (_isExpand)
                 {
-                    int row = _tableSource.FindIndex(a =>
-                    a.Symbol + a.Side == item.Key);
-                    if (row >= 0)
+                    // Stocks with no matching row in _tableSource are skipped. Each row that is found
+                    // gets an expansion sized to its trader count.
+                    foreach (var item in _dicStock2Trader)
                     {
-                        _positionTable.magTable.SecondTableDic[row] = item.Value.Count;
-                        _positionTable.DicExpandBtn[item.Key].Icon = _imgDetailS;
+                        int row = _tableSource.FindIndex(a =>
+                        a.Symbol + a.Side == item.Key);
+                        if (row >= 0)
+                        {
+                            _positionTable.magTable.SecondTableDic[row] = item.Value.Count;
+                            _positionTable.DicExpandBtn[item.Key].Icon = _imgDetailS;
+                        }
                     }
+                    GetHsPositionManageData1();
+                    btn.Text = "全部收起";
                 }
-                GetHsPositionManageData1();
-                btn.Text = "全部收起";
-            }
-            else
-            {
-                _positionTable.magTable.SecondTableDic.Clear();
-                foreach (var item in _positionTable.DicExpandBtn.Values)
+                else
                 {
-                    item.Icon = _imgDetail;
+                    _positionTable.magTable.SecondTableDic.Clear();
+                    foreach (var item in _positionTable.DicExpandBtn.Values)
+                    {
+                        item.Icon = _imgDetail;
+                    }
+                    btn.Text = "全部展开";
+                    GetHsPositionManageData2();
                 }
-                btn.Text = "全部展开";
-                GetHsPositionManageData2();
             }
             // Expanding or collapsing changes the number of visible rows, so the scroll height and
             // the table layout are recomputed.

@@ -403,7 +403,9 @@ namespace VTradeBoss.Forms
                 datalist = datalist.Where(a => a.longQty < 0).ToList();
             }
 
-            if (datalist == null || datalist.Count < 1)
+            // A row opened by hand keeps its count until it is toggled again, so after a refresh
+            // with fewer traders the rows past the list stay empty.
+            if (datalist == null || datalist.Count < 1 || sIdx >= datalist.Count)
             {
                 return;
             }

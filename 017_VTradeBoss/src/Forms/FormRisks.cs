@@ -295,7 +295,7 @@ namespace VTradeBoss.Forms
             riskInfoTable.Columns.Add(new DrwTable<HsRiskInfo>.
                             ColumnHeader("accountName", "交易账号", 80, 80) { IsDrawCustom = true });
             riskInfoTable.Columns.Add(new DrwTable<HsRiskInfo>.
-                           ColumnHeader("weekAmountLoss", "今日亏损", 53, 53) { IsDrawCustom = true });
+                           ColumnHeader("dayAmountLoss", "今日亏损", 53, 53) { IsDrawCustom = true });
             riskInfoTable.Columns.Add(new DrwTable<HsRiskInfo>.
                            ColumnHeader("weekAmountLoss", "本周亏损", 53, 53) { IsDrawCustom = true });
             var colHsRiskInfo = new DrwTable<HsRiskInfo>.
@@ -386,7 +386,7 @@ namespace VTradeBoss.Forms
 
         /// <summary>
         /// Draws the sub-table under an account row. An sIdx of -1 means the header line; any other
-        /// value is a limit row, read from riskSets at that index.
+        /// value is a limit row, read from this account's limits in riskSets at that index.
         /// </summary>
         private void RiskInfoTable_SecondTableExpand(int rIdx, int sIdx, RectangleF rct, List<float> offset, Graphics g)
         { //二级菜单添加
@@ -479,6 +479,8 @@ namespace VTradeBoss.Forms
                     g.FillRectangle(bh, rct.X + padding / 2, rct.Y, rct.Width - padding, rct.Height);
                 }
 
+                // sIdx counts this account's own limits, as ImageExpandButton_Click counts them.
+                var limits = riskSets.Where(a => a.dealerWalletId.Equals(riskInfos[rIdx].walletId)).ToList();
                 using (var bu = new SolidBrush(Color.White))
                 {
                     var font = CustomFont.TextFont;
@@ -486,20 +488,20 @@ namespace VTradeBoss.Forms
                     // texts share one vertical position whatever they contain.
                     var txtHeight = g.MeasureString("华", font).Height;//表头文字高度
                     var y = rRct.Top + rRct.Height / 2 - txtHeight / 2;//表头文字上间距
-                    float x = LocationX(riskSets[sIdx].riskTypeDesc.ToString(), padLeft, rRct, offset[1], font, g, true);//表头子文字左间距
-                    g.DrawString(riskSets[sIdx].riskTypeDesc.ToString(), CustomFont.TextFont, bu, new PointF(x, y));
+                    float x = LocationX(limits[sIdx].riskTypeDesc.ToString(), padLeft, rRct, offset[1], font, g, true);//表头子文字左间距
+                    g.DrawString(limits[sIdx].riskTypeDesc.ToString(), CustomFont.TextFont, bu, new PointF(x, y));
                     rRct.Offset(offset[1], 0);
-                    x = LocationX(riskSets[sIdx].dayAmountLoss.ToString(), padLeft, rRct, offset[2], font, g, true);
-                    g.DrawString(riskSets[sIdx].dayAmountLoss.ToString(), CustomFont.TextFont, bu, new PointF(x, y));
+                    x = LocationX(limits[sIdx].dayAmountLoss.ToString(), padLeft, rRct, offset[2], font, g, true);
+                    g.DrawString(limits[sIdx].dayAmountLoss.ToString(), CustomFont.TextFont, bu, new PointF(x, y));
                     rRct.Offset(offset[2], 0);
-                    x = LocationX(riskSets[sIdx].weekAmountLoss, padLeft, rRct, offset[3], font, g, true);
-                    g.DrawString(riskSets[sIdx].weekAmountLoss, CustomFont.TextFont, bu, new PointF(x, y));
+                    x = LocationX(limits[sIdx].weekAmountLoss, padLeft, rRct, offset[3], font, g, true);
+                    g.DrawString(limits[sIdx].weekAmountLoss, CustomFont.TextFont, bu, new PointF(x, y));
                     rRct.Offset(offset[3], 0);
-                    x = LocationX(riskSets[sIdx].maxProfitAmount.ToString(), padLeft, rRct, offset[4], font, g, true);
-                    g.DrawString((riskSets[sIdx].maxProfitAmount.ToString()), CustomFont.TextFont, bu, new PointF(x, y));
+                    x = LocationX(limits[sIdx].maxProfitAmount.ToString(), padLeft, rRct, offset[4], font, g, true);
+                    g.DrawString((limits[sIdx].maxProfitAmount.ToString()), CustomFont.TextFont, bu, new PointF(x, y));
                     rRct.Offset(offset[4], 0);
-                    x = LocationX(riskSets[sIdx].singlePositionLimit.ToString(), padLeft, rRct, offset[5], font, g, true);
-                    g.DrawString(riskSets[sIdx].singlePositionLimit.ToString(), CustomFont.TextFont, bu, new PointF(x, y));
+                    x = LocationX(limits[sIdx].singlePositionLimit.ToString(), padLeft, rRct, offset[5], font, g, true);
+                    g.DrawString(limits[sIdx].singlePositionLimit.ToString(), CustomFont.TextFont, bu, new PointF(x, y));
                 }
                 using (Pen pen = new Pen(Color.FromArgb(59, 57, 57), 1))
                 {

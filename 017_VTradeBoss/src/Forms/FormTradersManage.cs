@@ -93,11 +93,12 @@ namespace VTradeBoss.Forms
 
                 _baseBar = BarFactory.MainBar(_barType);
                 _pagination.CurrentPage = _pagination.FirstPage;
-                // The table rows and the child-button map are cleared under the same lock
-                // RefreshTable uses when it replaces the rows.
+                // The table rows, their cached positions and the child-button map are cleared
+                // under the same lock RefreshTable uses when it replaces the rows.
                 lock (_tradersTable.magTable.DickLocker)
                 {
                     _tableSource.Clear();
+                    _dicTrader2Position.Clear();
                     _tradersTable.ListTraderBtn_Child.Values.ToList().ForEach(x =>
                     {
                         x.ForEach(y =>
@@ -278,14 +279,6 @@ namespace VTradeBoss.Forms
                         // vertical position, whatever its content.
                         var txtHeigh = g.MeasureString("华", font).Height;
                         var YTxt = rctHeader.Top + rctHeader.Height / 2 - txtHeigh / 2;
-                        if (BarType == BarFactory.BarType.FuturesBar)
-                        {
-                            // Only futures rows have this extra direction cell, drawn with
-                            // offset[0] as its width. After it, both markets draw from offset[1]
-                            // onward.
-                            DrwConditionRow(ConditionsList[sIdx].Side, base.Padding.Left, YTxt, colWidth, ref rctHeader, font, b, g);
-                        }
-
                         int i = 1;
                         colWidth = offset[i];
                         DrwConditionRow(ConditionsList[sIdx].Symbol, base.Padding.Left, YTxt, colWidth, ref rctHeader, font, b, g);
@@ -293,6 +286,14 @@ namespace VTradeBoss.Forms
                         colWidth = offset[i];
                         DrwConditionRow(ConditionsList[sIdx].StockName, base.Padding.Left, YTxt, colWidth, ref rctHeader, font, b, g);
                         i++;
+                        if (BarType == BarFactory.BarType.FuturesBar)
+                        {
+                            // Only futures rows have this extra direction cell, third as in the
+                            // futures headers; the cells after it move one column right.
+                            colWidth = offset[i];
+                            DrwConditionRow(ConditionsList[sIdx].Side, base.Padding.Left, YTxt, colWidth, ref rctHeader, font, b, g);
+                            i++;
+                        }
                         colWidth = offset[i];
                         DrwConditionRow(ConditionsList[sIdx].AvgPrice, base.Padding.Left, YTxt, colWidth, ref rctHeader, font, b, g);
 
@@ -663,6 +664,7 @@ namespace VTradeBoss.Forms
                         else
                         {
                             _tradersTable.DicExpandBtn.Remove(traders.AccountDealer.ToString());
+                            _dicTrader2Position.Remove(traders.AccountDealer);
                         }
 
                         rowIdx++;
@@ -686,7 +688,8 @@ namespace VTradeBoss.Forms
                                 _tradersTable.DicExpandBtn.Remove(item.Key.ToString());
                             }
 
-                            int idx = manages.FindIndex(a => a.AccountDealer == item.Key);
+                            // The vanished trader's row is its row in the table as last shown.
+                            int idx = _tableSource.FindIndex(a => a.AccountDealer == item.Key);
                             _tradersTable.magTable.SecondTableDic.TryRemove(idx, out _);
                         }
                     }

@@ -190,8 +190,9 @@ namespace VTradeBoss.Forms
             CrDateSimple.DateClick = ChangedDate;
             MouseClick += FormTurnoverHis_MouseClick;
 
-            // Static event: the subscription keeps this form reachable until it is removed.
+            // Static event: the subscription keeps this form reachable until FormClosing removes it.
             AppEvent.HsHisOverViewChanged += HsHisOverView_Changed;
+            FormClosing += FormTradersManage_FormClosing;
 
         }
         #endregion
@@ -223,9 +224,12 @@ namespace VTradeBoss.Forms
             var btn = sender as DrwButton;
             BarFactory.BarType type = BarType;
             // Tag holds the BarType, so ToString and TryParse recover it. Clicking the market
-            // already shown changes nothing.
+            // already shown changes nothing; another market reloads the shown day for it.
             if (Enum.TryParse(btn.Tag.ToString(), out type) && BarType != type)
+            {
                 BarType = type;
+                ChangedDate(_dateTime);
+            }
         }
 
         private void SetBar()
@@ -319,7 +323,7 @@ namespace VTradeBoss.Forms
             // The query range starts and ends on the same day.
             TableHisQuery.ChangedDate(dt, dt, 1, 32);
             // SetBar is not called here. The bar fills in from HsHisOverViewChanged.
-            hsOmsTrade.GetHsHisOverView(MarketType.StockMarket, dt.ToString("yyyy-MM-dd"));
+            hsOmsTrade.GetHsHisOverView(TableHisQuery.MarketType, dt.ToString("yyyy-MM-dd"));
         }
 
         #endregion
@@ -447,7 +451,7 @@ namespace VTradeBoss.Forms
                     }
                     // Fetches the whole day without paging, independent of the page shown in the
                     // table.
-                    DataTable dt = hsOmsTrade.GetHsHisDeliverDetailNoPage(MarketType.StockMarket, _dateTime.ToString("yyyy-MM-dd")).ToDataTable();
+                    DataTable dt = hsOmsTrade.GetHsHisDeliverDetailNoPage(TableHisQuery.MarketType, _dateTime.ToString("yyyy-MM-dd")).ToDataTable();
                     DataTableHelper.SetValueWidthContract(dt);
                     // A market other than stocks or futures leaves the prefix empty, and the name
                     // then starts with a dash.

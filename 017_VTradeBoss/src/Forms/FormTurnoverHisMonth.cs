@@ -221,13 +221,17 @@ namespace VTradeBoss.Forms
             CrDateSimple.DateClick = ChangedMonth;
 
             //绑定默认界面数据
-            InitYear(MarketType.HkStock);
+            InitYear(TableHisQuery.MarketType);
         }
 
         /// <summary>
         /// The overlay is added when the control is created, not in the constructor.
         /// </summary>
-        protected override void OnCreateControl() => Controls.Add(_overlayPanel);
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            Controls.Add(_overlayPanel);
+        }
 
         #region 成交查询
 

@@ -13,6 +13,8 @@ namespace GALMEZA.Service.TradeModel.Hs.Risk
 
         public string weekAmountLoss { get; set; }
 
+        public string dayAmountLoss { get; set; }
+
         public string name { get; set; }
 
         /// <summary>
