@@ -368,10 +368,7 @@ namespace GALMEZA.Control.DateTimePicker
             // step is +1 or -1 from the spinner. AddMonths clamps the day when needed: 31 Jan plus
             // one month gives the last day of February.
             int oldYear = _currDate.Year;
-            var dt = _currDate.AddMonths(step);
-            // A day after today in today's month becomes today, so the spinner reaches this month.
-            if (dt.Year == DateTime.Now.Year && dt.Month == DateTime.Now.Month && dt.Date > DateTime.Now.Date)
-                dt = DateTime.Now.Date;
+            var dt = NotAfterToday(_currDate.AddMonths(step));
             // A refused month resets the spinner text to the current month, undoing the spinner's
             // own change.
             if (!ValidatedDate(dt))
@@ -400,13 +397,20 @@ namespace GALMEZA.Control.DateTimePicker
         }
 
         /// <summary>
+        /// A spinner step that lands after today in today's month becomes today, so the spinners
+        /// can reach this month.
+        /// </summary>
+        private static DateTime NotAfterToday(DateTime dt)
+        {
+            return dt.Year == DateTime.Now.Year && dt.Month == DateTime.Now.Month && dt.Date > DateTime.Now.Date ? DateTime.Now.Date : dt;
+        }
+
+        /// <summary>
         /// AddYears also clamps the day: 29 Feb moved by one year becomes 28 Feb.
         /// </summary>
         private void SetYearDate(int step)
         {
-            var dt = _currDate.AddYears(step);
-            if (dt.Year == DateTime.Now.Year && dt.Month == DateTime.Now.Month && dt.Date > DateTime.Now.Date)
-                dt = DateTime.Now.Date;
+            var dt = NotAfterToday(_currDate.AddYears(step));
             if (!ValidatedDate(dt))
             {
                 _spinBoxYear.SetTxt(_currDate.Year.ToString());

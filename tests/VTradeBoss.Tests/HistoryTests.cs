@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -76,9 +75,7 @@ namespace VTradeBoss.Tests
             AssertExport(form, $"港股-成交记录{day:yyyy-MM-dd}.xlsx", Api($"ExportDealDetail?day={day:yyyy-MM-dd}"));
 
             // the date text is centred in its strip, which starts 4 px in
-            using (var b = new Bitmap(form.Width, form.Height))
-            using (var g = Graphics.FromImage(b))
-                Ui.Call(form, "AddBackground", g);
+            Ui.Draw(form);
             Assert.InRange(date.DateRect.X + date.DateRect.Width / 2, form.ClientSize.Width / 2f - 1, form.ClientSize.Width / 2f + 1);
 
             // the picker's month spinner steps last month's last day into this month, as today at the latest

@@ -27,18 +27,10 @@ namespace VTradeBoss.Tests
 
         static Point Mid(Rectangle r) => new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
 
-        /// <summary>Paints the form as its OnPaint does, so that its parts know where they are.</summary>
-        static void Draw(Form f)
-        {
-            using (var b = new Bitmap(f.Width, f.Height))
-            using (var g = Graphics.FromImage(b))
-                Ui.Call(f, "AddBackground", g);
-        }
-
         /// <summary>A click at a point worked out after a paint.</summary>
         static void Click(Form f, Func<Point> at)
         {
-            Draw(f);
+            Ui.Draw(f);
             var p = at();
             Ui.Call(f, "OnMouseClick", At(p.X, p.Y));
         }
@@ -63,7 +55,7 @@ namespace VTradeBoss.Tests
             Assert.True(Ui.WaitFor(() => table.DataSource?.Count() > row), "no dealer list");
             dealer = table.DataSource.ElementAt(row);
             var before = Application.OpenForms.OfType<FormTraderDetails>().ToList();
-            Draw(funds);
+            Ui.Draw(funds);
             var r = table.ClientRectangle;
             table.Control_MouseClick(funds, At(r.X + 10, r.Y + table.RowHeight * (row + 1) + table.RowHeight / 2));
             FormTraderDetails details = null;
@@ -129,7 +121,7 @@ namespace VTradeBoss.Tests
             AssertBlock(details, dealer, 30);
 
             // The pointer at the chart's right edge reads today's number of deals.
-            Draw(details);
+            Ui.Draw(details);
             var rect = Ui.Get<Rectangle>(details, "_chartRect");
             Ui.Call(details, "OnMouseMove", At(rect.Right - 2, rect.Y + rect.Height / 2));
             Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd") + "  " + Deals(dealer.dealerAccountId).Count(d => d.Date == DateTime.Today).ToString("N0"), chart.PointText);
@@ -173,7 +165,7 @@ namespace VTradeBoss.Tests
             Click(details, () => Mid(Button(details, "_btnGrpChartTab", 3).ClientRectangle));
             Assert.Equal(ChartPanel.DateType.D365, chart.ChartDateType);
             Assert.Empty(chart.Points);
-            Draw(details);
+            Ui.Draw(details);
             var rect = Ui.Get<Rectangle>(details, "_chartRect");
             Ui.Call(details, "OnMouseMove", At(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
             Assert.Equal("", chart.PointText);

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -45,6 +46,14 @@ namespace VTradeBoss.Tests
                 if (m != null) return m.Invoke(obj, args);
             }
             throw new MissingMethodException(obj.GetType().Name, name);
+        }
+
+        /// <summary>Paints the form as its OnPaint does, so that its parts know where they are.</summary>
+        public static void Draw(Form f)
+        {
+            using (var b = new Bitmap(f.Width, f.Height))
+            using (var g = Graphics.FromImage(b))
+                Call(f, "AddBackground", g);
         }
 
         /// <summary>Pumps the message loop until the condition holds; false after the timeout.</summary>

@@ -79,8 +79,9 @@ namespace CommonLb
                                         // missing one, is left unset instead of aborting the row.
                                         if (row.GetCell(j).CellType == CellType.Formula)
                                         {
-                                            dr[j] = row.GetCell(j).CachedFormulaResultType != CellType.Numeric ? row.GetCell(j).StringCellValue
-                                                : DateUtil.IsCellDateFormatted(row.GetCell(j)) ? row.GetCell(j).DateCellValue.ToString() : row.GetCell(j).NumericCellValue.ToString();
+                                            ICell cell = row.GetCell(j);
+                                            dr[j] = cell.CachedFormulaResultType != CellType.Numeric ? cell.StringCellValue
+                                                : DateUtil.IsCellDateFormatted(cell) ? cell.DateCellValue.ToString() : cell.NumericCellValue.ToString();
                                         }
                                         else
                                         {

@@ -439,11 +439,8 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         /// </remarks>
         public async Task UnsubscribeAsync(ISubscribeCert cert)
         {
-            // A subscription still queued in subPending for this certificate is dropped, so the
-            // reconnect does not send it. Repeated unsubscribes are harmless.
-            for (var n = subPending.Count; n > 0 && subPending.TryDequeue(out var pending); n--)
-                if (!Equals(pending.Certificate, cert))
-                    subPending.Enqueue(pending);
+            // Repeated unsubscribes are harmless.
+            DropPending(cert);
             if (subscribeManager.Remove(cert, out var subscribe, out _))
             {
                 foreach (var symbol in subscribe.StockSymbols)
@@ -713,6 +710,17 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         }
 
         /// <summary>
+        /// Drops the certificate's subscriptions still queued in subPending, so the reconnect does
+        /// not send them.
+        /// </summary>
+        private void DropPending(ISubscribeCert cert)
+        {
+            for (var n = subPending.Count; n > 0 && subPending.TryDequeue(out var pending); n--)
+                if (!Equals(pending.Certificate, cert))
+                    subPending.Enqueue(pending);
+        }
+
+        /// <summary>
         /// 退订指定凭证的推送
         /// </summary>
         /// <param name="cert">凭证</param>
@@ -721,9 +729,7 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         /// </remarks>
         public void Unsubscribe(ISubscribeCert cert)
         {
-            for (var n = subPending.Count; n > 0 && subPending.TryDequeue(out var pending); n--)
-                if (!Equals(pending.Certificate, cert))
-                    subPending.Enqueue(pending);
+            DropPending(cert);
             if (subscribeManager.Remove(cert, out var subscribe, out _))
             {
                 foreach (var symbol in subscribe.StockSymbols)
