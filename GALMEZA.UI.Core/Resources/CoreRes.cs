@@ -3,7 +3,7 @@ using System.Drawing;
 namespace GALMEZA.UI.Core.Resources
 {
     /// <summary>
-    /// 界面库的图片资源。图片是程序集内嵌的 016_GALMEZAUICore/Resources 目录文件（资源名
+    /// 界面库的图片资源。图片是程序集内嵌的 GALMEZA.UI.Core/Resources 目录里的图片（资源名
     /// GALMEZA.UI.Core.Resources.文件名），每次读取都新建一个对象。
     /// </summary>
     public class CoreRes
