@@ -30,48 +30,48 @@ namespace GALMEZA.Control.Bar
         protected BaseBar(System.Windows.Forms.Control control) : base(control)
         {
             DataSource = new BarModel();
-            Displays.Add("今日盈亏", new DecimalDisplay(0, "今日盈亏", control, true, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("持仓市值", new DecimalDisplay(0, "持仓市值", control, false, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("今日胜率", new DecimalDisplay(0, "今日胜率", control, true, 3, 2, DecimalDisplay.DisplayValueType.PERCENT, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("可用资金", new DecimalDisplay(0, "可用资金", control, false, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("冻结资金", new DecimalDisplay(0, "冻结资金", control, false, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("总资金", new DecimalDisplay(0, "总资金", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("购买力", new DecimalDisplay(0, "购买力", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("爆仓额", new DecimalDisplay(0, "爆仓额", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("今日交易额", new DecimalDisplay(0, "今日交易额", control, false, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
+            Displays.Add("今日盈亏", new DecimalDisplay(0, "今日盈亏", control, true, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("持仓市值", new DecimalDisplay(0, "持仓市值", control, false, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("今日胜率", new DecimalDisplay(0, "今日胜率", control, true, 3, 2, DecimalDisplay.DisplayValueType.RADIO, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("可用资金", new DecimalDisplay(0, "可用资金", control, false, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("冻结资金", new DecimalDisplay(0, "冻结资金", control, false, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("总资金", new DecimalDisplay(0, "总资金", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("购买力", new DecimalDisplay(0, "购买力", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("爆仓额", new DecimalDisplay(0, "爆仓额", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("今日交易额", new DecimalDisplay(0, "今日交易额", control, false, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
             // Zero decimal places because this is a count. The same goes for the other trade-count
             // and trader-count entries.
-            Displays.Add("交易笔数", new DecimalDisplay(0, "交易笔数", control, false, 20, 0, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("多头市值", new DecimalDisplay(0, "多头市值", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("空头市值", new DecimalDisplay(0, "空头市值", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("风险率", new DecimalDisplay(0, "风险率", control, true, 30, 2, DecimalDisplay.DisplayValueType.PERCENT, DecimalDisplay.DisplayDirection.LEFT));
+            Displays.Add("交易笔数", new DecimalDisplay(0, "交易笔数", control, false, 20, 0, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("多头市值", new DecimalDisplay(0, "多头市值", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("空头市值", new DecimalDisplay(0, "空头市值", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("风险率", new DecimalDisplay(0, "风险率", control, true, 30, 2, DecimalDisplay.DisplayValueType.RADIO, DecimalDisplay.DisplayDirection.HORIZON));
             Displays["今日盈亏"].ValueFont = FontCommon.TextFontBig;
             Displays["持仓市值"].ValueFont = FontCommon.TextFontBig;
             Displays["今日胜率"].ValueFont = FontCommon.TextFontBig;
-            Displays.Add("月盈亏", new DecimalDisplay(0, "月盈亏", control, true, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
+            Displays.Add("月盈亏", new DecimalDisplay(0, "月盈亏", control, true, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
             // The key differs from the caption, so the monthly and daily counts can share the
             // caption "交易笔数" under separate keys.
-            Displays.Add("月交易笔数", new DecimalDisplay(0, "交易笔数", control, false, 10, 0, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("月交易总量", new DecimalDisplay(0, "交易总量", control, false, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("日盈亏", new DecimalDisplay(0, "日盈亏", control, true, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("日交易笔数", new DecimalDisplay(0, "交易笔数", control, false, 10, 0, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("日交易总量", new DecimalDisplay(0, "交易总量", control, false, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("总购买力", new DecimalDisplay(0, "总购买力", control, false, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("已分配购买力", new DecimalDisplay(0, "已分配购买力", control, false, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("可分配购买力", new DecimalDisplay(0, "可分配购买力", control, false, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("保证金账户", new DecimalDisplay(0, "保证金账户", control, false, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("资产净值", new DecimalDisplay(0, "资产净值", control, false, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("融资金额", new DecimalDisplay(0, "融资金额", control, false, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("利润账户", new DecimalDisplay(0, "利润账户", control, true, 3, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.RIGHT));
-            Displays.Add("交易员数", new DecimalDisplay(0, "交易员数", control, false, 20, 0, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("日盈亏(已平仓)", new DecimalDisplay(0, "日盈亏(已平仓)", control, false, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("分配购买力", new DecimalDisplay(0, "分配购买力", control, false, 5, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("日盈亏(含持仓)", new DecimalDisplay(0, "日盈亏(含持仓)", control, false, 10, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("净盈亏(含持仓)", new DecimalDisplay(0, "净盈亏(含持仓)", control, false, 48, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("总费用", new DecimalDisplay(0, "总费用", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("平均交易笔数", new DecimalDisplay(0, "平均交易笔数", control, false, 20, 0, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("平均交易总量", new DecimalDisplay(0, "平均交易总量", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
-            Displays.Add("平均净盈亏", new DecimalDisplay(0, "平均净盈亏", control, false, 20, 2, DecimalDisplay.DisplayValueType.RMB, DecimalDisplay.DisplayDirection.LEFT));
+            Displays.Add("月交易笔数", new DecimalDisplay(0, "交易笔数", control, false, 10, 0, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("月交易总量", new DecimalDisplay(0, "交易总量", control, false, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("日盈亏", new DecimalDisplay(0, "日盈亏", control, true, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("日交易笔数", new DecimalDisplay(0, "交易笔数", control, false, 10, 0, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("日交易总量", new DecimalDisplay(0, "交易总量", control, false, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("总购买力", new DecimalDisplay(0, "总购买力", control, false, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("已分配购买力", new DecimalDisplay(0, "已分配购买力", control, false, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("可分配购买力", new DecimalDisplay(0, "可分配购买力", control, false, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("保证金账户", new DecimalDisplay(0, "保证金账户", control, false, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("资产净值", new DecimalDisplay(0, "资产净值", control, false, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("融资金额", new DecimalDisplay(0, "融资金额", control, false, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("利润账户", new DecimalDisplay(0, "利润账户", control, true, 3, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.VERTICAL));
+            Displays.Add("交易员数", new DecimalDisplay(0, "交易员数", control, false, 20, 0, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("日盈亏(已平仓)", new DecimalDisplay(0, "日盈亏(已平仓)", control, false, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("分配购买力", new DecimalDisplay(0, "分配购买力", control, false, 5, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("日盈亏(含持仓)", new DecimalDisplay(0, "日盈亏(含持仓)", control, false, 10, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("净盈亏(含持仓)", new DecimalDisplay(0, "净盈亏(含持仓)", control, false, 48, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("总费用", new DecimalDisplay(0, "总费用", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("平均交易笔数", new DecimalDisplay(0, "平均交易笔数", control, false, 20, 0, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("平均交易总量", new DecimalDisplay(0, "平均交易总量", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
+            Displays.Add("平均净盈亏", new DecimalDisplay(0, "平均净盈亏", control, false, 20, 2, DecimalDisplay.DisplayValueType.NORMAL, DecimalDisplay.DisplayDirection.HORIZON));
             // Font changes must follow the Add calls above, because the indexer throws on keys
             // that are not yet present.
             Displays["月盈亏"].ValueFont = FontCommon.TextFontBigBold;

@@ -11,23 +11,19 @@ namespace GALMEZA.Control.ValueDisplay
         #region 子对象声明
         public enum DisplayDirection
         {
-            HORIZON,
-            VERTICAL,
             // 数值在标题右侧（同一行）
-            LEFT = HORIZON,
+            HORIZON,
             // 数值在标题下方
-            RIGHT = VERTICAL
+            VERTICAL
         }
 
         public enum DisplayValueType
         {
             NONE,
-            NORMAL,
-            RADIO,
             // 金额，按 N{Digit} 显示
-            RMB = NORMAL,
+            NORMAL,
             // 比率，乘以100后加 %
-            PERCENT = RADIO
+            RADIO
         }
         #endregion
 
