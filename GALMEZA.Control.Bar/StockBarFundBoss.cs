@@ -21,7 +21,7 @@ namespace GALMEZA.Control.Bar
             int startPointX = 18;
             // The CEO role sees four quarter-width columns. Every other role sees only the
             // allocated buying power at the left.
-            if (VTradeLogin.role == RoleType.CEO_ROLE)
+            if (VTradeLogin.role == RoleType.boss)
             {
                 Displays["资产净值"].Draw(g, new Rectangle(startPointX, 70, 72, 16));
                 Displays["融资金额"].Draw(g, new Rectangle(rect.Width / 4 + 10, 70, 72, 16));

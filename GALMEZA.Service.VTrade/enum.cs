@@ -14,8 +14,6 @@ namespace GALMEZA.Service.VTrade
     public enum RoleType
     {
         boss = 1,
-        group = 2,
-        Admin = boss,
-        CEO_ROLE = boss
+        group = 2
     }
 }

@@ -251,7 +251,7 @@ namespace VTradeBoss.Forms
         {
             // Admins see four fund figures, while other roles see only the allocated buying power.
             // A missing fund shows 0.
-            if (VTradeLogin.role == RoleType.Admin)
+            if (VTradeLogin.role == RoleType.boss)
             {
                 this._baseBar["总购买力"] = _hsFund?.totalBalance ?? 0.00M;
                 this._baseBar["可分配购买力"] = _hsFund?.enableBalance ?? 0.00M;
