@@ -218,26 +218,26 @@ namespace GALMEZA.Service.Market.StockMarket
             StringBuilder httpRequestBody = new StringBuilder();
 
             string headerPstStr = string.Empty;
-            AreaType areacode = AreaType.CHINA;
+            AreaType areacode = AreaType.CH;
             // An 11-character account gets country code 0086 and a shorter one gets 0852; longer
             // accounts keep the CHINA default. The areaType argument plays no part in this choice.
             if (username.Length == 11)
             {
-                areacode = AreaType.CHINA;
+                areacode = AreaType.CH;
             }
             else if (username.Length < 11)
             {
-                areacode = AreaType.HKCHINA;
+                areacode = AreaType.HK;
             }
             switch (areacode)
             {
-                case AreaType.NEWZELAND:
+                case AreaType.NZL:
                     headerPstStr = "NZL";
                     break;
-                case AreaType.HKCHINA:
+                case AreaType.HK:
                     headerPstStr = "0852";
                     break;
-                case AreaType.CHINA:
+                case AreaType.CH:
                     headerPstStr = "0086";
                     break;
                 default:

@@ -10,10 +10,7 @@ namespace GALMEZA.Service
         /// </summary>
         HK=852,
         CH=86,
-        NZL=64,
-        CHINA=CH,
-        HKCHINA=HK,
-        NEWZELAND=NZL
+        NZL=64
          
     }
   
