@@ -399,7 +399,7 @@ namespace VTradeBoss.Forms
                 _btnEntrust.FocusedFrColor = _btnEntrust.MouseEnteredFrColor =
                 _btnAll.ForeColor = _btnAll.FocusedFrColor = _btnAll.MouseEnteredFrColor= CustomColor.CrBtnFore;
             _tbOrders.IsResetOnDataSourceChange = true;
-            orderStatus = HsOrderStatus.NULL;
+            orderStatus = HsOrderStatus.all;
             // orderStatus is assigned before the page is reset to 1, so any load the reset starts
             // already uses the new filter. The reset flag is on only during this step and goes
             // back to false, as in the constructor, so later live pushes replace rows with it off.
@@ -443,7 +443,7 @@ namespace VTradeBoss.Forms
                 _btnAll.FocusedFrColor = _btnAll.MouseEnteredFrColor =
                 _btnEntrust.ForeColor = _btnEntrust.FocusedFrColor = _btnEntrust.MouseEnteredFrColor = CustomColor.CrBtnFore;
             _tbOrders.IsResetOnDataSourceChange = true;
-            orderStatus = HsOrderStatus.Entrust;
+            orderStatus = HsOrderStatus.entrust;
             _pagination.CurrentPage = 1;
             _tbOrders.IsResetOnDataSourceChange = false;
             Invalidate();
@@ -477,7 +477,7 @@ namespace VTradeBoss.Forms
                 _btnEntrust.FocusedFrColor = _btnEntrust.MouseEnteredFrColor =
                 _btnTransaction.ForeColor = _btnTransaction.FocusedFrColor = _btnTransaction.MouseEnteredFrColor = CustomColor.CrBtnFore;
             _tbOrders.IsResetOnDataSourceChange = true;
-            orderStatus = HsOrderStatus.Transaction;
+            orderStatus = HsOrderStatus.deliver;
             _pagination.CurrentPage = 1;
             _tbOrders.IsResetOnDataSourceChange = false;
             Invalidate();
@@ -510,7 +510,7 @@ namespace VTradeBoss.Forms
                 _btnReject.FocusedFrColor = _btnReject.MouseEnteredFrColor = CustomColor.CrBtnFore;
             _tbOrders.IsResetOnDataSourceChange = true;
 
-            orderStatus = HsOrderStatus.Cancel;
+            orderStatus = HsOrderStatus.cancel;
             _pagination.CurrentPage = 1;
             _tbOrders.IsResetOnDataSourceChange = false;          
             Invalidate();
@@ -542,7 +542,7 @@ namespace VTradeBoss.Forms
                 _btnEntrust.FocusedFrColor = _btnEntrust.MouseEnteredFrColor =
                 _btnReject.ForeColor = _btnReject.FocusedFrColor = _btnReject.MouseEnteredFrColor = CustomColor.CrBtnFore;
             _tbOrders.IsResetOnDataSourceChange = true;
-            orderStatus = HsOrderStatus.Reject;
+            orderStatus = HsOrderStatus.reject;
             _pagination.CurrentPage = 1;
             _tbOrders.IsResetOnDataSourceChange = false;
             Invalidate();
@@ -563,7 +563,7 @@ namespace VTradeBoss.Forms
                 {
                     // The export always takes every filled order for the current market. It
                     // ignores the trader filter, the status filter and the page being viewed.
-                    var exp = hsOmsTrade.GetHsDeliverAll(MarketType, HsOrderStatus.Transaction).ToDataTable();
+                    var exp = hsOmsTrade.GetHsDeliverAll(MarketType, HsOrderStatus.deliver).ToDataTable();
 
                     DataTableHelper.SetValueWidthContract(exp);
                     string prefixMarket = MarketType switch

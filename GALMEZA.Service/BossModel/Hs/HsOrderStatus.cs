@@ -28,16 +28,6 @@ namespace GALMEZA.Service.BossModel.Hs
         /// Rejected orders match status codes 10 and 11.
         /// </summary>
         [Description("10,11")]//定义描述
-        reject = 10,//拒绝
-        [Description("1,2,3,4,5,6,7,8,9,10,11")]
-        NULL = all,
-        [Description("1,2,3,4,6,8")]
-        Entrust = entrust,
-        [Description("5,9")]
-        Transaction = deliver,
-        [Description("7,9")]
-        Cancel = cancel,
-        [Description("10,11")]
-        Reject = reject
+        reject = 10//拒绝
     }
 }
