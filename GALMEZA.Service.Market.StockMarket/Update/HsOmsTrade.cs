@@ -107,7 +107,7 @@ namespace GALMEZA.Service.Market.StockMarket.Update
                 if (GetMsg(MsgTradeType.AccountBusiness) is HsAccountBusiness accountBusiness)
                 {
                     hsAccountBusiness = accountBusiness;
-                    AppEvent.OnHsAccountBusinessChanged(MarketType.Hk, string.Empty);
+                    AppEvent.OnHsAccountBusinessChanged(MarketType.HK, string.Empty);
                 }
                 if (isOpenTrade)
                 {

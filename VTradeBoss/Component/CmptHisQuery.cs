@@ -35,7 +35,7 @@ namespace VTradeBoss.Component
                 // Changing market clears all three tables and resets the visible pager, so rows of
                 // the other market are never shown. The stock month closes at 16:30 on the last
                 // day, while the futures month runs to 08:00 on the first day of the next month.
-                this.helpBalanceC.Message = (value == MarketType.Stock) ? "从当月第一天08:00至当月最后一天16:30\r\n包含交易费用的净盈亏值。" : "从当月第一天08:00至次月第一天08:00\r\n包含交易费用的净盈亏值。";
+                this.helpBalanceC.Message = (value == MarketType.HK) ? "从当月第一天08:00至当月最后一天16:30\r\n包含交易费用的净盈亏值。" : "从当月第一天08:00至次月第一天08:00\r\n包含交易费用的净盈亏值。";
             }
         }
 
@@ -71,7 +71,7 @@ namespace VTradeBoss.Component
                     case HisDetailsType.Stock:
                         switch (MarketType)
                         {
-                            case MarketType.Stock:
+                            case MarketType.HK:
                                 this._tableTxt = "股票明细";
                                 break;
                             case MarketType.Futures:
@@ -518,7 +518,7 @@ namespace VTradeBoss.Component
             // the same change here.
             switch (this.MarketType)
             {
-                case MarketType.Stock:
+                case MarketType.HK:
                     this.TableStock.Columns[0].Text = "股票代码";
                     this.TableStock.Columns[1].Text = "股票名称";
 

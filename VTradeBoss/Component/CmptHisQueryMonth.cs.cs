@@ -61,7 +61,7 @@ namespace VTradeBoss.Component
 
                 // The month window differs by market. For stocks it ends at 16:30 on the last day;
                 // for futures it runs to 08:00 on the first day of the next month.
-                helpBalanceC.Message = value == MarketType.Hs
+                helpBalanceC.Message = value == MarketType.HK
                     ? "从当月第一天08:00至当月最后一天16:30\r\n包含交易费用的净盈亏值。"
                     : "从当月第一天08:00至次月第一天08:00\r\n包含交易费用的净盈亏值。";
             }
@@ -96,7 +96,7 @@ namespace VTradeBoss.Component
                         // MarketType before HisType.
                         switch (MarketType)
                         {
-                            case MarketType.Hs:
+                            case MarketType.HK:
                                 _tableTxt = "股票明细";
                                 break;
                             case MarketType.Futures:
@@ -473,7 +473,7 @@ namespace VTradeBoss.Component
             // order in which the constructor adds the columns (7 is the amount column).
             switch (this.MarketType)
             {
-                case MarketType.Hs:
+                case MarketType.HK:
                     this.TableStock.Columns[0].Text = "股票代码";
                     this.TableStock.Columns[1].Text = "股票名称";
                     this.TableDeliver.Columns[0].Text = "成交时间";

@@ -138,14 +138,14 @@ namespace VTradeBoss.Component
         {
             switch (MarketType)
             {
-                case MarketType.HS:
+                case MarketType.HK:
                     // The first request for a stock symbol subscribes to its TOS feed and caches
                     // an empty Tos. Until SubscribeInfo replaces it, Price is null and NonData is
                     // returned.
                     var todaySymbol = DicContractPriceStock.GetOrAdd(symbolCode, key =>
                     {
-                        HsMarket.Instance.GetMsg(SubscribeInfo, MarketType.HS, symbolCode, MsgType.TOS);
-                        var cert = HsMarket.Instance.SubscribeMsg(SubscribeInfo, MarketType.HS, symbolCode, MsgType.TOS, null);
+                        HsMarket.Instance.GetMsg(SubscribeInfo, MarketType.HK, symbolCode, MsgType.TOS);
+                        var cert = HsMarket.Instance.SubscribeMsg(SubscribeInfo, MarketType.HK, symbolCode, MsgType.TOS, null);
                         DicTosCertStock.TryAdd(symbolCode, cert);
                         var todaySymbol1 = new Tos();
                         DicContractPriceStock.TryAdd(symbolCode, todaySymbol1);

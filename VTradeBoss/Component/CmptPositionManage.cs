@@ -79,7 +79,7 @@ namespace VTradeBoss.Component
             // Market types other than Stock and Futures keep the titles set in the constructor.
             switch (MarketType)
             {
-                case MarketType.Stock:
+                case MarketType.HK:
                     magTable.Columns[1].Text = "股票代码";
                     magTable.Columns[2].Text = "股票名称";
                     break;

@@ -43,7 +43,7 @@ namespace VTradeBoss.Forms
                         _btnCurType = _barBtn.BtnHkStocks;
                         _btnCurType.Focused = true;
                         break;
-                    case MarketType.DM:
+                    case MarketType.Futures:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnFutures;
                         _btnCurType.Focused = true;
@@ -77,7 +77,7 @@ namespace VTradeBoss.Forms
             _barBtn.BtnHkStocks.Focused = true;
             _barBtn.BtnHkStocks.Tag = MarketType.HK;
             _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
-            _barBtn.BtnFutures.Tag = MarketType.DM;
+            _barBtn.BtnFutures.Tag = MarketType.Futures;
             _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
 
             _calendarPanel.Location = new Point(4, 60);
@@ -301,7 +301,7 @@ namespace VTradeBoss.Forms
                             _formTurnoverHis.BarType = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS;
                         }
                         break;
-                    case MarketType.DM:
+                    case MarketType.Futures:
                         if (_formTurnoverHis.BarType != BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS)
                         {
                             _formTurnoverHis.BarType = BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS;

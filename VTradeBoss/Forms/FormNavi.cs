@@ -346,7 +346,7 @@ namespace VTradeBoss.Forms
                     {
                         if (_formOrder == null || _formOrder.IsDisposed)
                         {
-                            _formOrder = new FormOrder(_barType == BarFactory.BarType.STOCK_HK_NAVI_BOSS ? MarketType.Hk : MarketType.Fu);
+                            _formOrder = new FormOrder(_barType == BarFactory.BarType.STOCK_HK_NAVI_BOSS ? MarketType.HK : MarketType.Futures);
                         }
                         else if (_formOrder.WindowState == FormWindowState.Minimized)
                         {
@@ -367,7 +367,7 @@ namespace VTradeBoss.Forms
                 {
                     if (_formHistoryQuery == null || _formHistoryQuery.IsDisposed)
                     {
-                        _formHistoryQuery = new FormHistoryQuery(_barType == BarFactory.BarType.STOCK_HK_NAVI_BOSS ? MarketType.Hk : MarketType.Fu);
+                        _formHistoryQuery = new FormHistoryQuery(_barType == BarFactory.BarType.STOCK_HK_NAVI_BOSS ? MarketType.HK : MarketType.Futures);
                     }
                     else if (_formHistoryQuery.WindowState == FormWindowState.Minimized)
                     {
@@ -700,9 +700,9 @@ namespace VTradeBoss.Forms
         {
             // Figures are updated only when the event's market matches the bar on display. Events
             // for the other market are ignored.
-            if ((BarType == BarFactory.BarType.STOCK_HK_NAVI_BOSS && marketType == MarketType.Hk)
+            if ((BarType == BarFactory.BarType.STOCK_HK_NAVI_BOSS && marketType == MarketType.HK)
                 ||
-                (BarType == BarFactory.BarType.FUTURES_HK_NAVI_BOSS && marketType == MarketType.Fu))
+                (BarType == BarFactory.BarType.FUTURES_HK_NAVI_BOSS && marketType == MarketType.Futures))
             {
                 var hsAccountBusiness = hsOmsTrade.hsAccountBusiness;
                 // A null hsAccountBusiness resets every figure to 0.

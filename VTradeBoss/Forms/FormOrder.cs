@@ -116,7 +116,7 @@ namespace VTradeBoss.Forms
             _barBtn = new BarBtn(this);
             _btnCurType = _barBtn.BtnHkStocks;
             _barBtn.BtnHkStocks.Focused = true;
-            _barBtn.BtnHkStocks.Tag = MarketType.HG;
+            _barBtn.BtnHkStocks.Tag = MarketType.HK;
             _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
             _barBtn.BtnFutures.Tag = MarketType.Futures;
             _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
@@ -568,7 +568,7 @@ namespace VTradeBoss.Forms
                     DataTableHelper.SetValueWidthContract(exp);
                     string prefixMarket = MarketType switch
                     {
-                        MarketType.HG => "港股",
+                        MarketType.HK => "港股",
                         MarketType.Futures => "期货",
                         _ => ""
                     };

@@ -242,7 +242,7 @@ namespace VTradeBoss.Forms
         {
             await Task.Run(() =>
             {
-                hsOmsTrade.GetHsPositionManageData1(MarketType.HsMarket);
+                hsOmsTrade.GetHsPositionManageData1(MarketType.HK);
             });
         }
         /// <summary>
@@ -252,7 +252,7 @@ namespace VTradeBoss.Forms
         {
             await Task.Run(() =>
             {
-                hsOmsTrade.GetHsPositionManageData2(MarketType.HsMarket);
+                hsOmsTrade.GetHsPositionManageData2(MarketType.HK);
             });
         }
 
@@ -599,7 +599,7 @@ namespace VTradeBoss.Forms
         {
             await Task.Run(() =>
             {
-                this.hsOmsTrade.GetHsTodayDealerTrade(MarketType.HsMarket, _currentPage, pageSize);
+                this.hsOmsTrade.GetHsTodayDealerTrade(MarketType.HK, _currentPage, pageSize);
             });
         }
 
@@ -609,7 +609,7 @@ namespace VTradeBoss.Forms
         {
             await Task.Run(() =>
             {
-                this.hsOmsTrade.GetHsTodayTradeOverview(MarketType.HsMarket);
+                this.hsOmsTrade.GetHsTodayTradeOverview(MarketType.HK);
             });
         }
         private object excuteExpandObj = new object();

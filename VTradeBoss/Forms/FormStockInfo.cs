@@ -122,7 +122,7 @@ namespace VTradeBoss.Forms
                 g.DrawString((_statisticsDate.DeliverCountBuy + _statisticsDate.DeliverCountSell).ToString("N0"), CustomFont.SummaryFont, keyBrush, ClientRectangle.Width / 2f - 30, p.Y + 64);
                 // Turnover is shown only for the stock market type. Every other market type shows
                 // "--".
-                g.DrawString(MarketType == MarketType.Stock ? (_statisticsDate.TurnoverBuy + _statisticsDate.TurnoverSell).ToString("N2") : "--", CustomFont.SummaryFont, keyBrush, ClientRectangle.Width - 153, p.Y + 64);
+                g.DrawString(MarketType == MarketType.HK ? (_statisticsDate.TurnoverBuy + _statisticsDate.TurnoverSell).ToString("N2") : "--", CustomFont.SummaryFont, keyBrush, ClientRectangle.Width - 153, p.Y + 64);
             }
 
             // Only a strictly positive balance uses the rise colour, so zero is drawn in the fall

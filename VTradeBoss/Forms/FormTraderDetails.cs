@@ -165,7 +165,7 @@ namespace VTradeBoss.Forms
             _isRefreshData = false;
             _btnCurType = new DrwButton(this)
             {
-                Text = marketType == MarketType.Hs ? "港股" : "期货",
+                Text = marketType == MarketType.HK ? "港股" : "期货",
                 Radis = 5,
                 RoundPos = DrawUtil.RoundPos.LeftBottom,
                 ForeColor = Color.White,
@@ -222,7 +222,7 @@ namespace VTradeBoss.Forms
             };
             // The volume tab is added only for Hs, so the tab count is three or four depending on
             // the market.
-            if (marketType == MarketType.Hs)
+            if (marketType == MarketType.HK)
             {
                 lstBtn.Add(new DrwButton(this)
                 {
@@ -530,7 +530,7 @@ namespace VTradeBoss.Forms
                 g.DrawString(_accInfo.TradeCountStr, Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance * 2, 624 - tt));
                 // Volume is shown only for Hs, matching the TTV tab that exists only for that
                 // market; other markets show "--".
-                g.DrawString(_marketType == MarketType.Hs ? _accInfo.TradeVolStr : "--", Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance * 3, 624 - tt));
+                g.DrawString(_marketType == MarketType.HK ? _accInfo.TradeVolStr : "--", Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance * 3, 624 - tt));
 
                 g.DrawString("净盈亏总值", Theme.CustomFont.TextFont, br, new Point(left, 658 - tt));
                 g.DrawString("净盈亏均值", Theme.CustomFont.TextFont, br, new Point(left + columnDistance, 658 - tt));

@@ -77,7 +77,7 @@ namespace VTradeBoss.Forms
                         _btnCurType.Focused = false;
                         _btnCurType = (_barBtn.BtnHkStocks as DrwButton);
                         _btnCurType.Focused = true;
-                        this._tradersTable.MarketType = MarketType.HnStock;
+                        this._tradersTable.MarketType = MarketType.HK;
                         this._header = new string[]
                         {
                             "股票代码",
@@ -377,7 +377,7 @@ namespace VTradeBoss.Forms
         {
             await Task.Run(() =>
             {
-                this.hsOmsTrade.GetHsTodayTradeOverview(MarketType.HnStock);
+                this.hsOmsTrade.GetHsTodayTradeOverview(MarketType.HK);
             });
         }
 
@@ -521,7 +521,7 @@ namespace VTradeBoss.Forms
             await Task.Run(() =>
                 {
                     // This fetches the page in _currentPage with pageSize rows.
-                    this.hsOmsTrade.GetHsTodayDealerTrade(MarketType.HnStock, this._currentPage, pageSize);
+                    this.hsOmsTrade.GetHsTodayDealerTrade(MarketType.HK, this._currentPage, pageSize);
                 });
         }
 

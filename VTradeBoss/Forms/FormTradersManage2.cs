@@ -125,7 +125,7 @@ namespace VTradeBoss.Forms
             drwTable.DataSource = hsTodayDealerTrades;
             // These are the initial requests for positions, page 1 of trades and the overview.
             // Their results arrive through the AppEvent handlers subscribed above.
-            hsOmsTrade.GetHsDealerPosition(MarketType.HsUsStockMarket);
+            hsOmsTrade.GetHsDealerPosition(MarketType.HK);
             GetTodayDealerTrade();
             GetHsTodayTradeOverview();
         }
@@ -445,7 +445,7 @@ namespace VTradeBoss.Forms
         {
             await Task.Run(() =>
             {
-                hsOmsTrade.GetHsTodayDealerTrade(MarketType.HsUsStockMarket, _currentPage, pageSize);
+                hsOmsTrade.GetHsTodayDealerTrade(MarketType.HK, _currentPage, pageSize);
             });
         }
 
@@ -453,7 +453,7 @@ namespace VTradeBoss.Forms
         {
             await Task.Run(() =>
             {
-                hsOmsTrade.GetHsTodayTradeOverview(MarketType.HsUsStockMarket);
+                hsOmsTrade.GetHsTodayTradeOverview(MarketType.HK);
             });
         }
         private void ExcuteExpand()

@@ -84,14 +84,14 @@ namespace VTradeBoss.Forms
                         _btnCurType = _barBtn.BtnFutures;
                         _btnCurType.Focused = true;
                         ConditionDetails.Text = "合约明细";
-                        TableHisQuery.MarketType = MarketType.FuturesMarket;
+                        TableHisQuery.MarketType = MarketType.Futures;
                         break;
                     case BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS:
                         _btnCurType.Focused = false;
                         _btnCurType = _barBtn.BtnHkStocks;
                         _btnCurType.Focused = true;
                         ConditionDetails.Text = "股票明细";
-                        TableHisQuery.MarketType = MarketType.StockMarket;
+                        TableHisQuery.MarketType = MarketType.HK;
                         break;
                 }
                 // A new bar replaces the old one, so its figures stay empty until SetBar runs
@@ -455,7 +455,7 @@ namespace VTradeBoss.Forms
                     DataTableHelper.SetValueWidthContract(dt);
                     // A market other than stocks or futures leaves the prefix empty, and the name
                     // then starts with a dash.
-                    string hkType = TableHisQuery.MarketType == MarketType.StockMarket ? "港股" : (TableHisQuery.MarketType == MarketType.FuturesMarket ? "期货" : "");
+                    string hkType = TableHisQuery.MarketType == MarketType.HK ? "港股" : (TableHisQuery.MarketType == MarketType.Futures ? "期货" : "");
                     // The prefix and 成交记录 contain no format letters, so they pass through
                     // DateTime.ToString as literal text. Only yyyy-MM-dd is replaced.
                     ExportToExcel.TableToExcel(dt, Path.Combine(FBD.SelectedPath, _dateTime.ToString($"{hkType}-成交记录yyyy-MM-dd") + ".xlsx"));

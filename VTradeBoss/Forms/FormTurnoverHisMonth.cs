@@ -58,7 +58,7 @@ namespace VTradeBoss.Forms
                         _btnCurType = _barBtn.BtnHkStocks;
                         _btnCurType.Focused = true;
                         ConditionDetails.Text = "股票明细";
-                        TableHisQuery.MarketType = MarketType.HkStock;
+                        TableHisQuery.MarketType = MarketType.HK;
                         break;
                 }
 
@@ -496,7 +496,7 @@ namespace VTradeBoss.Forms
                     var mtype = "";
                     switch (TableHisQuery.MarketType)
                     {
-                        case MarketType.HkStock:
+                        case MarketType.HK:
                             mtype = "港股";
                             break;
                         case MarketType.Futures:
