@@ -530,7 +530,7 @@ namespace VTradeBoss.Forms
         private void ShowUiByClosePosition(RiskStatus riskStatus)
         {
             FrmRiskStatus frmRiskStatus=service.GetService<FrmRiskStatus>();
-            ShowFrmRiskStatus(HsRiskFrmType.Red, riskStatus, frmRiskStatus);
+            ShowFrmRiskStatus(HsRiskFrmType.RiskColseOrder, riskStatus, frmRiskStatus);
         }
 
         private void HsRiskServerIo_RiskStatusEvert(object sender, EventArgs e)
@@ -566,20 +566,20 @@ namespace VTradeBoss.Forms
                     if (HaveShowRiskStatus != null && HaveShowRiskStatus.index != 1)
                     {
                         FrmRiskStatus frmRiskStatus = service.GetService<FrmRiskStatus>();
-                        ShowFrmRiskStatus(HsRiskFrmType.GreenSleep, riskStatus, frmRiskStatus);
+                        ShowFrmRiskStatus(HsRiskFrmType.RiskWarnOpen, riskStatus, frmRiskStatus);
                     }
                     break;
                 case 2://一级预警可以沽空
                     FrmRiskStatus frmRiskStatus2 = service.GetService<FrmRiskStatus>();
-                    ShowFrmRiskStatus(HsRiskFrmType.YellowCanClick, riskStatus, frmRiskStatus2);
+                    ShowFrmRiskStatus(HsRiskFrmType.RiskWarn, riskStatus, frmRiskStatus2);
                     break;
                 case 3://一级预警不可沽空
                     FrmRiskStatus frmRiskStatus3 = service.GetService<FrmRiskStatus>();
-                    ShowFrmRiskStatus(HsRiskFrmType.YellowNotClick, riskStatus, frmRiskStatus3);
+                    ShowFrmRiskStatus(HsRiskFrmType.RiskColse, riskStatus, frmRiskStatus3);
                     break;
                 case 4://红色预警
                     FrmRiskStatus frmRiskStatus4 = service.GetService<FrmRiskStatus>();
-                    ShowFrmRiskStatus(HsRiskFrmType.Red, riskStatus, frmRiskStatus4);
+                    ShowFrmRiskStatus(HsRiskFrmType.RiskColseOrder, riskStatus, frmRiskStatus4);
                     break;
             }
             // Indices outside 1–4 show nothing but are still recorded, so a repeat of them is also
