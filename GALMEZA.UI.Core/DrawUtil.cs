@@ -32,18 +32,6 @@ namespace GALMEZA.UI.Core
             /// </summary>
             BottomLeft = 8,
             /// <summary>
-            /// 左下角（BottomLeft 的别名）
-            /// </summary>
-            LeftBottom = BottomLeft,
-            /// <summary>
-            /// 右下角（BottomRight 的别名）
-            /// </summary>
-            RightBottom = BottomRight,
-            /// <summary>
-            /// 右下角（BottomRight 的别名）
-            /// </summary>
-            BtmRight = BottomRight,
-            /// <summary>
             /// 下方两个角
             /// </summary>
             BottomAll = BottomLeft | BottomRight

@@ -406,7 +406,7 @@ namespace VTradeBoss.Forms
                 {
                     using (var path = DrawUtil.DrawRoundRect
                                (rct.X + padding / 2 - 1, rct.Y - 1, rct.Width - padding + 1, rct.Height, 2,
-                                DrawUtil.RoundPos.LeftBottom | DrawUtil.RoundPos.RightBottom))
+                                DrawUtil.RoundPos.BottomLeft | DrawUtil.RoundPos.BottomRight))
                     {
                         if (path != null)
                         {

@@ -167,7 +167,7 @@ namespace VTradeBoss.Forms
             {
                 Text = marketType == MarketType.HK ? "港股" : "期货",
                 Radis = 5,
-                RoundPos = DrawUtil.RoundPos.LeftBottom,
+                RoundPos = DrawUtil.RoundPos.BottomLeft,
                 ForeColor = Color.White,
                 BackColor = Theme.CustomColor.CrBarBack,
                 Font = FontCommon.BtnFont,

@@ -260,7 +260,7 @@ namespace VTradeBoss.Forms
             // at least eight entries.
             if (sIdx == -1)//表头
             {
-                var path1 = DrawUtil.DrawRoundRect(rct.X + leftOffset / 2.0f - 1, rct.Y - 1, rct.Width - leftOffset + 1, rctSub.Height, 2, DrawUtil.RoundPos.BtmRight);
+                var path1 = DrawUtil.DrawRoundRect(rct.X + leftOffset / 2.0f - 1, rct.Y - 1, rct.Width - leftOffset + 1, rctSub.Height, 2, DrawUtil.RoundPos.BottomRight);
                 if (path1 != null)
                 {
                     using (var pen = new Pen(Color.FromArgb(59, 57, 57)))
