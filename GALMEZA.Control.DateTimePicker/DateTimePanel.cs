@@ -287,7 +287,6 @@ namespace GALMEZA.Control.DateTimePicker
             // stays empty on the right.
             int xPerWidth = rect.Width / ColCount;
             int yPerHeight = 60;
-            int week_height = WeekTxtHeight;
             int tmp_x = rect.X;
             // Headers run Sunday first, matching the DayOfWeek numbering that MonthDate uses to
             // place the first of the month.
@@ -320,7 +319,7 @@ namespace GALMEZA.Control.DateTimePicker
             // Rows start 4 px under the weekday strip and share the remaining height equally. For
             // example, top 0 and bottom 260 give a first row at 69 and a step of (260 - 69) / 6 =
             // 31.
-            int points_y = rect.Top + ControlHeight + week_height + 4;
+            int points_y = rect.Top + ControlHeight + WeekTxtHeight + 4;
             int yStepWidth = (rect.Bottom - points_y) / RowCount;
             int monthBtnCount = 0;
             bool state = false;
@@ -355,9 +354,9 @@ namespace GALMEZA.Control.DateTimePicker
             // Both spinners are 60 px wide, 20 px tall and 10 px from the top, with a 12 px gap
             // centred on the middle. yPerHeight serves as that width.
             _spinBoxMonth.Draw(g, new Rectangle(rect.X + (rect.Width / 2) - yPerHeight - 6, rect.Y + 10, yPerHeight,
-                week_height));
+                WeekTxtHeight));
             _spinBoxYear.Draw(g,
-                new Rectangle(rect.X + rect.Width / 2 + 6, rect.Y + 10, yPerHeight, week_height));
+                new Rectangle(rect.X + rect.Width / 2 + 6, rect.Y + 10, yPerHeight, WeekTxtHeight));
         }
 
         /// <summary>
