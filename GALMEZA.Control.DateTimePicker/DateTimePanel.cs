@@ -286,7 +286,7 @@ namespace GALMEZA.Control.DateTimePicker
             // Integer column width: a 250 px panel gives 35 px columns, and the 5 px remainder
             // stays empty on the right.
             int xPerWidth = rect.Width / ColCount;
-            int yPerHeight = 60;
+            int spinBoxWidth = 60;
             int tmp_x = rect.X;
             // Headers run Sunday first, matching the DayOfWeek numbering that MonthDate uses to
             // place the first of the month.
@@ -352,11 +352,11 @@ namespace GALMEZA.Control.DateTimePicker
 
 
             // Both spinners are 60 px wide, 20 px tall and 10 px from the top, with a 12 px gap
-            // centred on the middle. yPerHeight serves as that width.
-            _spinBoxMonth.Draw(g, new Rectangle(rect.X + (rect.Width / 2) - yPerHeight - 6, rect.Y + 10, yPerHeight,
+            // centred on the middle.
+            _spinBoxMonth.Draw(g, new Rectangle(rect.X + (rect.Width / 2) - spinBoxWidth - 6, rect.Y + 10, spinBoxWidth,
                 WeekTxtHeight));
             _spinBoxYear.Draw(g,
-                new Rectangle(rect.X + rect.Width / 2 + 6, rect.Y + 10, yPerHeight, WeekTxtHeight));
+                new Rectangle(rect.X + rect.Width / 2 + 6, rect.Y + 10, spinBoxWidth, WeekTxtHeight));
         }
 
         /// <summary>
