@@ -322,11 +322,11 @@ namespace GALMEZA.Control.DateTimePicker
             int points_y = rect.Top + ControlHeight + WeekTxtHeight + 4;
             int yStepWidth = (rect.Bottom - points_y) / RowCount;
             int monthBtnCount = 0;
-            bool state = false;
+            bool allDrawn = false;
             LstRectangles.Clear();
             for (int rowIndex = 1; rowIndex <= RowCount; rowIndex++)
             {
-                if (state)
+                if (allDrawn)
                     break;
                 for (int colIndex = 1; colIndex <= ColCount; colIndex++)
                 {
@@ -342,7 +342,7 @@ namespace GALMEZA.Control.DateTimePicker
                     // out instead of indexing past the list.
                     if (monthBtnCount >= _monthDate.GetMonthBtn().Count)
                     {
-                        state = true;
+                        allDrawn = true;
                         break;
                     }
                 }
