@@ -132,7 +132,7 @@ namespace GALMEZA.Control.ValueDisplay
                 case DisplayValueType.RADIO:
                     // Data is a ratio: 0.1234 with Digit 2 gives "12.34%". decimal.MinValue shows
                     // as a dash here too.
-                    DisplayValue = data == decimal.MinValue ? "—" : (new decimal(100) * data).ToString($"N{Digit}") + "%";
+                    DisplayValue = data == decimal.MinValue ? "—" : (100m * data).ToString($"N{Digit}") + "%";
                     break;
             }
 
