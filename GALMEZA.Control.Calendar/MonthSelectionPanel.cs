@@ -257,41 +257,5 @@ namespace GALMEZA.Control.Calendar
                 }
             }
         }
-
-        /// <summary>
-        /// This mirrors the left arrow's click lambda.
-        /// </summary>
-        private void LeftLabel_Click(object sender, EventArgs e)
-        {
-            SelectedYear--;
-            _yearLabel.Text = SelectedYear + @"年";
-            for (var month = 0; month < 12; month++)
-            {
-                _monthPanelList[month].Future = new DateTime(SelectedYear, month + 1, 1) > DateTime.Today;
-            }
-            YearChanged?.Invoke(SelectedYear);
-        }
-
-        /// <summary>
-        /// This mirrors the right arrow's click lambda, including the AllowFuture check.
-        /// </summary>
-        private void RightLabel_Click(object sender, EventArgs e)
-        {
-            if (SelectedYear + 1 <= DateTime.Today.Year || (SelectedYear + 1 > DateTime.Today.Year && AllowFuture))
-            {
-                SelectedYear++;
-                _yearLabel.Text = SelectedYear + @"年";
-                for (var month = 0; month < 12; month++)
-                {
-                    _monthPanelList[month].Future = new DateTime(SelectedYear, month + 1, 1) > DateTime.Today;
-                }
-                YearChanged?.Invoke(SelectedYear);
-            }
-        }
-
-        private void Month_Click(object sender, EventArgs e)
-        {
-            SelectedMonth = ((MonthPanel) sender).Month;
-        }
     }
 }
