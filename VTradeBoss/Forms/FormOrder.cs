@@ -577,7 +577,7 @@ namespace VTradeBoss.Forms
                     // because none of their characters are format letters. For the HG market the
                     // file name is 港股-成交记录 followed by the date as yyyy-MM-dd and then .xlsx. For
                     // any other market the prefix is empty and the name starts with -成交记录.
-                    ExportToExcel.TableToExcel(exp, System.IO.Path.Combine(folderBrowserDialog.SelectedPath, $"{DateTime.Today.ToString($"{prefixMarket}-成交记录yyyy-MM-dd")}.xlsx"));
+                    CommonLb.ExcelHelper.TableToExcelNpoi(exp, System.IO.Path.Combine(folderBrowserDialog.SelectedPath, $"{DateTime.Today.ToString($"{prefixMarket}-成交记录yyyy-MM-dd")}.xlsx"));
                     FrmMsg.ShowDialog(
                     (g, rect) =>
                    {

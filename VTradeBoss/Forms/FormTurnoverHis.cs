@@ -458,7 +458,7 @@ namespace VTradeBoss.Forms
                     string hkType = TableHisQuery.MarketType == MarketType.HK ? "港股" : (TableHisQuery.MarketType == MarketType.Futures ? "期货" : "");
                     // The prefix and 成交记录 contain no format letters, so they pass through
                     // DateTime.ToString as literal text. Only yyyy-MM-dd is replaced.
-                    ExportToExcel.TableToExcel(dt, Path.Combine(FBD.SelectedPath, _dateTime.ToString($"{hkType}-成交记录yyyy-MM-dd") + ".xlsx"));
+                    CommonLb.ExcelHelper.TableToExcelNpoi(dt, Path.Combine(FBD.SelectedPath, _dateTime.ToString($"{hkType}-成交记录yyyy-MM-dd") + ".xlsx"));
                     FrmMsg.ShowDialog((g, rect) =>
                     {
                         using (var b = new SolidBrush(Color.FromArgb(36, 56, 83)))

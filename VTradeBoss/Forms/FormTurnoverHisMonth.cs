@@ -508,7 +508,7 @@ namespace VTradeBoss.Forms
                     // through ToString as literal text. For Hong Kong stocks the name is
                     // 港股-成交记录yyyy-MM.xlsx.
                     var fileName = Path.Combine(dlg.SelectedPath, _dateTime.ToString(mtype + "-成交记录yyyy-MM") + ".xlsx");
-                    ExportToExcel.TableToExcel(dt, fileName);
+                    CommonLb.ExcelHelper.TableToExcelNpoi(dt, fileName);
                     FrmMsg.ShowDialog(
                         (g, rect) =>
                         {
