@@ -112,14 +112,6 @@ namespace GALMEZA.Service.Market.StockMarket
         /// </summary>
        
 
-        public string SID
-        {
-            get
-            {
-                return Instance.LoginSid;
-            }
-        }
-
         public string LoginSid
         {
             get
