@@ -212,7 +212,7 @@ namespace GALMEZA.Service.Market.StockMarket
             string headerPstStr = string.Empty;
             AreaType areacode = AreaType.CH;
             // An 11-character account gets country code 0086 and a shorter one gets 0852; longer
-            // accounts keep the CHINA default. The areaType argument plays no part in this choice.
+            // accounts keep the CH default. The areaType argument plays no part in this choice.
             if (username.Length == 11)
             {
                 areacode = AreaType.CH;
