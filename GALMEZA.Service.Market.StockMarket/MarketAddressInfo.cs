@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-public class MarketAddress1
+public class MarketAddress
 {
     public Data data { get; set; }
 
