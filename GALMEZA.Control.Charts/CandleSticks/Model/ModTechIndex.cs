@@ -25,8 +25,6 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             DMA,
         }
 
-        private delegate void DrawDelegate(Graphics g);
-
         #region 变量
 
         private List<PointF> malist1;
@@ -461,16 +459,14 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                                         // minute-share data.
                                         if (ModChart.MAData != null && ModChart.MAData.Data != null && CurrentTab.Process != Tab.DataProcess.MinShare)
                                         {
-                                            DrawDelegate da = DrawMA;
-                                            da(g);
+                                            DrawMA(g);
                                         }
 
                                         break;
                                     case TechType.MACD:
                                         if (ModChart.MacdData != null && ModChart.MacdData.Data != null)
                                         {
-                                            DrawDelegate dm = DrawMacd;
-                                            dm(g);
+                                            DrawMacd(g);
                                         }
 
                                         break;
@@ -488,8 +484,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                                     case TechType.BOLL:
                                         if (ModChart.BOLLData != null && ModChart.BOLLData.Data != null && CurrentTab.Process != Tab.DataProcess.MinShare)
                                         {
-                                            DrawDelegate db = DrawBOLL;
-                                            db(g);
+                                            DrawBOLL(g);
                                         }
 
                                         break;
