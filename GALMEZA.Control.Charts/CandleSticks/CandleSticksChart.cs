@@ -267,7 +267,7 @@ namespace GALMEZA.Control.Charts.CandleSticks
                             {
                                 int ws = draginger.GetValue(index);
 
-                                Rectangle r = new Rectangle(Left, YPos, rect.Width, (int)(ws));
+                                Rectangle r = new Rectangle(Left, YPos, rect.Width, ws);
                                 YSChartMinor.ModChartMinor.IsShowCrossFigure = IsShowCrossFigure;
                                 YSChartMinor.Draw(g, r);
                                 YPos += r.Height;
@@ -300,7 +300,7 @@ namespace GALMEZA.Control.Charts.CandleSticks
                         foreach (var YSChartMinor in ChartTIndexManager.QueueMinCmptChartMinor)
                         {
                             Rectangle r = new Rectangle(Left, YPos, ClientRectangle.Width,
-                                (int)(MinChartHeight));
+                                MinChartHeight);
 
                             YSChartMinor.ModChartMinor.IsShowCrossFigure = IsShowCrossFigure;
                             YSChartMinor.Draw(g, r);

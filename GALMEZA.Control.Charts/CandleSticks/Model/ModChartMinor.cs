@@ -83,7 +83,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         #region  ModTechIndex.TechType.MACD
                         if (MacdData != null && MacdData.Data != null)
                         {
-                            var dataMacd = (List<MACD>)MacdData.Data;
+                            var dataMacd = MacdData.Data;
                             if (SelectedIndex < MacdData.Data.Count && SelectedIndex >= 0)
                             {
                                 var item = dataMacd[SelectedIndex];
@@ -116,7 +116,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         // selection comes from the minute points below.
                         if (CurrentTab.Process != Tab.DataProcess.MinShare && KPts != null && KPts.Data != null)
                         {
-                            var krList = (List<KPt>)KPts.Data;
+                            var krList = KPts.Data;
                             if (SelectedIndex < KPts.Data.Count && SelectedIndex >= 0)
                             {
                                 SelectedKPt = krList[SelectedIndex];
@@ -132,7 +132,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         #region ModTechIndex.TechType.ARBR
                         if (ArbrData != null && ArbrData.Data != null)
                         {
-                            var dataArbr = (List<ARBR>)ArbrData.Data;
+                            var dataArbr = ArbrData.Data;
                             if (SelectedIndex < ArbrData.Data.Count && SelectedIndex >= 0)
                             {
                                 var item = dataArbr[SelectedIndex];
@@ -157,7 +157,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         #region ModTechIndex.TechType.KDJ
                         if (KdjData != null && KdjData.Data != null)
                         {
-                            var datakdj = (List<KDJ>)KdjData.Data;
+                            var datakdj = KdjData.Data;
                             if (SelectedIndex < KdjData.Data.Count && SelectedIndex >= 0)
                             {
                                 var item = datakdj[SelectedIndex];
@@ -185,7 +185,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         #region ModTechIndex.TechType.RSI
                         if (RsiData != null && RsiData.Data != null)
                         {
-                            var rsiList = (List<RSI>)RsiData.Data;
+                            var rsiList = RsiData.Data;
                             if (SelectedIndex < RsiData.Data.Count && SelectedIndex >= 0)
                             {
                                 var item = rsiList[SelectedIndex];
@@ -213,7 +213,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         #region ModTechIndex.TechType.DMA
                         if (DmaData != null && DmaData.Data != null)
                         {
-                            var DmalIst = (List<DMA>)DmaData.Data;
+                            var DmalIst = DmaData.Data;
                             if (SelectedIndex < DmaData.Data.Count && SelectedIndex >= 0)
                             {
                                 var item = DmalIst[SelectedIndex];
