@@ -333,7 +333,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             for (int i = 0; i < kPts.Data.Count; i++)
             {
                 KPt kPt = kPts.Data[i];
-                if (start.Time.DayOfWeek >= kPt.Time.DayOfWeek || kPt.Time.Ticks - start.Time.Ticks > 10080L * 60 * 10000000)
+                if (start.Time.DayOfWeek >= kPt.Time.DayOfWeek || kPt.Time.Ticks - start.Time.Ticks > 10080L * TimeSpan.TicksPerMinute)
                 {
                     l.Add(start);
                     start = kPt;
@@ -375,7 +375,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             for (int i = 0; i < kPts.Data.Count; i++)
             {
                 KPt kPt = kPts.Data[i];
-                if (start.Time.Day >= kPt.Time.Day || kPt.Time.Ticks - start.Time.Ticks > 31 * 24L * 36000000000)
+                if (start.Time.Day >= kPt.Time.Day || kPt.Time.Ticks - start.Time.Ticks > 31 * 24L * TimeSpan.TicksPerHour)
                 {
                     l.Add(start);
                     start = kPt;
@@ -513,7 +513,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                     // Fallback without a session map. lastDate marks the bucket's end boundary;
                     // the ticks test (600000000 ticks = 1 minute) also closes a bucket after a
                     // long gap.
-                    if (kPt.Time > lastDate || kPt.Time.Ticks - start.Time.Ticks > 600000000L * minUnit)
+                    if (kPt.Time > lastDate || kPt.Time.Ticks - start.Time.Ticks > TimeSpan.TicksPerMinute * minUnit)
                     {
                         l.Add(start);
                         start = kPt;
