@@ -175,9 +175,9 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
             }
 
 
-            float d = MouseMovePoint.X;
-            float d1 = ClientRectangle.Right - RightPadding;
-            float dis = Math.Max(0, d1 - d);
+            float mouseX = MouseMovePoint.X;
+            float plotRight = ClientRectangle.Right - RightPadding;
+            float dis = Math.Max(0, plotRight - mouseX);
             float downY = 0f;
             //保存当前选中鼠标悬浮的数据
             #region 根据传成进来的参数，来保存数据
@@ -221,7 +221,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                             // Left of the first point the crosshair is held at the first point's
                             // X; otherwise it follows the mouse X itself, not the matched point's
                             // X.
-                            SelectedXAxisPos = (MouseMovePoint.X >= ptArr[0].X ? d : ptArr[0].X);
+                            SelectedXAxisPos = (MouseMovePoint.X >= ptArr[0].X ? mouseX : ptArr[0].X);
 
                             downY = checkPt.Y;
 
@@ -266,7 +266,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                     {
                         // 0.8 of the spacing is the candle body (spacing minus the 0.2 gap), so
                         // this puts the crosshair near the body centre.
-                        SelectedXAxisPos = d1 - index * CandleSpacing - (float)(CandleSpacing * 0.8) / 2;
+                        SelectedXAxisPos = plotRight - index * CandleSpacing - (float)(CandleSpacing * 0.8) / 2;
                         SelectedIndex = RightIndex - index;
                         // The index is range-checked before reading ks; if it is out of range the
                         // previous SelectedKPt is kept.

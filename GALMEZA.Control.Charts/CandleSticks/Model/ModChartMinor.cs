@@ -73,7 +73,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                 }
             }
 
-            float left = MouseMovePoint.X;
+            float mouseX = MouseMovePoint.X;
 
             if (TechCols != null && TechCols.Techs != null && TechCols.Techs.Count > 0)
             {
@@ -213,10 +213,10 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         #region ModTechIndex.TechType.DMA
                         if (DmaData != null && DmaData.Data != null)
                         {
-                            var DmalIst = DmaData.Data;
+                            var dmaList = DmaData.Data;
                             if (SelectedIndex < DmaData.Data.Count && SelectedIndex >= 0)
                             {
-                                var item = DmalIst[SelectedIndex];
+                                var item = dmaList[SelectedIndex];
                                 var indexInfo = new IndexInfo();
                                 indexInfo.IndexColor = Color.Orange;
                                 indexInfo.IndexTxt = "DDD：" + item.DDD.ToString("F2");
@@ -260,7 +260,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                             {
                                 // Left of the first point, the vertical line is held at the first
                                 // point instead of following the cursor.
-                                SelectedXAxisPos = MouseMovePoint.X >= modChartMajor.ptArr[0].X ? left : modChartMajor.ptArr[0].X;
+                                SelectedXAxisPos = MouseMovePoint.X >= modChartMajor.ptArr[0].X ? mouseX : modChartMajor.ptArr[0].X;
                                 seldIdx = Array.IndexOf(modChartMajor.ptArr, ptSelected);
                             }
                             
