@@ -335,7 +335,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                 return 0;
             }
             float singleVal = val / count;
-            grid = float.Parse(singleVal.ToString(string.Format("G2")));
+            grid = float.Parse(singleVal.ToString("G2"));
             float shortApr = float.Parse(singleVal.ToString("G1"));
             if (Math.Abs(shortApr - grid) < singleVal * 0.2)
             {

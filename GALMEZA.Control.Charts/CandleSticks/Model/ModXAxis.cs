@@ -95,7 +95,7 @@ namespace GALMEZA.Control.Charts.CandleSticks.Model
                         g.DrawLine(pnt, key.Key, ClientRectangle.Top, key.Key, ClientRectangle.Bottom);
 
                         RectangleF rct = new RectangleF(key.Key, ClientRectangle.Top,  ClientRectangle.Right-key.Key, ClientRectangle.Height);
-                        string strT = string.Empty;strT = key.Value[0].ToString("HH:mm");
+                        string strT = key.Value[0].ToString("HH:mm");
 
                         g.DrawString(strT, font, Brushes.Orange, rct,StringFormats.MiddleLeft);
                     }
