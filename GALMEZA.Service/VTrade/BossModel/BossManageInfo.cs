@@ -47,7 +47,7 @@ namespace GALMEZA.Service.VTrade.BossModel
         }
         private string _tradeAmmount { get; set; }
 
-        public string TradeAccount
+        public string TradeAmount
         {
             get 
             {
