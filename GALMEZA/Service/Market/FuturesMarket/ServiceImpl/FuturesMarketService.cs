@@ -490,7 +490,7 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         /// <para>某一个代码订阅失败并不会影响其他代码的订阅</para>
         /// <para>最后会将所有失败的代码上报异常消息</para>
         /// </summary>
-        /// <isexception cref="MarketServiceException">订阅行情时发生错误</isexception>
+        /// <exception cref="MarketServiceException">订阅行情时发生错误</exception>
         private async Task SendSubscribeMessageAsync(SubscribeBase subscribe)
         {
             List<MarketServiceException> innerExceptions = null;
@@ -764,7 +764,7 @@ namespace GALMEZA.Service.Market.FuturesMarket.ServiceImpl
         /// <para>某一个代码订阅失败并不会影响其他代码的订阅</para>
         /// <para>最后会将所有失败的代码上报异常消息</para>
         /// </summary>
-        /// <isexception cref="MarketServiceException">订阅行情时发生错误</isexception>
+        /// <exception cref="MarketServiceException">订阅行情时发生错误</exception>
         private void SendSubscribeMessage(SubscribeBase subscribe)
         {
             List<MarketServiceException> innerExceptions = null;
