@@ -393,7 +393,7 @@ namespace GALMEZA.Service.VTrade
         /// <summary>
         /// 设置某项Request header的值，避免长度异常
         /// </summary>
-        public void GetHeaderValue(System.Net.WebHeaderCollection header)
+        public void SetTokenHeader(System.Net.WebHeaderCollection header)
         {
             var property = typeof(System.Net.WebHeaderCollection).GetProperty("InnerCollection", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             if (property != null)

@@ -475,9 +475,9 @@ namespace GALMEZA.Service.VTrade
             }
         }
         /// <summary>
-        /// 获取Http头的值
+        /// 设置Http头的值
         /// </summary>
-        public void GetHeaderValue(WebHeaderCollection header)
+        public void SetTokenHeader(WebHeaderCollection header)
         {
             var property = typeof(WebHeaderCollection).GetProperty("InnerCollection", BindingFlags.Instance | BindingFlags.NonPublic);
             if (property != null)
