@@ -217,7 +217,7 @@ namespace GALMEZA.Service.VTrade
                     if (!jb.ContainsKey("success"))
                     {
                         Logger.Singleton.Error("接口" + this.RequestBuilder.ToString() + ",返回错误" + Newtonsoft.Json.JsonConvert.SerializeObject(jb));
-                        return result = false;
+                        return false;
                     }
                     var success = bool.Parse(jb["success"]?.ToString());
                     if (jb.HasValues && success)
@@ -332,7 +332,7 @@ namespace GALMEZA.Service.VTrade
                             }
                         }
                         Logger.Singleton.Error("接口" + this.RequestBuilder.ToString() + ",返回错误" + Newtonsoft.Json.JsonConvert.SerializeObject(jb));
-                        return result = false;
+                        return false;
                     }
                 }
                 catch (Exception e)

@@ -265,7 +265,7 @@ namespace GALMEZA.Service.VTrade
                         Logger.Singleton.Error("接口" + RequestBuilder.ToString() + ",返回错误" + JsonConvert.SerializeObject(result));
                         // Returns the boxed bool false, not null, so callers must tell false, null
                         // and a model apart.
-                        return msg = false;
+                        return false;
                     }
                     // bool.Parse throws on any value other than true/false text; the catch below
                     // then logs it and msg stays null.
@@ -292,7 +292,7 @@ namespace GALMEZA.Service.VTrade
                         }
                         // Logged for every failure, including after a 401.
                         Logger.Singleton.Error("接口" + RequestBuilder.ToString() + ",返回错误" + JsonConvert.SerializeObject(result));
-                        return msg = false;
+                        return false;
                     }
                     switch (tradeType)
                     {
