@@ -417,26 +417,26 @@ namespace GALMEZA.Service.VTrade
         /// <returns></returns>
         private JObject GetBossData()
         {
-            var task = new JObject();
+            var json = new JObject();
             try
             {
                 // A second lock around the network call itself, held apart from GetMsg's lock.
                 lock (LockObj2)
                 {
-                    var getBossData = (HttpWebRequest)WebRequest.Create(RequestBuilder.ToString());
+                    var req = (HttpWebRequest)WebRequest.Create(RequestBuilder.ToString());
                     // Token is written into the header collection directly instead of through
                     // Headers.Add.
-                    SetHeaderValue(getBossData.Headers, "x-access-token", token);
-                    getBossData.Method = "GET";
-                    getBossData.ContentType = "application/x-www-form-urlencoded";
-                    getBossData.Credentials = CredentialCache.DefaultCredentials;
+                    SetHeaderValue(req.Headers, "x-access-token", token);
+                    req.Method = "GET";
+                    req.ContentType = "application/x-www-form-urlencoded";
+                    req.Credentials = CredentialCache.DefaultCredentials;
                     // The response and reader are not in a using block; if ReadToEnd or
                     // JObject.Parse throws, sr.Close is skipped.
-                    var sr = new StreamReader(((HttpWebResponse)getBossData.GetResponse()).GetResponseStream(), Encoding.UTF8);
+                    var sr = new StreamReader(((HttpWebResponse)req.GetResponse()).GetResponseStream(), Encoding.UTF8);
                     var result = sr.ReadToEnd();
                     if (!string.IsNullOrEmpty(result))
                     {
-                        task = JObject.Parse(result);
+                        json = JObject.Parse(result);
                     }
                     sr.Close();
                 }
@@ -453,7 +453,7 @@ namespace GALMEZA.Service.VTrade
                 }
             }
             // An empty body or any exception yields an empty JObject, never null.
-            return task;
+            return json;
         }
 
 
