@@ -48,9 +48,6 @@ namespace GALMEZA.Service.VTrade.Map
             return new MapHsOrder(js);
         }
 
-        /// <summary>
-        /// The type is named MapPositionManageData2 and its file is named MapPositionManageData2b.
-        /// </summary>
         public MapPositionManageData2 MapPositionManageData2Data(JObject js)
         {
             return new MapPositionManageData2(js);
