@@ -50,7 +50,7 @@ namespace GALMEZA.UI.Core.Controls.Def
             brush = new SolidBrush(Color.FromArgb(255, 23, 84));
             // Below 3 the fill is skipped, so no tiny or negative-width shape is drawn.
             if (this.Value >= 3) {
-                path = DrawUtil.DrawRoundRect(1, 1, (int) rect.Width, (int) rect.Height, 3);
+                path = DrawUtil.DrawRoundRect(1, 1, rect.Width, rect.Height, 3);
                 e.Graphics.FillPath(brush, path);
             }
         }
