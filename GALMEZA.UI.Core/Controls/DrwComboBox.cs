@@ -65,7 +65,7 @@ namespace GALMEZA.UI.Core.Controls
         /// <summary>
         /// 下拉列表是否打开
         /// </summary>
-        public bool Click { get; private set; }
+        public bool DroppedDown { get; private set; }
 
         /// <summary>
         /// 不绘制框体背景
@@ -98,9 +98,9 @@ namespace GALMEZA.UI.Core.Controls
         {
             if (ClientRectangle.Contains(e.Location))
             {
-                Click = !Click;
+                DroppedDown = !DroppedDown;
             }
-            else if (Click)
+            else if (DroppedDown)
             {
                 var rctList = _dropDown.ClientRectangle;
                 // 点在列表的滚动条上时列表保持打开
@@ -110,7 +110,7 @@ namespace GALMEZA.UI.Core.Controls
                     return;
                 }
                 var idx = _dropDown.IndexAt(e.Location);
-                Click = false;
+                DroppedDown = false;
                 if (idx >= 0)
                 {
                     SelectedIndex = idx;
@@ -144,7 +144,7 @@ namespace GALMEZA.UI.Core.Controls
             _dropDown.Font = Font;
             _dropDown.ForeColor = ForeColor;
             var count = Math.Min(_items == null ? 0 : _items.Count, MaxDropDownItems);
-            _dropDown.Draw(g, Click ? new Rectangle(rect.X, rect.Bottom, rect.Width, count * _dropDown.ItemHeight) : Rectangle.Empty);
+            _dropDown.Draw(g, DroppedDown ? new Rectangle(rect.X, rect.Bottom, rect.Width, count * _dropDown.ItemHeight) : Rectangle.Empty);
         }
     }
 }

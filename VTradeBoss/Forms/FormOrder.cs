@@ -624,8 +624,8 @@ namespace VTradeBoss.Forms
 
         private void FormOrder_MouseMove(object sender, MouseEventArgs e)
         {
-            // Table auto-scroll is off for as long as _comboTraders.Click is set.
-            _tbOrders.ScrollY.AutoScroll = !_comboTraders.Click;
+            // Table auto-scroll is off for as long as _comboTraders.DroppedDown is set.
+            _tbOrders.ScrollY.AutoScroll = !_comboTraders.DroppedDown;
         }
 
         private void FormOrder_FormClosing(
