@@ -255,14 +255,6 @@ namespace GALMEZA.UI.Core.Controls
             Invalidate();
         }
 
-        /// <summary>
-        /// 行或展开变化后重新布局并重绘，滚动位置在绘制时按新的内容高度限定
-        /// </summary>
-        public void ResetAll()
-        {
-            Invalidate();
-        }
-
         private List<float> GetColumnWidths(float width)
         {
             var sum = Columns.Where(c => c.IsVisiable).Sum(c => c.Width);

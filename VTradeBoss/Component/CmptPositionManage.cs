@@ -123,7 +123,7 @@ namespace VTradeBoss.Component
 
         public void ResetAll()
         {
-            magTable.ResetAll();
+            magTable.Invalidate();
         }
 
         public int GetTableRowCount()

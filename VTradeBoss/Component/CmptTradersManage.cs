@@ -79,7 +79,7 @@ namespace VTradeBoss.Component
         }
         public void ResetAll()
         {
-            this.magTable.ResetAll();
+            this.magTable.Invalidate();
         }
         //计算table高度
         public int GetTableHeight()

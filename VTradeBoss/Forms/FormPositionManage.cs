@@ -442,7 +442,7 @@ namespace VTradeBoss.Forms
             // Expanding or collapsing changes the number of visible rows, so the scroll height and
             // the table layout are recomputed.
             ResetScrollY();
-            _positionTable.magTable.ResetAll();
+            _positionTable.magTable.Invalidate();
         }
 
         private void ExpandBtn_Click(object sender, EventArgs e)
@@ -666,7 +666,7 @@ namespace VTradeBoss.Forms
                     }
                     ResetScrollY();
 
-                    _positionTable.magTable.ResetAll();
+                    _positionTable.magTable.Invalidate();
                 }
             }
             catch (Exception x)

@@ -168,7 +168,6 @@ namespace VTradeBoss.Forms
             ExcuteExpand();
 
             drwTable.Invalidate();
-            drwTable.ResetAll();
         }
         /// <summary>
         /// 持仓列表更新
@@ -232,7 +231,6 @@ namespace VTradeBoss.Forms
             ExcuteExpand();
 
             drwTable.Invalidate();
-            drwTable.ResetAll();
         }
 
         /// <summary>
@@ -791,7 +789,6 @@ namespace VTradeBoss.Forms
             }
             ResetScrollY();
             drwTable.Invalidate();
-            drwTable.ResetAll();
         }
 
         private void FormPositionManage_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)

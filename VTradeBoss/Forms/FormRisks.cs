@@ -556,7 +556,7 @@ namespace VTradeBoss.Forms
                 GetRiskSet();
             }
             //切换 全部展开/收起 恢复此大表的页面
-            riskInfoTable.ResetAll();
+            riskInfoTable.Invalidate();
             ResetScrollY();
         }
 

@@ -553,7 +553,7 @@ namespace VTradeBoss.Forms
                 btnExpand.Text = "全部展开";
             }
             ResetScrollY();
-            _tradersTable.magTable.ResetAll();
+            _tradersTable.magTable.Invalidate();
         }
 
         /// <summary>
@@ -721,7 +721,7 @@ namespace VTradeBoss.Forms
                         _tableSource.Clear();
                         _tableSource.AddRange(manages);
                         this.ResetScrollY();
-                        _tradersTable.magTable.ResetAll();
+                        _tradersTable.magTable.Invalidate();
                     }
                 }
             }

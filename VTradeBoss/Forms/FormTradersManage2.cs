@@ -570,7 +570,6 @@ namespace VTradeBoss.Forms
             }
             ResetScrollY();
             this.drwTable.Invalidate();
-            this.drwTable.ResetAll();
         }
 
         #region  事件自定义
@@ -657,7 +656,6 @@ namespace VTradeBoss.Forms
             ExcuteExpand();
 
             drwTable.Invalidate();
-            drwTable.ResetAll();
         }
         // 展开button点击事件
         private void ImageExpandButton_Click(object sender, EventArgs e)
@@ -696,7 +694,6 @@ namespace VTradeBoss.Forms
             ExcuteExpand();
 
             drwTable.Invalidate();
-            drwTable.ResetAll();
         }
 
         private void UpdateOrAddSecondDataDic()
