@@ -164,7 +164,7 @@ namespace VTradeBoss.Forms
             //初始化界面数据
             AppEvent.HsAccountDealerChanged += HsAccountDealer_Changed;
             // Unsubscribing on close stops the shared event from calling into a closed form.
-            this.FormClosing += FormTradersManage_FormClosing;
+            this.FormClosing += FormFunds_FormClosing;
             // Pages are numbered from 1, and 20 dealers are requested per page.
             GetListAccDealer(MarketType.HK, 1);
         }
@@ -182,7 +182,7 @@ namespace VTradeBoss.Forms
         }
 
 
-        private void FormTradersManage_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormFunds_FormClosing(object sender, FormClosingEventArgs e)
         {
             AppEvent.HsAccountDealerChanged -= HsAccountDealer_Changed;
         }
