@@ -82,8 +82,8 @@ namespace VTradeBoss.Forms
             InitRiskInfoTable();
 
             // The scroll bar is shown only while the mouse is over the form.
-            MouseLeave += new System.EventHandler(FormFunds_MouseLeave);
-            MouseEnter += new System.EventHandler(FormFunds_MouseEnter);
+            MouseLeave += new System.EventHandler(FormRisks_MouseLeave);
+            MouseEnter += new System.EventHandler(FormRisks_MouseEnter);
 
             _header = new string[]
             {
@@ -248,13 +248,13 @@ namespace VTradeBoss.Forms
             singlePosLimExpRct = new Rectangle(e.Location.X - 30 - 170, e.Location.Y + 5, 190, 26);
         }
 
-        private void FormFunds_MouseLeave(object sender, EventArgs e)
+        private void FormRisks_MouseLeave(object sender, EventArgs e)
         {
             riskInfoTable.ShowScrollBar = false;
             riskInfoTable.showTableScrollBar();
         }
 
-        private void FormFunds_MouseEnter(object sender, EventArgs e)
+        private void FormRisks_MouseEnter(object sender, EventArgs e)
         {
             riskInfoTable.ShowScrollBar = true;
             riskInfoTable.showTableScrollBar();
