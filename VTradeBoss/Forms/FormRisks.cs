@@ -625,7 +625,7 @@ namespace VTradeBoss.Forms
         {
             // The method itself is assigned, not its result, so the height is worked out again
             // from the current expansion state whenever the scroll bar asks for it.
-            riskInfoTable.ScrollY.CalcHeight = cx;
+            riskInfoTable.ScrollY.CalcHeight = CalcContentHeight;
         }
 
         private void FormClosingHandler(object sender, FormClosingEventArgs e)
@@ -696,7 +696,7 @@ namespace VTradeBoss.Forms
         /// plus one header row for each expanded account. Example: 3 accounts and one expanded with
         /// 4 limits gives 23 * (3 + 4 + 1) = 184.
         /// </summary>
-        private float cx()
+        private float CalcContentHeight()
         {
             int height = 0;
             if (riskInfoTable.DataSource != null)
