@@ -281,7 +281,7 @@ namespace VTradeBoss.Forms
 
 
             // Column order is relied on by index. Column 0 is the expand icon drawn in
-            // CustomDrawCell, and column 7 is the profit colored by RiskInfoTable_CustomCellColor.
+            // CustomDrawCell, and column 7 is the profit colored by DrwTable_CustomCellColor.
             // Inserting a column shifts both.
             drwTable.Columns.Add(new DrwTable<HsPositionManageData1>.ColumnHeader("", "", 15, 15) { IsDrawCustom = true });
             drwTable.Columns.Add(new DrwTable<HsPositionManageData1>.ColumnHeader("stockCode", "股票代码", 58, 58));
@@ -299,9 +299,9 @@ namespace VTradeBoss.Forms
 
             }.SetToolTip(positionCostCol);
 
-            drwTable.CustomTitle = magTable_CustomTitle;
+            drwTable.CustomTitle = DrwTable_CustomTitle;
             drwTable.Columns[0].IsDrawCustom = true;
-            drwTable.CustomCellColor += RiskInfoTable_CustomCellColor;
+            drwTable.CustomCellColor += DrwTable_CustomCellColor;
 
             drwTable.CustomDrawCell = (row, col, conditionMag, rctDrw, b, g) =>
             {
@@ -346,7 +346,7 @@ namespace VTradeBoss.Forms
             drwTable.SecondTableExpand += DrwTable_SecondTableExpand;
         }
 
-        private void magTable_CustomTitle(int colIndex, RectangleF rect, Graphics g)
+        private void DrwTable_CustomTitle(int colIndex, RectangleF rect, Graphics g)
         {
             DrwHelpButton.DrawTableCustomTitle(drwTable, colIndex, g, rect);
         }
@@ -550,7 +550,7 @@ namespace VTradeBoss.Forms
             return left;
         }
 
-        private Color RiskInfoTable_CustomCellColor(int row, int col, HsPositionManageData1 hsPositionManageData1)
+        private Color DrwTable_CustomCellColor(int row, int col, HsPositionManageData1 hsPositionManageData1)
         {
             if (col == 7)
             {
