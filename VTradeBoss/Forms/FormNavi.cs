@@ -217,7 +217,7 @@ namespace VTradeBoss.Forms
                 this.service = service;
                 this.proLoginManageServerIo = proLoginManageServerIo;
                 AppEvent.HsAccountBusinessChanged += HsAccountBusiness_Changed;
-                proLoginManageServerIo.proLoginManageResponseEvent += ProLoginManageServerIo_OmsMiddleResponseEvent;
+                proLoginManageServerIo.proLoginManageResponseEvent += ProLoginManageServerIo_ProLoginManageResponseEvent;
                 var market = HsMarket.Instance;
                 this.Text = "VTradeBoss";
                 ClientSize = new Size(414, 350);
@@ -632,7 +632,7 @@ namespace VTradeBoss.Forms
         ///  提示用户当前账号退出
         /// </summary>
         /// <param name="e"></param>
-        private void ProLoginManageServerIo_OmsMiddleResponseEvent(object sender, EventArgs e)
+        private void ProLoginManageServerIo_ProLoginManageResponseEvent(object sender, EventArgs e)
         {
             try
             {
