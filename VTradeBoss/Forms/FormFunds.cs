@@ -90,9 +90,9 @@ namespace VTradeBoss.Forms
 
             _barBtn = new BarBtn(this);
             _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_FUNDS_BOSS;
-            _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
+            _barBtn.BtnFutures.Click += SwitchType_Click;
             _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_FUNDS_BOSS;
-            _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
+            _barBtn.BtnHkStocks.Click += SwitchType_Click;
             _btnCurType = _barBtn.BtnHkStocks;
 
             BarFactory barFactory = new BarFactory(this);
@@ -233,7 +233,7 @@ namespace VTradeBoss.Forms
                 }
             }
         }
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             DrwButton btn = sender as DrwButton;
             BarFactory.BarType barType = BarType;

@@ -76,9 +76,9 @@ namespace VTradeBoss.Forms
             _btnCurType = _barBtn.BtnHkStocks;
             _barBtn.BtnHkStocks.Focused = true;
             _barBtn.BtnHkStocks.Tag = MarketType.HK;
-            _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
+            _barBtn.BtnHkStocks.Click += SwitchType_Click;
             _barBtn.BtnFutures.Tag = MarketType.Futures;
-            _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
+            _barBtn.BtnFutures.Click += SwitchType_Click;
 
             _calendarPanel.Location = new Point(4, 60);
             // Sized once here from the outer form size at construction time.
@@ -175,7 +175,7 @@ namespace VTradeBoss.Forms
             Rectangle rect2 = new Rectangle((int)rect.Right - 100, 0, 120, num);
             (this._btnMonth as AModule).Draw(g, rect2);
         }
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             DrwButton btn = sender as DrwButton;
             MarketType marketType;

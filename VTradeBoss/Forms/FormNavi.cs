@@ -253,12 +253,12 @@ namespace VTradeBoss.Forms
                 // BarType setter unfocuses the wrong button.
                 _btnCurType = _barBtn.BtnHkStocks;
                 _barBtn.BtnHkStocks.Focused = true;
-                // The Tag holds the BarType, and SwitchType_ClickAsync parses Tag.ToString() back
+                // The Tag holds the BarType, and SwitchType_Click parses Tag.ToString() back
                 // into the enum.
                 _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_NAVI_BOSS;
-                _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
+                _barBtn.BtnFutures.Click += SwitchType_Click;
                 _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_NAVI_BOSS;
-                _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
+                _barBtn.BtnHkStocks.Click += SwitchType_Click;
 
                 #endregion -- 切换期货，股票按钮 --
 
@@ -771,7 +771,7 @@ namespace VTradeBoss.Forms
             SymbolDataService.Refresh();
         }
 
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             DrwButton btn = sender as DrwButton;
 

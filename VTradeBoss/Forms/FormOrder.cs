@@ -117,9 +117,9 @@ namespace VTradeBoss.Forms
             _btnCurType = _barBtn.BtnHkStocks;
             _barBtn.BtnHkStocks.Focused = true;
             _barBtn.BtnHkStocks.Tag = MarketType.HK;
-            _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
+            _barBtn.BtnHkStocks.Click += SwitchType_Click;
             _barBtn.BtnFutures.Tag = MarketType.Futures;
-            _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
+            _barBtn.BtnFutures.Click += SwitchType_Click;
 
             #region 订单信息
             _tbOrders = new DrwTable<HsOrder>(this)
@@ -341,7 +341,7 @@ namespace VTradeBoss.Forms
         /// <summary>
         /// 港股期货切换
         /// </summary>
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             // The button Tag holds a MarketType, and it round-trips through ToString and TryParse.
             // Clicking the market already shown returns early and does nothing; another market

@@ -136,9 +136,9 @@ namespace VTradeBoss.Forms
 
             _barBtn.BtnHkStocks.Focused = true;
             _barBtn.BtnHkStocks.Tag = BarFactory.BarType.HkStocks;
-            _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
+            _barBtn.BtnHkStocks.Click += SwitchType_Click;
             _barBtn.BtnFutures.Tag = BarFactory.BarType.Futures;
-            _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
+            _barBtn.BtnFutures.Click += SwitchType_Click;
 
             _btnExpandAll = new DrwButton(this)
             {
@@ -375,7 +375,7 @@ namespace VTradeBoss.Forms
         /// Button Tags hold a BarType value, which TryParse reads back from its name. Choosing the
         /// current type returns early, so the table is not cleared and rebuilt.
         /// </summary>
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             DrwButton btn = sender as DrwButton;
             if (Enum.TryParse(btn?.Tag.ToString(), out BarFactory.BarType barType))
