@@ -295,7 +295,7 @@ namespace VTradeBoss.Forms
                     var row = _tbTraders.DataSource.Count();
                     res = _tbTraders.RowHeight * (row + res2 + num);
                 }
-                return (float)res;
+                return res;
             };
         }
         protected override void AddBackground(Graphics g)
@@ -308,14 +308,14 @@ namespace VTradeBoss.Forms
             {
                 g.FillRectangle(b, 4, 30, Width - 8, 94);
             }
-            (_barBtn as AModule).Draw(g, new Rectangle(8, 35, 136, 26));
+            _barBtn.Draw(g, new Rectangle(8, 35, 136, 26));
             // Recomputed on each paint so the bar follows the current form width.
             _baseBarRct = new Rectangle(8, 60, Width - 16, 60);
             using (var b = new SolidBrush(CustomColor.CrBarBack))
             {
                 g.FillRectangle(b, _baseBarRct);
             }
-            (_baseBar as AModule).Draw(g, _baseBarRct);
+            _baseBar.Draw(g, _baseBarRct);
 
             // Leaves 134 px above for the summary and 34 px below for the pagination. At the
             // initial 645×342 client size, the table is 637×174 at (4,134).
@@ -324,7 +324,7 @@ namespace VTradeBoss.Forms
             ResetScrollY();
 
             Rectangle paginationRct = new Rectangle(6, ClientRectangle.Height - 32, ClientRectangle.Width - 12, 15);
-            (_pagination as AModule).Draw(g, paginationRct);
+            _pagination.Draw(g, paginationRct);
         }
     }
 }

@@ -173,7 +173,7 @@ namespace VTradeBoss.Forms
             // The month button starts 100 px left of the right edge and is 120 px wide, so it
             // extends 20 px past rect.Right.
             Rectangle rect2 = new Rectangle((int)rect.Right - 100, 0, 120, num);
-            (this._btnMonth as AModule).Draw(g, rect2);
+            this._btnMonth.Draw(g, rect2);
         }
         private void SwitchType_Click(object sender, EventArgs e)
         {

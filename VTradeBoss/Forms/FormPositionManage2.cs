@@ -703,8 +703,8 @@ namespace VTradeBoss.Forms
             HsTodayTradeOverview hsTodayTradeOverview = this.hsOmsTrade.hsTodayTradeOverview;
             if (hsTodayTradeOverview != null)
             {
-                _baseBar["交易员数"] = (decimal)hsTodayTradeOverview.haveDealerCount;
-                _baseBar["日交易笔数"] = (decimal)hsTodayTradeOverview.tradingCount;
+                _baseBar["交易员数"] = hsTodayTradeOverview.haveDealerCount;
+                _baseBar["日交易笔数"] = hsTodayTradeOverview.tradingCount;
                 // Any value whose text does not parse as decimal shows as 0.
                 _baseBar["日盈亏(已平仓)"] = decimal.TryParse(hsTodayTradeOverview.noPositionProfit.ToString(), out decimal noPositionprofit) ? noPositionprofit : 0.00m;
                 _baseBar["分配购买力"] = decimal.TryParse(hsTodayTradeOverview.allocatedBalance.ToString(), out decimal allocatedBalance) ? allocatedBalance : 0.00m;
