@@ -167,17 +167,14 @@ namespace VTradeBoss.Forms
             // The text comes from hisProfit, but the colour comes from the calendar's
             // ProfitAndLossTotal. A positive total is red, and zero or negative is green.
             g.DrawString(profitAndLossSum, font, new SolidBrush(this._calendarPanel.ProfitAndLossTotal > 0.0000M ? Color.FromArgb(209, 41, 41) : Color.FromArgb(18, 189, 33)), 92f, 6f);
-            int width = (int)g.MeasureString(profitAndLossSum, font).Width;
 
-            int num = 28;
             // The month button starts 100 px left of the right edge and is 120 px wide, so it
             // extends 20 px past rect.Right.
-            Rectangle rect2 = new Rectangle((int)rect.Right - 100, 0, 120, num);
+            Rectangle rect2 = new Rectangle((int)rect.Right - 100, 0, 120, 28);
             this._btnMonth.Draw(g, rect2);
         }
         private void SwitchType_Click(object sender, EventArgs e)
         {
-            DrwButton btn = sender as DrwButton;
             MarketType marketType;
             if (Enum.TryParse((sender as DrwButton)?.Tag.ToString(), out marketType))
             {
@@ -212,7 +209,6 @@ namespace VTradeBoss.Forms
                 // The calendar shows 42 cells (6 weeks × 7 days) starting at FirstDay. Each day
                 // without an entry gets 0.
                 DateTime curDate = _calendarPanel.FirstDay;
-                int dataCount = 0;
                 for (int i = 0; i < 42; i++)
                 {
 
@@ -224,7 +220,6 @@ namespace VTradeBoss.Forms
                         if (hsDateValue != null)
                         {
                             list.Add(hsDateValue.valueAtDate);
-                            dataCount++;
                         }
                         else
                         {
@@ -256,7 +251,6 @@ namespace VTradeBoss.Forms
             // The 12 cells run from 1 January of the selected year. An entry matches only when its
             // date equals midnight on the first of that month.
             DateTime curDate = new DateTime(this._calendarPanel.MonthSelectionPanel.SelectedYear, 1, 1);
-            int dataCount = 0;
             for (int i = 0; i < 12; i++)
             {
 
@@ -266,7 +260,6 @@ namespace VTradeBoss.Forms
                     if (hsDateValue != null)
                     {
                         list.Add(hsDateValue.valueAtDate);
-                        dataCount++;
                     }
                     else
                     {
