@@ -211,7 +211,7 @@ namespace VTradeBoss.Forms
                             foreach (string item in _header)
                             {
                                 Font f = CustomFont.TextFont;
-                                SizeF sizeTxt = g.MeasureString(item, f), sizeTxt1 = g.MeasureString(item, f);
+                                SizeF sizeTxt = g.MeasureString(item, f);
                                 float x;
                                 if (col == 0)
                                 {
@@ -222,7 +222,7 @@ namespace VTradeBoss.Forms
                                 {
                                     x = padLeft + subRct.Left + offset[col + 3] / 2 - sizeTxt.Width / 2 - 10;
                                 }
-                                float y = subRct.Top + subRct.Height / 2 - sizeTxt1.Height / 2;
+                                float y = subRct.Top + subRct.Height / 2 - sizeTxt.Height / 2;
                                 g.DrawString(item, f, brHeader, new PointF(x, y));
                                 subRct.Offset(offset[col + 3], 0);
                                 col++;
@@ -728,8 +728,7 @@ namespace VTradeBoss.Forms
         private float LocationX(string txt, int padLeft, RectangleF rect, float colWidth, Font f, Graphics g, bool firstCol)
         {
             var w1 = g.MeasureString(txt, f).Width;
-            var x = padLeft + rect.Left + colWidth / 2 - w1 / 2 - 10;
-            return x;
+            return padLeft + rect.Left + colWidth / 2 - w1 / 2 - 10;
         }
 
         private void ResetScrollY()

@@ -436,9 +436,8 @@ namespace VTradeBoss.Forms
                     foreach (var txt in _header)
                     {
                         var f = CustomFont.TextFont;
-                        var drawText = txt;
-                        var len = g.MeasureString(drawText, f).Width;
-                        var th = g.MeasureString(drawText, f).Height;
+                        var len = g.MeasureString(txt, f).Width;
+                        var th = g.MeasureString(txt, f).Height;
                         var tx = 0f;
                         if (i == 0)
                         {
@@ -541,13 +540,10 @@ namespace VTradeBoss.Forms
         {
 
             var len = g.MeasureString(txt, f).Width;
-            var left = 0f;
 
             // Centers text in a column, then moves it 10 px left. Example: padLeft 2, rect.Left
             // 100, width 58 and text 30 wide give 2 + 100 + 29 − 15 − 10 = 106.
-            left = padLeft + rect.Left + colWidth / 2 - len / 2 - 10;
-
-            return left;
+            return padLeft + rect.Left + colWidth / 2 - len / 2 - 10;
         }
 
         private Color DrwTable_CustomCellColor(int row, int col, HsPositionManageData1 hsPositionManageData1)
@@ -709,8 +705,6 @@ namespace VTradeBoss.Forms
                 _baseBar["日盈亏(已平仓)"] = decimal.TryParse(hsTodayTradeOverview.noPositionProfit.ToString(), out decimal noPositionprofit) ? noPositionprofit : 0.00m;
                 _baseBar["分配购买力"] = decimal.TryParse(hsTodayTradeOverview.allocatedBalance.ToString(), out decimal allocatedBalance) ? allocatedBalance : 0.00m;
                 _baseBar["日交易总量"] = hsTodayTradeOverview.tradingAmount;
-
-                bool isSetValue = hsTodayTradeOverview.dayNetProfit < -1000;
 
                 // Only this figure triggers a repaint of the bar. The other fields are written and
                 // appear on the next repaint of that area. dayNetProfitPre starts at 0.
