@@ -308,7 +308,6 @@ namespace VTradeBoss.Forms
             riskInfoTable.CustomCellColor += RiskInfoTable_CustomCellColor;
             riskInfoTable.CustomDrawCell = (row, col, conditionMag, rctDrw, b, g) =>
             {
-                string str = "";
                 switch (col)
                 {
                     case 0:
@@ -333,7 +332,7 @@ namespace VTradeBoss.Forms
                         }
                         break;
                 }
-                return (str);
+                return "";
             };
             riskInfoTable.SecondTableExpand += RiskInfoTable_SecondTableExpand;
             riskInfoTable.CellMouseClick += RiskInfoTable_CellMouseClick;
@@ -426,10 +425,9 @@ namespace VTradeBoss.Forms
                     {
                         foreach (var t in _header)
                         {
-                            var text = t;
                             var font = CustomFont.TextFont;
-                            var txtWidth = g.MeasureString(text, font).Width;
-                            var txtHeight = g.MeasureString(text, font).Height;
+                            var txtWidth = g.MeasureString(t, font).Width;
+                            var txtHeight = g.MeasureString(t, font).Height;
                             var y = rRct.Top + rRct.Height / 2 - txtHeight / 2;
                             float x;
                             if (i == 0)
