@@ -95,7 +95,7 @@ namespace VTradeBoss.Forms
             _barBtn.BtnHkStocks.Click += SwitchType_Click;
             _btnCurType = _barBtn.BtnHkStocks;
 
-            BarFactory barFactory = new BarFactory(this);
+            new BarFactory(this);
 
             _tbTraders = new DrwTable<HsAccountDealer>(this)
             {

@@ -264,7 +264,7 @@ namespace VTradeBoss.Forms
 
                 #region -- 导航菜单 --
 
-                var factory = new BarFactory(this);
+                new BarFactory(this);
                 _baseBar = BarFactory.MainBar(BarFactory.BarType.STOCK_HK_NAVI_BOSS);
 
                 #endregion -- 导航菜单 --
