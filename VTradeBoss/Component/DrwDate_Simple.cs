@@ -145,14 +145,14 @@ namespace VTradeBoss.Component
 
         public override void Draw(Graphics g, Rectangle rect)
         {
-            var w = rect.Height;
-            var h = rect.Width;
+            var h = rect.Height;
+            var w = rect.Width;
             var sz = g.MeasureString(DateTxt.ToString(Format), VTradeBoss.Theme.CustomFont.TextFont);
             // The text is centred in the rectangle. For example, a rect at x 0 with a width of 300
             // and a text width of 100 give x = 100, so the previous button spans 60–80 and the next
             // button 214–234.
-            float x = rect.X + h / 2 - sz.Width / 2;
-            float y = w / 2 - sz.Height / 2;
+            float x = rect.X + w / 2 - sz.Width / 2;
+            float y = h / 2 - sz.Height / 2;
             using (var b = new SolidBrush(BackColor))
             {
                 g.FillRectangle(b, rect);

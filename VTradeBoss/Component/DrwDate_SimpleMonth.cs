@@ -100,11 +100,11 @@ namespace VTradeBoss.Component
 
         public override void Draw(Graphics g, Rectangle rect)
         {
-            var width = rect.Height;
-            var height = rect.Width;
+            var height = rect.Height;
+            var width = rect.Width;
             var size = g.MeasureString(DateTxt.ToString(Format), CustomFont.TextFont);
-            var textX = rect.X + height / 2 - size.Width / 2;
-            var textY = width / 2 - size.Height / 2;
+            var textX = rect.X + width / 2 - size.Width / 2;
+            var textY = height / 2 - size.Height / 2;
             using (var b = new SolidBrush(BackColor))
                 g.FillRectangle(b, rect);
             DateRect = new RectangleF(textX, rect.Y + textY, size.Width, size.Height);
