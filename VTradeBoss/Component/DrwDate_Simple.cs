@@ -84,7 +84,7 @@ namespace VTradeBoss.Component
         /// delegates supply another one.
         /// </summary>
         public Func<DateTime, DateTime> NextClick;
-        public Func<DateTime, DateTime> PreviewClick;
+        public Func<DateTime, DateTime> PreviousClick;
 
         public DrwDate_Simple(System.Windows.Forms.Control control) :base(control)
         {
@@ -139,7 +139,7 @@ namespace VTradeBoss.Component
 
         private void PreDate_Click(object sender, EventArgs e)
         {
-            DateTxt = PreviewClick != null ? PreviewClick(DateTxt) : DateTxt.AddDays(-1);
+            DateTxt = PreviousClick != null ? PreviousClick(DateTxt) : DateTxt.AddDays(-1);
             DateClick?.Invoke(DateTxt);
         }
 

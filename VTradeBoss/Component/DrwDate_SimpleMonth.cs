@@ -22,7 +22,7 @@ namespace VTradeBoss.Component
         public Action DataTextClick;
         public Action<DateTime> DateClick;
         public Func<DateTime, DateTime> NextClick;
-        public Func<DateTime, DateTime> PreviewClick;
+        public Func<DateTime, DateTime> PreviousClick;
 
         public RectangleF DateRect { get; private set; }
 
@@ -94,7 +94,7 @@ namespace VTradeBoss.Component
 
         private void PreDate_Click(object sender, EventArgs e)
         {
-            DateTxt = PreviewClick != null ? PreviewClick(DateTxt) : DateTxt.AddDays(-1);
+            DateTxt = PreviousClick != null ? PreviousClick(DateTxt) : DateTxt.AddDays(-1);
             DateClick?.Invoke(DateTxt);
         }
 

@@ -119,7 +119,7 @@ namespace VTradeBoss.Forms
             // Moving to day 1 before AddMonths keeps the result on the first of a month, whatever
             // day dt has.
             CrDateSimple.NextClick = dt => new DateTime(dt.Year, dt.Month, 1).AddMonths(1);
-            CrDateSimple.PreviewClick = dt => new DateTime(dt.Year, dt.Month, 1).AddMonths(-1);
+            CrDateSimple.PreviousClick = dt => new DateTime(dt.Year, dt.Month, 1).AddMonths(-1);
             CrDateSimple.DataTextClick = () =>
             {
                 // Snapshots the form and darkens it with black at alpha 115. The overlay then
