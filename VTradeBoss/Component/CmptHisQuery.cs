@@ -296,7 +296,7 @@ namespace VTradeBoss.Component
             AppEvent.HsHisStockDetailChanged += HsHisStockDetail_Changed;
             // Initial load of page 1, 20 rows, with no date. It uses the market field's initial
             // value, because no setter has run yet.
-            hsOmsTrade.GetHsHisDealerDetail(this.MarketType, 1, 20, null);
+            hsOmsTrade.GetHsHisDealerDetail(this.MarketType, 1, pageSize, null);
         }
 
         /// <summary>
