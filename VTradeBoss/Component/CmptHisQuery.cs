@@ -175,19 +175,19 @@ namespace VTradeBoss.Component
             TableDeliver.Columns.Add(new DrwTable<HsHisDeliverDetail>.ColumnHeader("totalFee", "总费用", 58, 58));
             TableDeliver.Columns.Add(new DrwTable<HsHisDeliverDetail>.ColumnHeader("totalAmount", "结算总额", 58, 58));
             #endregion
-            DrwHelpButton helpBalanceA = new DrwHelpButton(control) { Message = "净盈亏均值=当日净盈亏 ÷ 交易笔数" };
-            helpBalanceA.SetToolTip("净盈亏均值" + 0);
-            DrwHelpButton helpBalanceB = new DrwHelpButton(control) { Message = "盈利单均值=当日净盈亏为正的平仓单总值 ÷ 净盈亏为正的平仓单数" };
-            helpBalanceB.SetToolTip("盈利单均值" + 0);
-            DrwHelpButton helpBalanceC1 = new DrwHelpButton(control) { Message = "亏损单均值=当日净盈亏为负的平仓单总值  ÷ 净盈亏为负的平仓单数" };
-            helpBalanceC1.SetToolTip("亏损单均值" + 0);
+            DrwHelpButton helpProfitAverage = new DrwHelpButton(control) { Message = "净盈亏均值=当日净盈亏 ÷ 交易笔数" };
+            helpProfitAverage.SetToolTip("净盈亏均值" + 0);
+            DrwHelpButton helpProfitOrder = new DrwHelpButton(control) { Message = "盈利单均值=当日净盈亏为正的平仓单总值 ÷ 净盈亏为正的平仓单数" };
+            helpProfitOrder.SetToolTip("盈利单均值" + 0);
+            DrwHelpButton helpLoss = new DrwHelpButton(control) { Message = "亏损单均值=当日净盈亏为负的平仓单总值  ÷ 净盈亏为负的平仓单数" };
+            helpLoss.SetToolTip("亏损单均值" + 0);
             // The initial text equals the stock text; the MarketType setter replaces it per
             // market.
             this.helpBalanceC = new DrwHelpButton(control) { Message = "从当月第一天08:00至当月最后一天16:30\r\n包含交易费用的净盈亏值。" };
             helpBalanceC.SetToolTip("净盈亏" + 1);
-            helpButtonList.Add(helpBalanceA);
-            helpButtonList.Add(helpBalanceB);
-            helpButtonList.Add(helpBalanceC1);
+            helpButtonList.Add(helpProfitAverage);
+            helpButtonList.Add(helpProfitOrder);
+            helpButtonList.Add(helpLoss);
             helpButtonList.Add(this.helpBalanceC);
 
             TableTraders.CustomTitle = (colIndex, rect, g) =>
