@@ -450,18 +450,16 @@ namespace VTradeBoss.Component
             {
                 case HisDetailsType.Trader:
 
-                    MarketType marketType = this.MarketType;
                     // Only the year and month of the start date are sent ("yyyy-MM"), so any day
                     // inside a month selects that whole month.
                     MapHsHisDealerDetail hsHisDealerDetail = this.hsOmsTrade.GetHsHisDealerDetailMonth(
-                        marketType, this.CrPageTraders.CurrentPage, this.pageSize,
+                        this.MarketType, this.CrPageTraders.CurrentPage, this.pageSize,
                            _dtStart.ToString("yyyy-MM"));
                         this.BindHsHisDealerDetail(hsHisDealerDetail);
                     break;
                 case HisDetailsType.Stock:
-                    MarketType marketType1 = this.MarketType;
                     MapHsHisStockDetail hsHisStockDetail = this.hsOmsTrade.GetHsHisStockDetailMonth(
-                        marketType1, this.CrPageStock.CurrentPage, this.pageSize,
+                        this.MarketType, this.CrPageStock.CurrentPage, this.pageSize,
                           _dtStart.ToString("yyyy-MM"));
                         this.BindHsHisStockDetail(hsHisStockDetail);
                     break;
