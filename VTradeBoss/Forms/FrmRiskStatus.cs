@@ -161,10 +161,10 @@ namespace VTradeBoss.Forms
                     topGet += 130;
                     // The line height grows from 14 to 18, so the second line is drawn at y = 68 +
                     // 18 = 86.
-                    addTop += (int)topGetLine;
+                    addTop += topGetLine;
                     g.DrawString(riskStatusStr, font, BrushCommon.WarnContentBrush, topGet, top);
                     topGet += 30;
-                    addTop += (int)topGetLine;
+                    addTop += topGetLine;
                     g.DrawString("(" + riskParamTypeStr + ")已达到预警线，请注意仓", font, brush, topGet, top);
                     topGet = topCommon;
                     top += addTop;
@@ -175,10 +175,10 @@ namespace VTradeBoss.Forms
                     riskStatusStr = "危险";
                     g.DrawString(bodyPre, font, brush, topGet, top);
                     topGet += 130;
-                    addTop += (int)topGetLine;
+                    addTop += topGetLine;
                     g.DrawString(riskStatusStr, font, BrushCommon.LabelErrorBrush, topGet, top);
                     topGet += 30;
-                    addTop += (int)topGetLine;
+                    addTop += topGetLine;
                     g.DrawString("(" + riskParamTypeStr + ")已达到平仓线，请注意仓", font, brush, topGet, top);
                     topGet = topCommon;
                     top += addTop;
