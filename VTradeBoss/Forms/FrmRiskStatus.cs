@@ -141,48 +141,48 @@ namespace VTradeBoss.Forms
             SolidBrush brush = new SolidBrush(ColorTranslator.FromHtml("#222222"));
             g.DrawString(frmTitle, FontCommon.TextFontBigBold, brush, 10, 10);
             int top = 68;
-            int topCommon = 26;
-            int topGet = topCommon;
+            int leftMargin = 26;
+            int left = leftMargin;
             int addTop = 14;
             int topGetLine = 2;
             switch (riskType)
             {
                 case HsRiskFrmType.RiskWarnOpen:
-                    g.DrawString(body, font, brush, topGet, top);
+                    g.DrawString(body, font, brush, left, top);
                     break;
                 case HsRiskFrmType.RiskWarn:
                     // The status word that is shown is set here at paint time, replacing the value
                     // that SetHsRiskType stored.
                     riskStatusStr = "警示";
-                    g.DrawString(bodyPre, font, brush, topGet, top);
+                    g.DrawString(bodyPre, font, brush, left, top);
                     // These are fixed pixel offsets. The prefix must fit within 130 px and the
                     // status word within 30 px, so they need retuning if the font or the text
                     // changes.
-                    topGet += 130;
+                    left += 130;
                     // The line height grows from 14 to 18, so the second line is drawn at y = 68 +
                     // 18 = 86.
                     addTop += topGetLine;
-                    g.DrawString(riskStatusStr, font, BrushCommon.WarnContentBrush, topGet, top);
-                    topGet += 30;
+                    g.DrawString(riskStatusStr, font, BrushCommon.WarnContentBrush, left, top);
+                    left += 30;
                     addTop += topGetLine;
-                    g.DrawString("(" + riskParamTypeStr + ")已达到预警线，请注意仓", font, brush, topGet, top);
-                    topGet = topCommon;
+                    g.DrawString("(" + riskParamTypeStr + ")已达到预警线，请注意仓", font, brush, left, top);
+                    left = leftMargin;
                     top += addTop;
-                    g.DrawString("位，继续扩大亏损可能存在强平风险。", font, brush, topGet, top);
+                    g.DrawString("位，继续扩大亏损可能存在强平风险。", font, brush, left, top);
                     break;
 
                 case HsRiskFrmType.RiskColse:
                     riskStatusStr = "危险";
-                    g.DrawString(bodyPre, font, brush, topGet, top);
-                    topGet += 130;
+                    g.DrawString(bodyPre, font, brush, left, top);
+                    left += 130;
                     addTop += topGetLine;
-                    g.DrawString(riskStatusStr, font, BrushCommon.LabelErrorBrush, topGet, top);
-                    topGet += 30;
+                    g.DrawString(riskStatusStr, font, BrushCommon.LabelErrorBrush, left, top);
+                    left += 30;
                     addTop += topGetLine;
-                    g.DrawString("(" + riskParamTypeStr + ")已达到平仓线，请注意仓", font, brush, topGet, top);
-                    topGet = topCommon;
+                    g.DrawString("(" + riskParamTypeStr + ")已达到平仓线，请注意仓", font, brush, left, top);
+                    left = leftMargin;
                     top += addTop;
-                    g.DrawString("位。", font, brush, topGet, top);
+                    g.DrawString("位。", font, brush, left, top);
                     break;
                 case HsRiskFrmType.RiskColseOrder:
                     //字符长度可能超出范围，按宽度自动换行
@@ -204,7 +204,7 @@ namespace VTradeBoss.Forms
                             rowCharIndex = body.Length - i * rowCharIndex;
                         }
                         var showBody = body.Substring(i * charCountTemp, rowCharIndex);
-                        g.DrawString(showBody, font, brush, topGet, top);
+                        g.DrawString(showBody, font, brush, left, top);
                         top += addTop;
                     }
                     break;
