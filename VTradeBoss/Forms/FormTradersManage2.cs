@@ -540,7 +540,7 @@ namespace VTradeBoss.Forms
             {
                 // The method is handed over rather than called, so the scroll bar can recompute
                 // the height whenever the expand state changes.
-                drwTable.ScrollY.CalcHeight = dm;
+                drwTable.ScrollY.CalcHeight = CalcScrollHeight;
             }
             catch (Exception ex)
             {
@@ -789,7 +789,7 @@ namespace VTradeBoss.Forms
         /// <summary>
         /// 设置滚动条显示高度
         /// </summary>
-        float dm()
+        float CalcScrollHeight()
         {
             int td = 0;
             if (drwTable.DataSource != null)
