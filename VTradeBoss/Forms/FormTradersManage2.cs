@@ -282,9 +282,9 @@ namespace VTradeBoss.Forms
                         var txt = s;
                         var f = CustomFont.TextFont;
                         var size = g.MeasureString(txt, f);
-                        var h = size.Width;
+                        var txtWidth = size.Width;
                         var height = size.Height;
-                        var x = padLeft + rctSub.Left + w / 2 - h / 2 - 10;
+                        var x = padLeft + rctSub.Left + w / 2 - txtWidth / 2 - 10;
                         var y = rctSub.Top + rctSub.Height / 2 - height / 2;
                         g.DrawString(s, f, b, new PointF(x, y));
                         rctSub.Offset(w, 0);
@@ -365,10 +365,10 @@ namespace VTradeBoss.Forms
         private void DrwConditionRow(string txt, int padLeft, float txtY, float colWidth, ref RectangleF rect, Font f, Brush b, Graphics g)
         {
             var size = g.MeasureString(txt, f);
-            var h = size.Width;
+            var txtWidth = size.Width;
             // Text is centred in its column and then moved 10 px left. For example, with left 100,
             // width 80, text width 30 and padLeft 2, x = 2 + 100 + 40 − 15 − 10 = 117.
-            var x = padLeft + rect.Left + colWidth / 2 - h / 2 - 10;
+            var x = padLeft + rect.Left + colWidth / 2 - txtWidth / 2 - 10;
             g.DrawString(txt, f, b, new PointF(x, txtY));
             rect.Offset(colWidth, 0);
         }
