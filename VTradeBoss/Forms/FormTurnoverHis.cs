@@ -192,14 +192,14 @@ namespace VTradeBoss.Forms
 
             // Static event: the subscription keeps this form reachable until FormClosing removes it.
             AppEvent.HsHisOverViewChanged += HsHisOverView_Changed;
-            FormClosing += FormTradersManage_FormClosing;
+            FormClosing += FormTurnoverHis_FormClosing;
 
         }
         #endregion
 
         #region 通用函数
 
-        private void FormTradersManage_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormTurnoverHis_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Detaches from the app-wide static event so it no longer holds a reference to this
             // form.
