@@ -242,7 +242,7 @@ namespace VTradeBoss.Forms
                 _baseBar.SetDistance("日交易笔数", 44);
                 // Futures get decimal.MinValue in place of a volume, so only stocks carry a figure
                 // in both volume fields.
-                _baseBar["日交易总量"] = BarType == BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS ? Convert.ToDecimal(overviewInfo.deliverBalance) : decimal.MinValue;
+                _baseBar["日交易总量"] = BarType == BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS ? overviewInfo.deliverBalance : decimal.MinValue;
                 _baseBar.SetDistance("日交易总量", 44);
                 _baseBar["日盈亏"] = overviewInfo.dayNetProfitAndLoss;
                 _baseBar["总费用"] = overviewInfo.totalFee;

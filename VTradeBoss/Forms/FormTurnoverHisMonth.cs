@@ -274,7 +274,7 @@ namespace VTradeBoss.Forms
                 //当日统计
                 _baseBar["日交易笔数"] = Convert.ToDecimal(hsHisOverView.deliverQty);
                 _baseBar.SetDistance("日交易笔数", 44);
-                _baseBar["日交易总量"] = Convert.ToDecimal(hsHisOverView.deliverBalance);
+                _baseBar["日交易总量"] = hsHisOverView.deliverBalance;
                 _baseBar.SetDistance("日交易总量", 44);
                 _baseBar["月盈亏"] = hsHisOverView.dayNetProfitAndLoss;
                 _baseBar["总费用"] = hsHisOverView.totalFee;
