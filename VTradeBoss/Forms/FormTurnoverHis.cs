@@ -76,7 +76,6 @@ namespace VTradeBoss.Forms
             set
             {
                 _barType = value;
-                var overview = new StatisticsTradeB();
                 switch (value)
                 {
                     case BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS:
