@@ -330,8 +330,7 @@ namespace VTradeBoss.Forms
             TableHisQuery.ChangedDate(StartTime, EndTime, 1, 32);
 
             // The month is sent as "yyyy-MM", taken from day 1 of the selected month.
-            var tt = hsOmsTrade.GetHsHisOverViewMonth(TableHisQuery.MarketType, StartTime.ToString("yyyy-MM"));
-            SetBar(tt);
+            SetBar(hsOmsTrade.GetHsHisOverViewMonth(TableHisQuery.MarketType, StartTime.ToString("yyyy-MM")));
         }
 
         /// <summary>
