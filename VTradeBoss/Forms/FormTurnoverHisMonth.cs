@@ -403,11 +403,11 @@ namespace VTradeBoss.Forms
             var btnW = 90;
             // The export button is anchored 130 pixels from the right edge. Its icon is drawn 14
             // pixels to the left of the button.
-            var btnS = width - 130;
+            var btnExportX = width - 130;
             TraderDetails.Draw(g, new Rectangle(18, 222, btnW, btnH));
             ConditionDetails.Draw(g, new Rectangle(124, 222, btnW, btnH));
-            _btnExportToExcel.Draw(g, new Rectangle(btnS, 226, 120, 19));
-            g.DrawImage(Resources.icon_export_to_excel, new Rectangle(btnS - 14, 228, 16, 16));
+            _btnExportToExcel.Draw(g, new Rectangle(btnExportX, 226, 120, 19));
+            g.DrawImage(Resources.icon_export_to_excel, new Rectangle(btnExportX - 14, 228, 16, 16));
             //选择时间表格大小
             var rct = Rectangle.Round(CrDateSimple.DateRect);
             // The picker is placed relative to the drawn date text, shifted left by a quarter of
