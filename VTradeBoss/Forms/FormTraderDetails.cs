@@ -473,9 +473,9 @@ namespace VTradeBoss.Forms
         {
             var w = ClientRectangle.Width;
             var h = ClientRectangle.Height;
-            // Every y position below subtracts tt, moving the analysis section up by 165 pixels;
+            // Every y position below subtracts shiftUp, moving the analysis section up by 165 pixels;
             // for example, the title at 234 - 165 draws at y = 69.
-            var tt = 165;
+            var shiftUp = 165;
 
             #region 统计图表位置
             //绘制统计图表整体背景
@@ -503,15 +503,15 @@ namespace VTradeBoss.Forms
             //数据分析
             using (var b = new SolidBrush(Color.FromArgb(241, 241, 241)))
             {
-                g.DrawString("数据分析", Theme.CustomFont.TextFontBigBold, b, new Point(12, 234 - tt));
+                g.DrawString("数据分析", Theme.CustomFont.TextFontBigBold, b, new Point(12, 234 - shiftUp));
             }
 
             //绘制统计图表功能按钮
-            _btnGrpChartDate.Draw(g, new Rectangle(Width - 350, 235 - tt, 300, 14));
-            _btnGrpChartTab.Draw(g, new Rectangle(8, 260 - tt, Width - 16, 30));
+            _btnGrpChartDate.Draw(g, new Rectangle(Width - 350, 235 - shiftUp, 300, 14));
+            _btnGrpChartTab.Draw(g, new Rectangle(8, 260 - shiftUp, Width - 16, 30));
 
             //绘制统计图表
-            _chartRect = new Rectangle(8, 292 - tt, Width - 16, 285);
+            _chartRect = new Rectangle(8, 292 - shiftUp, Width - 16, 285);
             _chartPanel.DoubleBufferDraw(g, _chartRect);
             #endregion
 
@@ -521,25 +521,25 @@ namespace VTradeBoss.Forms
             using (var br = new SolidBrush(Color.FromArgb(209, 209, 209)))
             using (var br2 = new SolidBrush(Color.FromArgb(241, 241, 241)))
             {
-                g.DrawString("交易员账号", Theme.CustomFont.TextFont, br, new Point(left, 602 - tt));
-                g.DrawString("交易总天数", Theme.CustomFont.TextFont, br, new Point(left + columnDistance, 602 - tt));
-                g.DrawString("交易总笔数", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 2, 602 - tt));
-                g.DrawString("交易总量", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 3, 602 - tt));
-                g.DrawString(_accInfo.AccNum.Trim(), Theme.CustomFont.TextFontBigBold, br2, new Point(left, 624 - tt));
-                g.DrawString(_accInfo.NumberOfDay.ToString(), Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance, 624 - tt));
-                g.DrawString(_accInfo.TradeCountStr, Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance * 2, 624 - tt));
+                g.DrawString("交易员账号", Theme.CustomFont.TextFont, br, new Point(left, 602 - shiftUp));
+                g.DrawString("交易总天数", Theme.CustomFont.TextFont, br, new Point(left + columnDistance, 602 - shiftUp));
+                g.DrawString("交易总笔数", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 2, 602 - shiftUp));
+                g.DrawString("交易总量", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 3, 602 - shiftUp));
+                g.DrawString(_accInfo.AccNum.Trim(), Theme.CustomFont.TextFontBigBold, br2, new Point(left, 624 - shiftUp));
+                g.DrawString(_accInfo.NumberOfDay.ToString(), Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance, 624 - shiftUp));
+                g.DrawString(_accInfo.TradeCountStr, Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance * 2, 624 - shiftUp));
                 // Volume is shown only for Hs, matching the TTV tab that exists only for that
                 // market; other markets show "--".
-                g.DrawString(_marketType == MarketType.HK ? _accInfo.TradeVolStr : "--", Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance * 3, 624 - tt));
+                g.DrawString(_marketType == MarketType.HK ? _accInfo.TradeVolStr : "--", Theme.CustomFont.TextFontBigBold, br2, new Point(left + columnDistance * 3, 624 - shiftUp));
 
-                g.DrawString("净盈亏总值", Theme.CustomFont.TextFont, br, new Point(left, 658 - tt));
-                g.DrawString("净盈亏均值", Theme.CustomFont.TextFont, br, new Point(left + columnDistance, 658 - tt));
-                g.DrawString("交易总胜率", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 2, 658 - tt));
-                g.DrawString("总收益率( 相对当前购买力 )", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 3, 658 - tt));
-                g.DrawString(_accInfo.NPLStr, Theme.CustomFont.TextFontBigBold, _accInfo.NPLBr, new Point(left, 680 - tt));
-                g.DrawString(_accInfo.AvgNPLStr, Theme.CustomFont.TextFontBigBold, _accInfo.AvgNPLBr, new Point(left + columnDistance, 680 - tt));
-                g.DrawString(_accInfo.TradeProfitRatioStr, Theme.CustomFont.TextFontBigBold, _accInfo.TradeProfitRatioBr, new Point(left + columnDistance * 2, 680 - tt));
-                g.DrawString(_accInfo.TotalProfitRatioStr, Theme.CustomFont.TextFontBigBold, _accInfo.TotalProfitRatioBr, new Point(left + columnDistance * 3, 680 - tt));
+                g.DrawString("净盈亏总值", Theme.CustomFont.TextFont, br, new Point(left, 658 - shiftUp));
+                g.DrawString("净盈亏均值", Theme.CustomFont.TextFont, br, new Point(left + columnDistance, 658 - shiftUp));
+                g.DrawString("交易总胜率", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 2, 658 - shiftUp));
+                g.DrawString("总收益率( 相对当前购买力 )", Theme.CustomFont.TextFont, br, new Point(left + columnDistance * 3, 658 - shiftUp));
+                g.DrawString(_accInfo.NPLStr, Theme.CustomFont.TextFontBigBold, _accInfo.NPLBr, new Point(left, 680 - shiftUp));
+                g.DrawString(_accInfo.AvgNPLStr, Theme.CustomFont.TextFontBigBold, _accInfo.AvgNPLBr, new Point(left + columnDistance, 680 - shiftUp));
+                g.DrawString(_accInfo.TradeProfitRatioStr, Theme.CustomFont.TextFontBigBold, _accInfo.TradeProfitRatioBr, new Point(left + columnDistance * 2, 680 - shiftUp));
+                g.DrawString(_accInfo.TotalProfitRatioStr, Theme.CustomFont.TextFontBigBold, _accInfo.TotalProfitRatioBr, new Point(left + columnDistance * 3, 680 - shiftUp));
             }
             #endregion
             
