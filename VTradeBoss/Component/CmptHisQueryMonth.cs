@@ -382,8 +382,8 @@ namespace VTradeBoss.Component
             // The table runs from 8 px below the top to 32 px above the bottom. The pager is a 15
             // px strip starting 28 px above the bottom, which leaves a 4 px gap. Both keep 6 px on
             // the left and 7 px on the right.
-            Rectangle rect1 = new Rectangle(rect.X + 6, rect.Y + 8, rect.Width - 13, rect.Height - 40);
-            Rectangle rect2 = new Rectangle(rect.X + 6, rect.Bottom - 28, rect.Width - 13, 15);
+            Rectangle rectTable = new Rectangle(rect.X + 6, rect.Y + 8, rect.Width - 13, rect.Height - 40);
+            Rectangle rectPage = new Rectangle(rect.X + 6, rect.Bottom - 28, rect.Width - 13, 15);
             foreach (var helpButton in this.helpButtonList)
             {
                 helpButton.Draw(g, Rectangle.Empty);
@@ -391,16 +391,16 @@ namespace VTradeBoss.Component
             switch (HisType)
             {
                 case HisDetailsType.Trader:
-                    this.TableTraders.Draw(g, rect1);
-                    this.CrPageTraders.Draw(g, rect2);
+                    this.TableTraders.Draw(g, rectTable);
+                    this.CrPageTraders.Draw(g, rectPage);
                     break;
                 case HisDetailsType.Stock:
-                    this.TableStock.Draw(g, rect1);
-                    this.CrPageStock.Draw(g, rect2);
+                    this.TableStock.Draw(g, rectTable);
+                    this.CrPageStock.Draw(g, rectPage);
                     break;
                 case HisDetailsType.Turnover:
-                    this.TableDeliver.Draw(g, rect1);
-                    this.CrPageTurnover.Draw(g, rect2);
+                    this.TableDeliver.Draw(g, rectTable);
+                    this.CrPageTurnover.Draw(g, rectPage);
                     break;
             }
         }
