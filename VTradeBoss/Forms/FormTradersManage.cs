@@ -167,9 +167,9 @@ namespace VTradeBoss.Forms
 
             _barBtn = new BarBtn(this);
             _barBtn.BtnFutures.Tag = BarFactory.BarType.FuturesBar;
-            _barBtn.BtnFutures.Click += this.SwitchType_ClickAsync;
+            _barBtn.BtnFutures.Click += this.SwitchType_Click;
             _barBtn.BtnHkStocks.Tag = BarFactory.BarType.HnBar;
-            _barBtn.BtnHkStocks.Click += this.SwitchType_ClickAsync;
+            _barBtn.BtnHkStocks.Click += this.SwitchType_Click;
             // The setter clears Focused on the current button before focusing the new one, so this
             // has to be set before the first BarType assignment.
             _btnCurType = _barBtn.BtnHkStocks;
@@ -415,7 +415,7 @@ namespace VTradeBoss.Forms
         /// The button Tag holds a BarType, parsed back from its name. Clicking the market already
         /// shown does nothing, so the page and the expanded rows are kept.
         /// </summary>
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             DrwButton btn = sender as DrwButton;
             global::GALMEZA.Control.Bar.BarFactory.BarType barType = this.BarType;

@@ -180,7 +180,7 @@ namespace VTradeBoss.Forms
             drwTable.Columns.Add(new DrwTable<HsTodayDealerTrade>.ColumnHeader("marketValue", "市值", 58, 58) { IsDrawCustom = true });
             drwTable.Columns.Add(new DrwTable<HsTodayDealerTrade>.ColumnHeader("positionProfit", "浮动盈亏", 58, 58) { IsDrawCustom = true });
             drwTable.Columns[0].IsDrawCustom = true;
-            drwTable.CustomCellColor += RiskInfoTable_CustomCellColor;
+            drwTable.CustomCellColor += DrwTable_CustomCellColor;
             drwTable.CustomDrawCell = (row, col, conditionMag, rctDrw, b, g) =>
             {
                 switch (col)
@@ -380,7 +380,7 @@ namespace VTradeBoss.Forms
         /// <param name="col">列表当前列索引</param>
         /// <param name="hsTodayDealerTrade">HsTodayDealerTrade类型参数</param>
         /// <returns></returns>
-        private Color RiskInfoTable_CustomCellColor(int row, int col, HsTodayDealerTrade hsTodayDealerTrade)
+        private Color DrwTable_CustomCellColor(int row, int col, HsTodayDealerTrade hsTodayDealerTrade)
         {
             switch (col)
             {

@@ -143,9 +143,9 @@ namespace VTradeBoss.Forms
 
             _barBtn = new BarBtn(this);
             _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS;
-            _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
+            _barBtn.BtnFutures.Click += SwitchType_Click;
             _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS;
-            _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
+            _barBtn.BtnHkStocks.Click += SwitchType_Click;
             // This must be set before BarType is first assigned, because the setter clears Focused
             // on the current button.
             _btnCurType = _barBtn.BtnHkStocks;
@@ -217,7 +217,7 @@ namespace VTradeBoss.Forms
 
         #region 底栏
 
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             //更新头栏数据
             var btn = sender as DrwButton;

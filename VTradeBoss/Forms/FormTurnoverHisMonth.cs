@@ -180,9 +180,9 @@ namespace VTradeBoss.Forms
             var barFactory = new BarFactory(this);
             _barBtn = new BarBtn(this);
             _barBtn.BtnFutures.Tag = BarFactory.BarType.FUTURES_HK_TURNOVERHIS_BOSS;
-            _barBtn.BtnFutures.Click += SwitchType_ClickAsync;
+            _barBtn.BtnFutures.Click += SwitchType_Click;
             _barBtn.BtnHkStocks.Tag = BarFactory.BarType.STOCK_HK_TURNOVERHIS_BOSS_MONTH;
-            _barBtn.BtnHkStocks.Click += SwitchType_ClickAsync;
+            _barBtn.BtnHkStocks.Click += SwitchType_Click;
             _btnCurType = _barBtn.BtnHkStocks;
 
             TraderDetails = new DrwButton(this)
@@ -242,7 +242,7 @@ namespace VTradeBoss.Forms
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void SwitchType_ClickAsync(object sender, EventArgs e)
+        private void SwitchType_Click(object sender, EventArgs e)
         {
             var btn = sender as DrwButton;
             var type = BarType;
